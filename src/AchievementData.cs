@@ -1,0 +1,15 @@
+using System;
+
+/// <summary>
+/// Achievement record with a separate ID for each platform. completed defaults to true.
+/// </summary>
+[Serializable]
+public class AchievementData 
+{
+    public string androidID = string.Empty;
+    public string iosID = string.Empty;
+    public bool completed = true;
+
+    public int dataType;
+    public float maxValue;
+}
