@@ -116,6 +116,7 @@ public static class MainVars {
 		if (ZPlayerPrefs.HasKey("UATC.setup.pilotvoice")) { pilotVoices = ZPlayerPrefs.GetBool ("UATC.setup.pilotvoice"); }
 		if (ZPlayerPrefs.HasKey("UATC.setup.pilotsubtitle")) { pilotSubtitles = ZPlayerPrefs.GetBool ("UATC.setup.pilotsubtitle"); }
 		if (ZPlayerPrefs.HasKey("UATC.setup.mastervolume")) { masterVolume = ZPlayerPrefs.GetFloat ("UATC.setup.mastervolume"); }
+		if (ZPlayerPrefs.HasKey("UATC.setup.graphicsquality")) { graphicsQuality = ZPlayerPrefs.GetInt ("UATC.setup.graphicsquality"); }
 		if (ZPlayerPrefs.HasKey("UATC.setup.densitycatering")) { densityCatering = ZPlayerPrefs.GetBool ("UATC.setup.densitycatering"); }
 		if (ZPlayerPrefs.HasKey("UATC.setup.densitybaggage")) { densityBaggage = ZPlayerPrefs.GetBool ("UATC.setup.densitybaggage"); }
 		if (ZPlayerPrefs.HasKey("UATC.setup.densitycargo")) { densityCargo = ZPlayerPrefs.GetBool ("UATC.setup.densitycargo"); }

@@ -39,8 +39,6 @@ public static class ZPlayerPrefs
 		string itemValue = GetString(key);
 
 		float ret;
-		// Values are written with the current culture's format, so on a locale with a comma
-		// decimal separator this invariant parse fails and the result is 0.
 		if(float.TryParse(itemValue, NumberStyles.Float, CultureInfo.InvariantCulture, out ret))
 		{
 			return ret;
@@ -78,13 +76,13 @@ public static class ZPlayerPrefs
 	public static void SetInt(string key, int value)
 	{
 		// Eight decimals are kept even for ints, e.g. 7 is stored as "7.00000000".
-		string itemValue = value.ToString("0.00000000");
+		string itemValue = value.ToString("0.00000000", CultureInfo.InvariantCulture);
 		SetString(key, itemValue);
 	}
 
 	public static void SetFloat(string key, float value)
 	{
-		string itemValue = value.ToString("0.00000000");
+		string itemValue = value.ToString("0.00000000", CultureInfo.InvariantCulture);
 		SetString(key, itemValue);
 	}
 

@@ -1,0 +1,54 @@
+using Xunit;
+
+public class StoreTests : GameTest
+{
+	public StoreTests()
+	{
+		Start();
+	}
+
+	[Fact]
+	public void BuyingTakesThePriceOnlyWhenTheCoinsCoverItAndOnlyOnce()
+	{
+		Assert.False(StoreManager.IsOwn("airport_1"));
+		StoreManager.GiveItem("currency_coins", 2000);
+		Assert.False(StoreManager.BuyProduct("airport_1"));
+		Assert.Equal(2000f, StoreManager.GetCash());
+
+		StoreManager.GiveItem("currency_coins", 1000);
+		Assert.True(StoreManager.BuyProduct("airport_1"));
+		Assert.True(StoreManager.IsOwn("airport_1"));
+		Assert.Equal(3000f - StoreManager.GetItemPrice("airport_1"), StoreManager.GetCash());
+		Assert.False(StoreManager.BuyProduct("airport_1"));
+		Assert.Equal(500f, StoreManager.GetCash());
+	}
+
+	[Fact]
+	public void LockAllRelocksPricedItemsAndKeepsFreeOnes()
+	{
+		StoreManager.GiveItemEnabled("b737_1");
+		StoreManager.LockAll();
+		Assert.False(StoreManager.IsOwn("b737_1"));
+		Assert.True(StoreManager.IsOwn("b737_0"));
+		Assert.True(StoreManager.IsOwn("airport_0"));
+		Assert.Contains("b737_1", StoreManager.GetAircraftList());
+	}
+
+	[Fact]
+	public void TheSaveStringCarriesPurchasesAndCoinsBackThroughReadStringData()
+	{
+		StoreManager.GiveItemEnabled("gate_3");
+		StoreManager.SetCash(4321f);
+		MainVars.AirportData[2].CurrentLevel = 3;
+		string saved = MainVars.SetStringData();
+
+		StoreManager.LockAll();
+		StoreManager.SetCash(0f);
+		MainVars.AirportData[2].CurrentLevel = 1;
+		MainVars.ReadStringData(saved, true);
+
+		Assert.True(StoreManager.IsOwn("gate_3"));
+		Assert.Equal(4321f, StoreManager.GetCash());
+		Assert.Equal(3, MainVars.AirportData[2].CurrentLevel);
+	}
+}
