@@ -150,7 +150,11 @@ namespace UnityEngine
 		}
 	}
 
-	public partial class AudioClip : Object { }
+	public partial class AudioClip : Object
+	{
+		/// <summary>Length in seconds; the host sets it when it makes the clip.</summary>
+		public float length { get; set; }
+	}
 
 	public partial class Material : Object
 	{
@@ -158,7 +162,13 @@ namespace UnityEngine
 		public Texture mainTexture;
 		public readonly Dictionary<string, object> properties = new Dictionary<string, object>();
 		public Material() { }
-		public Material(Material source) { name = source.name; color = source.color; mainTexture = source.mainTexture; }
+		public Material(Material source)
+		{
+			name = source.name;
+			color = source.color;
+			mainTexture = source.mainTexture;
+			foreach (var p in source.properties) properties[p.Key] = p.Value;
+		}
 		public void SetTexture(string property, Texture value) { properties[property] = value; }
 		public void SetColor(string property, Color value) { properties[property] = value; }
 		public void SetFloat(string property, float value) { properties[property] = value; }
