@@ -22,6 +22,14 @@ public static class Program
 		Host.Run(0.5f);
 		Console.WriteLine("[shown] loading " + intro.loadingBar.loadingText.text);
 		Console.WriteLine("[scene] intro_message asked for " + (next ?? "nothing"));
-		return next == "main_menu" ? 0 : 1;
+		if (next != "main_menu") return 1;
+
+		MainMenuControl menu = Scenes.MainMenu();
+		Host.Run(2f);
+		Console.WriteLine("[shown] main menu, coins " + StoreManager.GetCash().ToString("0") + "; the player presses Play");
+		menu.PlayClick();
+		next = Host.RunUntilSceneLoad(5f);
+		Console.WriteLine("[scene] main_menu asked for " + (next ?? "nothing"));
+		return next == "AirportSelect" ? 0 : 1;
 	}
 }

@@ -17,4 +17,15 @@ public static class Scenes
 		intro.loadingBar = Host.Loading();
 		return intro;
 	}
+
+	/// <summary>main_menu: the menu controller with its fade, loading bar and corrupted-data window.</summary>
+	public static MainMenuControl MainMenu()
+	{
+		Host.NewScene();
+		MainMenuControl menu = Host.Add<MainMenuControl>("MainMenu");
+		menu.fadeControl = Host.Fade();
+		menu.loadingBar = Host.Loading();
+		menu.corruptedWnd = Host.Window<CorruptedWindow>("CorruptedWindow");
+		return menu;
+	}
 }
