@@ -26,7 +26,7 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.UI
 {
-	public partial class Graphic : Behaviour
+	public partial class Graphic : MonoBehaviour
 	{
 		public Color color = Color.white;
 		public RectTransform rectTransform { get { return (RectTransform)transform; } }
@@ -49,7 +49,7 @@ namespace UnityEngine.UI
 		public Texture texture;
 	}
 
-	public partial class Selectable : Behaviour
+	public partial class Selectable : MonoBehaviour
 	{
 		public bool interactable = true;
 	}
@@ -59,7 +59,7 @@ namespace UnityEngine.UI
 		public Events.UnityEvent onClick = new Events.UnityEvent();
 	}
 
-	public partial class ScrollRect : Behaviour
+	public partial class ScrollRect : MonoBehaviour
 	{
 		public RectTransform content;
 		public float verticalNormalizedPosition = 1f;
