@@ -3,7 +3,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public static class Scenes
+public static partial class Scenes
 {
 	/// <summary>intro_message: the dedication image with its click sound, the fade and the loading bar.</summary>
 	public static IntroMessage Intro()
