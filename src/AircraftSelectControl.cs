@@ -289,7 +289,10 @@ public class AircraftSelectControl : MonoBehaviour
     public void AircraftTypeSet(bool isLegacy)
     {
         if (isDetailedAircraft != isLegacy)
+        {
+            MainVars.AirportData[MainVars.CurrentAirport].aircraftType = isLegacy ? 1 : 0;
             AircraftLoad(isLegacy, true);
+        }
     }
 
     public void AircraftSelect(int itemIndex)
