@@ -18,6 +18,9 @@ public abstract class GameTest : IDisposable
 		MainVars.started = false;
 		MainVars.isCorrupted = false;
 		MainVars.AchievementList = null;
+		MainVars.lngCode = 0;
+		MainVars.CurrentAirport = MainVars.SavedAirport = 0;
+		GooglePlayGames.PlayGamesPlatform.Instance.SignOut();
 		Host.NewScene();
 	}
 
