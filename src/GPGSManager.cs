@@ -290,7 +290,7 @@ public static class GPGSManager
 			// The data is framed with UAT1 at both ends; GC_BinaryReadedCallback rejects blocks
 			// without both markers. Example: "abc" becomes "UAT1abcUAT1", 11 bytes.
 			string controlData = "UAT1" + saveData + "UAT1";
-			byte[] myData = Encoding.ASCII.GetBytes( controlData );
+			byte[] myData = Encoding.UTF8.GetBytes( controlData );
 
 			ISavedGameClient savedClient = PlayGamesPlatform.Instance.SavedGame;
 			SavedGameMetadataUpdate updatedMetadata = new SavedGameMetadataUpdate.Builder().WithUpdatedPlayedTime( modifiedTime ).WithUpdatedDescription( "DorteVan Studios" ).Build();
@@ -356,7 +356,7 @@ public static class GPGSManager
 	{
 		if( status == SavedGameRequestStatus.Success )
 		{
-			string newData = Encoding.ASCII.GetString( readedData );
+			string newData = Encoding.UTF8.GetString( readedData );
 			// Must be over eight characters to hold both four-character markers plus at least one
 			// data character.
 			if( newData.Length > 8 )

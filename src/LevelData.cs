@@ -302,8 +302,8 @@ public class LevelData
 							{
 								achValue = 100;
 							}
-							// Always unlock
-							achievementList[i].completed |= ( achValue < 100 );
+							// Completed only once it reaches 100
+							achievementList[i].completed |= ( achValue >= 100 );
 							// Update achievement
 							GPGSManager.SetAchievementValue( cachedID, achValue );
 							break;
