@@ -15,31 +15,25 @@ namespace GooglePlayGames
 	{
 		static PlayGamesPlatform instance;
 		static PlayGamesClientConfiguration configuration;
-		readonly ISavedGameClient savedGames;
-
-		PlayGamesPlatform(PlayGamesClientConfiguration config)
-		{
-			if (config != null && config.savedGamesEnabled) savedGames = new SavedGameStore();
-		}
+		static readonly ISavedGameClient savedGames = new SavedGameStore();
 
 		public static bool DebugLogEnabled { get; set; }
 
-		/// <summary>Takes effect only before the platform is first made (Instance or Activate).</summary>
 		public static void InitializeInstance(PlayGamesClientConfiguration config)
 		{
-			if (instance == null) configuration = config;
+			configuration = config;
 		}
 
 		public static PlayGamesPlatform Instance
 		{
-			get { return instance ?? (instance = new PlayGamesPlatform(configuration)); }
+			get { return instance ?? (instance = new PlayGamesPlatform()); }
 		}
 
 		/// <summary>Makes this the platform behind Social (there is only the one here).</summary>
 		public static PlayGamesPlatform Activate() { return Instance; }
 
 		/// <summary>The saved-game client; null unless the configuration enabled saved games.</summary>
-		public ISavedGameClient SavedGame { get { return savedGames; } }
+		public ISavedGameClient SavedGame { get { return configuration != null && configuration.savedGamesEnabled ? savedGames : null; } }
 
 		public void SignOut() { Social.SignOut(); }
 

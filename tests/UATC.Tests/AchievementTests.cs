@@ -8,12 +8,6 @@ public class AchievementTests : GameTest
 	public AchievementTests()
 	{
 		Start();
-		// Sign-in and the service's records outlive a test in this process; each test starts
-		// signed out with none.
-		PlayGamesPlatform.Instance.SignOut();
-		Social.achievements.Clear();
-		Social.reportedScores.Clear();
-		Social.shownUI.Clear();
 	}
 
 	[Fact]
@@ -60,11 +54,5 @@ public class AchievementTests : GameTest
 		Assert.Equal(new[] { "leaderboard LEADERBOARD_ID_2" }, Social.shownUI);
 		level.SaveLevel();
 		Assert.Equal(("LEADERBOARD_ID_2", 2L), Assert.Single(Social.reportedScores));
-	}
-
-	public override void Dispose()
-	{
-		PlayGamesPlatform.Instance.SignOut();
-		base.Dispose();
 	}
 }

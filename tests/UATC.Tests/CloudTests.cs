@@ -13,11 +13,6 @@ public class CloudTests : GameTest
 	public CloudTests()
 	{
 		Start();
-		// Sign-in and the cloud outlive a test in this process; each test starts signed out with an
-		// empty cloud.
-		PlayGamesPlatform.Instance.SignOut();
-		SavedGameStore.snapshots.Clear();
-		Social.achievements.Clear();
 	}
 
 	/// <summary>Another install of the game: empty PlayerPrefs, signed out; the cloud stays.</summary>

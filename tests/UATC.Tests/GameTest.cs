@@ -20,7 +20,12 @@ public abstract class GameTest : IDisposable
 		MainVars.AchievementList = null;
 		MainVars.lngCode = 0;
 		MainVars.CurrentAirport = MainVars.SavedAirport = 0;
+		// Sign-in, the service's records and the cloud outlive a test in this process.
 		GooglePlayGames.PlayGamesPlatform.Instance.SignOut();
+		GooglePlayGames.BasicApi.SavedGame.SavedGameStore.snapshots.Clear();
+		Social.achievements.Clear();
+		Social.reportedScores.Clear();
+		Social.shownUI.Clear();
 		Host.NewScene();
 	}
 
