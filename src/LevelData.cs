@@ -49,6 +49,7 @@ public class LevelData
 		LevelAircraft = 0;
 		CurrentAircraft = 0;
 		CurrentMissed = 0;
+		TotalNoMissed = 0;
 		MaxAircraft = CurrentLevel * 3;
 		MaxMissed = 7 - CurrentLevel;
 		if( MaxMissed < 1 )

@@ -50,14 +50,13 @@ public class VoicesWindow : MonoBehaviour
     }
 
     /// <summary>
-    /// Close button: saves the choice (UATC.setup.voices) and releases the screen. Input stays
-    /// locked until the fade-in ends.
+    /// Close button: releases the screen; the choice is saved with the other settings by
+    /// SetupControl.PrevScreen (UATC.setup.voices). Input stays locked until the fade-in ends.
     /// </summary>
     public void WindowClose()
     {
         if (!isOpened) return;
         isOpened = false;
-        MainVars.SaveVars(false);
         MainVars.WindowLocked = false;
         MainVars.InputLocked = false;
         if (windowObject != null) windowObject.SetActive(false);
@@ -79,24 +78,10 @@ public class VoicesWindow : MonoBehaviour
 
         for (int i = 0; i < TTSVoice.voiceTable.Length; i++)
         {
-            int index = i;
             GameObject item = Instantiate(voiceListField, voicePanelForm);
             item.SetActive(true);
             voiceList.Add(item.GetComponent<VoiceItemControl>());
-            voiceList[i].SetControl(index, () => ItemChanged(index));
+            voiceList[i].SetControl(i, null);
         }
-    }
-
-    /// <summary>
-    /// At least one voice stays in use: unticking the last one ticks it again.
-    /// </summary>
-    void ItemChanged(int index)
-    {
-        for (int i = 0; i < TTSVoice.voiceTable.Length; i++)
-        {
-            if (TTSVoice.voiceTable[i].voiceUsed) return;
-        }
-        TTSVoice.voiceTable[index].voiceUsed = true;
-        voiceList[index].SetControl(index, () => ItemChanged(index));
     }
 }
