@@ -3,7 +3,7 @@ using UnityEngine;
 public class BlinkObject : MonoBehaviour
 {
     public float blinkTime = 0.3f;
-    readonly GameObject blinkObject;
+    public GameObject blinkObject;
     private float tBlink;
 
     void Update()

@@ -73,9 +73,7 @@ public class ResourceData : MonoBehaviour {
     }
 
     public static Vector2 GetPeopleCloth() {
-        // Random.Range with ints excludes the upper bound, so only indices 0 to 8 are picked here
-        // and case 9 is reached only through direct calls.
-        return GetPeopleCloth(UnityEngine.Random.Range(0, 9));
+        return GetPeopleCloth(UnityEngine.Random.Range(0, 10));
     }
 
     /// <summary>

@@ -107,10 +107,8 @@ public class RoadControl : MonoBehaviour
         if (trackPoints.Length > 0)
         {
             int i = carList.Count;
-            // The integer Range excludes its upper bound, so this can return Length; that value is
-            // clamped to the last entry, which is therefore picked twice as often.
-            int c = UnityEngine.Random.Range(0, carObjects.Length + 1);
-            int p = UnityEngine.Random.Range(0, trackPoints.Length + 1);
+            int c = UnityEngine.Random.Range(0, carObjects.Length);
+            int p = UnityEngine.Random.Range(0, trackPoints.Length);
             if (c >= carObjects.Length)
                 c = carObjects.Length - 1;
             if (p >= trackPoints.Length)

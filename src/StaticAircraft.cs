@@ -29,9 +29,7 @@ public class StaticAircraftData {
 
     public void TextureSet() {
         for (int i = 0; i < matList.Length; i++) {
-            // The pool is refilled whenever fewer than two textures are left. That means the final
-            // option is never drawn before a reset.
-            if (txtList.Count < 2) {
+            if (txtList.Count == 0) {
                 RebuildTextures();
             }
 
