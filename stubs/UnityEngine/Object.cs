@@ -21,6 +21,15 @@ namespace UnityEngine
 		internal bool destroyed;
 
 		public static implicit operator bool(Object o) { return !ReferenceEquals(o, null) && !o.destroyed; }
+		// As in Unity, a destroyed object compares equal to null.
+		public static bool operator ==(Object a, Object b)
+		{
+			if (!a || !b) return !a && !b;
+			return ReferenceEquals(a, b);
+		}
+		public static bool operator !=(Object a, Object b) { return !(a == b); }
+		public override bool Equals(object o) { return ReferenceEquals(this, o); }
+		public override int GetHashCode() { return base.GetHashCode(); }
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, parent); }
