@@ -1,0 +1,734 @@
+// A minimal airport scene (Airport<NN>), built as the engine would load it: the AirportControl
+// with its windows and buttons, one runway with both landing directions, the taxiways and the
+// departure routes as AirportWaypoints, two gates with marshaller and jet bridge, the cameras,
+// the sky and weather, and the prefabs the game loads (livery list, aircraft model, tug,
+// marshaller, reflection list). Only the objects and fields that the game's code reaches.
+//
+// Use: call GameTest.Start() (MainVars.ReadVars) first, then AirportScene.Build(). Inspector
+// values may be changed on the returned objects before the first frame (AirportControl.Start
+// runs then). The session starts after the three-second warm-up; RunUntil runs frames until a
+// condition holds. Aircraft are found with Aircraft(), selected like a tap on their flight board
+// row with Select(), and commanded through the menu buttons with Command(aircraft, index).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class AirportScene
+{
+	/// <summary>Landing directions: runway 0 lands eastbound ("09"), runway 1 westbound ("27").</summary>
+	public static readonly string[] RunwayNames = { "09", "27" };
+
+	public AirportControl Airport;
+	/// <summary>Gate 0 is "gate_1" (free, so owned); gate 1 is "gate_3" (for sale).</summary>
+	public GateControl[] Gates;
+	/// <summary>The seven aircraft commands; SetClick(i) is what button i calls (MenuClick(i)).</summary>
+	public ControlMenu Menu;
+	/// <summary>View, binoculars, speed, follow, tower, internal, radar.</summary>
+	public ControlButton[] Keys;
+	public ControlButton ClockButton;
+	public ControlButton PauseButton;
+	public FlightBoard Board;
+	public RadarControlWindow Radar;
+	public TimeWindow Timetable;
+	public TitleBar Title;
+	public VoiceControl Voice;
+	public MoreGatesWindow MoreGates;
+	public LevelPass LevelPass;
+	public FadeText Message;
+	public PurchaseWindow Purchase;
+	public PauseWindow Pause;
+	public PromoWindow Promo;
+	public TryAgainWindow TryAgain;
+	public GateBuyWindow GateBuy;
+	public DayControl Day;
+	public TOD_Sky Sky;
+	public RainVars Rain;
+	public Animator RainAnimator;
+	public Camera Camera;
+	/// <summary>The approach start points, StartPoint[runway].</summary>
+	public AirportWaypoint[] Approach;
+	/// <summary>The two branches of the taxi-in VIASELECT, picked by the gate picker's route buttons.</summary>
+	public AirportWaypoint[] ViaPoints;
+	/// <summary>The aircraft model every livery of the list uses.</summary>
+	public GameObject AircraftPrefab;
+
+	Transform root;
+
+	public static AirportScene Build()
+	{
+		Host.NewScene();
+		AirportScene s = new AirportScene();
+		s.BuildScene();
+		return s;
+	}
+
+	// ------------------------------------------------------------------------------------------
+	// Driving the session, as the player would
+
+	/// <summary>Runs frames of dt until cond holds; false if seconds of game time pass first.</summary>
+	public static bool RunUntil(Func<bool> cond, float seconds, float dt = Host.FrameTime)
+	{
+		for (float t = 0; t < seconds; t += dt)
+		{
+			if (cond()) return true;
+			Host.Frame(dt);
+		}
+		return cond();
+	}
+
+	/// <summary>The aircraft in the scene (parked, flying and taxiing), in creation order.</summary>
+	public List<AircraftControl> Aircraft()
+	{
+		var list = new List<AircraftControl>();
+		foreach (GameObject go in Engine.RootObjects)
+		{
+			AircraftControl a = go.GetComponent<AircraftControl>();
+			if (a != null) list.Add(a);
+		}
+		return list;
+	}
+
+	/// <summary>The flight board rows, in the order shown.</summary>
+	public List<FlightBoardItem> Rows()
+	{
+		var list = new List<FlightBoardItem>();
+		foreach (Transform t in Board.dataPos)
+		{
+			FlightBoardItem item = t.GetComponent<FlightBoardItem>();
+			if (item != null) list.Add(item);
+		}
+		return list;
+	}
+
+	/// <summary>The board row of an aircraft (the board shows "HHH" flights as "N").</summary>
+	public FlightBoardItem Row(AircraftControl acf)
+	{
+		string shown = acf.flightCode.StartsWith("HHH") ? "N" + acf.flightCode.Substring(3) : acf.flightCode;
+		return Rows().FirstOrDefault(r => r.transform.Find("Flight").GetComponent<Text>().text == shown);
+	}
+
+	/// <summary>Taps the aircraft's board row, then runs the frame after which menu commands act on it.</summary>
+	public void Select(AircraftControl acf)
+	{
+		Row(acf).Clicked();
+		Host.Frame();
+	}
+
+	/// <summary>Selects the aircraft and presses menu button index (AirportControl.MenuClick).</summary>
+	public void Command(AircraftControl acf, int index)
+	{
+		Select(acf);
+		Menu.SetClick(index);
+	}
+
+	/// <summary>The radar's gate buttons, one per gate, in gate order.</summary>
+	public RadarGate[] GateButtons()
+	{
+		return Radar.gatesFolder.GetComponentsInChildren<RadarGate>();
+	}
+
+	/// <summary>The radar's route buttons (gate picker) or runway track buttons, in order.</summary>
+	public RadarButton[] TrackButtons()
+	{
+		return Radar.gatesFolder.GetComponentsInChildren<RadarButton>();
+	}
+
+	/// <summary>Which icon a radar gate button shows: 0 not allowed, 1 allowed, 2 for sale, -1 none.</summary>
+	public static int GateFlag(RadarGate gate)
+	{
+		for (int i = 0; i < gate.stateIcons.Length; i++)
+			if (gate.stateIcons[i].activeSelf) return i;
+		return -1;
+	}
+
+	// ------------------------------------------------------------------------------------------
+	// The scene
+
+	void BuildScene()
+	{
+		root = Host.Obj("Airport").transform;
+		Airport = root.gameObject.AddComponent<AirportControl>();
+		AirportControl apt = Airport;
+
+		BuildCamera();
+		BuildWeather();
+		Approach = BuildRoutes(out AirportWaypoint gateSelect, out AirportWaypoint[] taxiOut);
+		BuildGates(gateSelect, taxiOut);
+		BuildWindows();
+		BuildPrefabs();
+
+		apt.StartPoint = Approach;
+		apt.rwyList = RunwayNames;
+		apt.weather = Day;
+		apt.rainVars = Rain;
+		apt.rainAnimator = RainAnimator;
+		// A small airport: the two parked aircraft and one arrival at a time, which reaches its
+		// gate about three minutes after it appears on the approach.
+		apt.maxAircraftCount = 3;
+		apt.arrivalTime = 180f;
+		// The gates each level needs, by level (the last row not above the level counts).
+		apt.gateTable = new[]
+		{
+			new AirportControl.GateTable { Level = 1, Gates = 1 },
+			new AirportControl.GateTable { Level = 3, Gates = 2 },
+		};
+	}
+
+	void BuildCamera()
+	{
+		GameObject cam = Host.Obj("Main Camera");
+		cam.tag = "MainCamera";
+		Camera = cam.AddComponent<Camera>();
+		cam.AddComponent<SmoothLookAt>();
+		cam.AddComponent<SmoothFollow>();
+
+		// The tower view; a plot named "null" has no title.
+		AirportCameras cams = Host.Add<AirportCameras>("Cameras", root);
+		GameObject tower = Host.Obj("null", cams.transform);
+		tower.transform.position = new Vector3(0f, 40f, 500f);
+		tower.AddComponent<CameraPlot>();
+		Airport.camObjects = cams;
+
+		Airport.camLabel = Label("CameraLabel", root);
+		Airport.camInterior = Host.Add<WindowView>("WindowView", root);
+		Airport.binocularMask = Host.Obj("BinocularMask", root);
+		Airport.binocularMask.SetActive(false);
+	}
+
+	void BuildWeather()
+	{
+		// Time of Day: the day lasts six hours of play, so the timetable's 900 clock units per
+		// hour are seconds, as the gate service times that come from it are.
+		GameObject sky = Host.Obj("Sky", root);
+		Sky = sky.AddComponent<TOD_Sky>();
+		TOD_Time time = sky.AddComponent<TOD_Time>();
+		time.DayLengthInMinutes = 360f;
+		TOD_Animation anim = sky.AddComponent<TOD_Animation>();
+
+		Day = Host.Add<DayControl>("Weather", root);
+		Day.dayManager = Sky;
+		Day.dayTime = time;
+		Day.dayAnim = anim;
+		Day.hourText = Host.Add<Text>("Hour", root);
+		Day.lightList = new GameObject[0];
+		Day.invertLightList = new GameObject[0];
+
+		Rain = Host.Add<RainVars>("Rain", root);
+		Rain.weatherData = Day;
+		Rain.rainParticles = Host.Obj("RainParticles", Rain.transform);
+		Rain.rainShape = Host.Add<ParticleSystem>("RainShape", Rain.rainParticles.transform);
+		Rain.snowShape = Host.Add<ParticleSystem>("SnowShape", Rain.rainParticles.transform);
+		Day.rainVars = Rain;
+		RainAnimator = Rain.gameObject.AddComponent<Animator>();
+
+		GameObject reflections = new GameObject("MaterialReflectionList");
+		reflections.AddComponent<MaterialList>();
+		Resources.Register("Airports/Lights/MaterialReflection" + Day.materialListID, reflections);
+	}
+
+	// ------------------------------------------------------------------------------------------
+	// Routes. The runway runs along x at z = 0 from -600 to 600; taxiways and gates lie north of
+	// it (+z). Heights are above the airport's ground (y = 0).
+
+	AirportWaypoint Point(string name, float x, float y, float z, float speed, string function = "")
+	{
+		AirportWaypoint p = Host.Add<AirportWaypoint>(name, routes);
+		p.transform.position = new Vector3(x, y, z);
+		p.Speed = speed;
+		p.pointFunction = function;
+		p.Next = new AirportWaypoint[0];
+		return p;
+	}
+
+	static void Link(AirportWaypoint from, params AirportWaypoint[] next)
+	{
+		from.Next = next;
+	}
+
+	Transform routes;
+
+	/// <summary>Approach, landing, exit and taxi-in for both directions; returns the start points.</summary>
+	AirportWaypoint[] BuildRoutes(out AirportWaypoint gateSelect, out AirportWaypoint[] taxiOut)
+	{
+		routes = Host.Obj("Waypoints", root).transform;
+		var start = new AirportWaypoint[2];
+		// Both landing directions meet at the runway's middle exit.
+		AirportWaypoint exit = Point("Exit", 0f, 0f, 0f, 10f, "EXIT");
+		exit.onRunway = true;
+		for (int rwy = 0; rwy < 2; rwy++)
+		{
+			float side = rwy == 0 ? -1f : 1f;   // where the aircraft come from
+			AirportWaypoint app = Point("Approach" + rwy, side * 2000f, 100f, 0f, 70f);
+			app.canView = true;
+			AirportWaypoint missed = Point("Missed" + rwy, side * 1200f, 50f, 0f, 65f, "MISSED");
+			AirportWaypoint goAround = Point("GoAround" + rwy, -side * 600f, 250f, 0f, 80f);
+			AirportWaypoint goAroundEnd = Point("GoAroundEnd" + rwy, -side * 3000f, 600f, 0f, 90f, "END");
+			AirportWaypoint touchdown = Point("Touchdown" + rwy, side * 550f, 0f, 0f, 55f);
+			touchdown.onRunway = true;
+			Link(app, missed);
+			Link(missed, goAround, touchdown);
+			Link(goAround, goAroundEnd);
+			Link(touchdown, exit);
+			start[rwy] = app;
+		}
+
+		AirportWaypoint onTaxi = Point("RunwayExit", 0f, 0f, 60f, 8f, "ONTAXI");
+		onTaxi.canGate = true;
+		onTaxi.canWait = true;
+		AirportWaypoint gateWait = Point("GateWait", 0f, 0f, 120f, 6f, "GATEWAIT");
+		gateWait.canGate = true;
+		gateWait.canWait = true;
+		AirportWaypoint viaSelect = Point("ViaSelect", 0f, 0f, 160f, 6f, "VIASELECT");
+		viaSelect.canWait = true;
+		ViaPoints = new[] { Point("ViaWest", -60f, 0f, 200f, 6f), Point("ViaEast", 60f, 0f, 200f, 6f) };
+		gateSelect = Point("GateSelect", 0f, 0f, 240f, 5f, "GATESELECT");
+		gateSelect.canWait = true;
+		Link(exit, onTaxi);
+		Link(onTaxi, gateWait);
+		Link(gateWait, viaSelect);
+		Link(viaSelect, ViaPoints);
+		foreach (AirportWaypoint via in ViaPoints) { via.canWait = true; Link(via, gateSelect); }
+
+		// Taxi-out: from the gates west along z = 300, south to the runway select point, then to
+		// the holding point of the active direction, line-up, take-off roll and climb.
+		AirportWaypoint west = Point("TaxiWest", -450f, 0f, 300f, 12f);
+		AirportWaypoint south = Point("TaxiSouth", -450f, 0f, 60f, 10f, "RWYSELECT");
+		west.canWait = true;
+		south.canWait = true;
+		Link(west, south);
+		var holdFor = new AirportWaypoint[2];
+		for (int rwy = 0; rwy < 2; rwy++)
+		{
+			float side = rwy == 0 ? -1f : 1f;   // the runway end the take-off starts from
+			AirportWaypoint hold = Point("Hold" + rwy, side * 600f, 0f, 60f, 4f, "WTAKEOFF");
+			hold.canWait = true;
+			AirportWaypoint lineUp = Point("LineUp" + rwy, side * 600f, 0f, 0f, 3f, "TAKEOFF");
+			lineUp.onRunway = true;
+			AirportWaypoint roll = Point("TakeoffRoll" + rwy, 0f, 0f, 0f, 60f);
+			roll.onRunway = true;
+			AirportWaypoint airborne = Point("Airborne" + rwy, -side * 400f, 30f, 0f, 70f, "ONAIR");
+			AirportWaypoint departure = Point("Departure" + rwy, -side * 3000f, 500f, 0f, 90f, "END");
+			Link(hold, lineUp);
+			Link(lineUp, roll);
+			Link(roll, airborne);
+			Link(airborne, departure);
+			holdFor[rwy] = hold;
+		}
+		// Runway 1's holding point is reached along the parallel taxiway.
+		AirportWaypoint parallel = Point("TaxiParallel", 450f, 0f, 60f, 12f);
+		parallel.canWait = true;
+		Link(parallel, holdFor[1]);
+		Link(south, holdFor[0], parallel);
+		taxiOut = new[] { west };
+		return start;
+	}
+
+	// ------------------------------------------------------------------------------------------
+	// Gates: the stand (start point, GATE point, pushback to the TAXI point), the pad shown while
+	// the gate is for sale, the jet bridge, and the service road the tug comes and goes by.
+
+	void BuildGates(AirportWaypoint gateSelect, AirportWaypoint[] taxiOut)
+	{
+		GateList list = Host.Add<GateList>("Gates", root);
+		string[] stores = { "gate_1", "gate_3" };
+		float[] xs = { -150f, 150f };
+		Gates = new GateControl[2];
+		var leadIns = new AirportWaypoint[2];
+		for (int g = 0; g < 2; g++)
+		{
+			float x = xs[g];
+			GateControl gate = Host.Add<GateControl>("Gate" + (g + 1), list.transform);
+			gate.transform.position = new Vector3(x, 0f, 360f);
+			gate.gateName = (g + 1).ToString();
+			gate.storeName = stores[g];
+			gate.gateType = 0;
+			gate.haveGate = true;
+			gate.rwyOptions = new GateControl.RunwayOptions[0];
+			Host.Obj("Pad", gate.transform);
+			BuildBridge(gate);
+
+			AirportWaypoint leadIn = Point("Gate" + g + "LeadIn", x, 0f, 280f, 4f);
+			AirportWaypoint stand = Point("Gate" + g + "Stand", x, 0f, 320f, 3f);
+			AirportWaypoint stop = Point("Gate" + g + "Stop", x, 0f, 360f, 1f, "GATE");
+			AirportWaypoint push = Point("Gate" + g + "Pushback", x, 0f, 330f, 2f);
+			push.isInverted = true;
+			AirportWaypoint taxi = Point("Gate" + g + "Taxi", x, 0f, 300f, 2f, "TAXI");
+			taxi.isInverted = true;
+			taxi.canWait = true;
+			Link(leadIn, stand);
+			Link(stand, stop);
+			Link(stop, push);
+			Link(push, taxi);
+			Link(taxi, taxiOut[0]);
+			gate.startPoint = stand;
+			leadIns[g] = leadIn;
+
+			// The service road: vehicles enter at trackIn, drive the aircraft's own track (its
+			// "Tracks" child) and leave by trackOut.
+			CarWaypoint roadEnd = Car("Gate" + g + "RoadEnd", gate.transform, x + 60f, 340f, 5f, "END");
+			roadEnd.Next = new CarWaypoint[1];
+			gate.trackOut = Car("Gate" + g + "TrackOut", gate.transform, x + 30f, 400f, 5f);
+			gate.trackOut.Next = new[] { roadEnd };
+			gate.trackIn = Car("Gate" + g + "TrackIn", gate.transform, x + 30f, 420f, 5f, "TRACKIN");
+			gate.trackIn.Next = new CarWaypoint[1];
+			Gates[g] = gate;
+		}
+		Link(gateSelect, leadIns);
+		list.gateList = Gates;
+		Airport.gates = list;
+	}
+
+	static CarWaypoint Car(string name, Transform parent, float x, float z, float speed, string function = "")
+	{
+		CarWaypoint p = Host.Add<CarWaypoint>(name, parent);
+		p.transform.position = new Vector3(x, 0f, z);
+		p.Speed = speed;
+		p.pointFunction = function;
+		return p;
+	}
+
+	/// <summary>A jet bridge west of the stand: its tunnel extends along the bridge's local -Z, here east.</summary>
+	static void BuildBridge(GateControl gate)
+	{
+		GameObject bridge = Host.Obj("Gate", gate.transform);
+		bridge.transform.localPosition = new Vector3(-30f, 0f, 5f);
+		bridge.transform.localEulerAngles = new Vector3(0f, -90f, 0f);
+		GateFinger finger = bridge.AddComponent<GateFinger>();
+		finger.anglePoint = Host.Obj("AnglePoint", bridge.transform).transform;
+		finger.anglePoint.localPosition = new Vector3(0f, 4f, 0f);
+		finger.fixedPoint = Host.Obj("FixedPoint", finger.anglePoint).transform;
+		finger.movePoint = Host.Obj("MovePoint", finger.fixedPoint).transform;
+		finger.movePoint.localPosition = new Vector3(0f, 0f, -10f);
+		finger.headPoint = Host.Obj("HeadPoint", finger.movePoint).transform;
+		finger.headPoint.localPosition = new Vector3(1f, 0f, -5f);
+		finger.endPoint = Host.Obj("EndPoint", finger.headPoint).transform;
+		finger.endPoint.localPosition = new Vector3(0f, 0f, -2f);
+		finger.fixedShadow = Host.Obj("FixedShadow", bridge.transform).transform;
+		finger.moveShadow = Host.Obj("MoveShadow", bridge.transform).transform;
+		finger.headShadow = Host.Obj("HeadShadow", bridge.transform).transform;
+	}
+
+	// ------------------------------------------------------------------------------------------
+	// The controller's windows, buttons, flight board and radar
+
+	static MenuLabel Label(string name, Transform parent)
+	{
+		MenuLabel label = Host.Add<MenuLabel>(name, parent);
+		label.textObject = new[] { label.gameObject.AddComponent<Text>() };
+		return label;
+	}
+
+	/// <summary>A ControlButton with its "Button" child (Button and Image).</summary>
+	static ControlButton Key(string name, Transform parent)
+	{
+		ControlButton key = Host.Add<ControlButton>(name, parent);
+		GameObject button = Host.Obj("Button", key.transform);
+		button.AddComponent<Button>();
+		button.AddComponent<Image>();
+		return key;
+	}
+
+	static T Window<T>(string name, Transform parent) where T : Component
+	{
+		T wnd = Host.Window<T>(name);
+		wnd.transform.SetParent(parent, false);
+		return wnd;
+	}
+
+	void BuildWindows()
+	{
+		Transform ui = Host.Obj("Canvas", root).transform;
+		AirportControl apt = Airport;
+
+		PauseButton = Key("PauseButton", ui);
+		ClockButton = Key("ClockButton", ui);
+		apt.pauseButton = PauseButton;
+		apt.timeButton = ClockButton;
+		string[] keys = { "View", "Binoculars", "Speed", "Follow", "Tower", "Internal", "Radar" };
+		Keys = keys.Select(k => Key(k, ui)).ToArray();
+		apt.controlKeysScript = Keys;
+
+		Menu = Host.Add<ControlMenu>("Menu", ui);
+		Menu.buttons = Enumerable.Range(0, 7).Select(i => Key("Command" + i, Menu.transform)).ToArray();
+		Menu.btnStorm = new GameObject[7];
+		apt.menuVars = Menu;
+
+		TalkButton talk = Host.Add<TalkButton>("Talk", ui);
+		GameObject talkButton = Host.Obj("Button", talk.transform);
+		talkButton.AddComponent<Button>();
+		talkButton.AddComponent<Image>();
+		talk.aptModule = apt;
+		apt.speechControl = talk;
+
+		Voice = Host.Add<VoiceControl>("Voice", ui);
+		Voice.labelBoxes = new[] { Label("Line1", Voice.transform), Label("Line2", Voice.transform) };
+		Voice.mainSource = Voice.gameObject.AddComponent<AudioSource>();
+		Voice.hashSource = Host.Add<AudioSource>("Hash", Voice.transform);
+		Voice.buttonTalk = talk;
+		apt.wndVoice = Voice;
+
+		Title = Host.Add<TitleBar>("TitleBar", ui);
+		Title.levelText = Host.Add<Text>("Level", Title.transform);
+		Title.aircraftText = Host.Add<Text>("Aircraft", Title.transform);
+		Title.missedText = Host.Add<Text>("Missed", Title.transform);
+		Title.cashText = Host.Add<Text>("Cash", Title.transform);
+		Title.levelBar = Host.Add<PercentBar>("LevelBar", Title.transform);
+		apt.titleBar = Title;
+
+		BuildBoard(ui);
+		BuildRadar(ui);
+		BuildTimetable(ui);
+
+		MoreGates = Window<MoreGatesWindow>("MoreGates", ui);
+		MoreGates.numberText = Label("Number", MoreGates.transform);
+		apt.wndNeeded = MoreGates;
+
+		Message = Window<FadeText>("Message", ui);
+		Message.gameObject.AddComponent<Animator>();
+		Message.transform.Find("Window").gameObject.AddComponent<Image>();
+		apt.wndMessage = Message;
+
+		LevelPass = Host.Add<LevelPass>("LevelPass", ui);
+		LevelPass.gameObject.AddComponent<Animator>();
+		LevelPass.levelImage = Host.Add<Image>("Shield", LevelPass.transform);
+		apt.wndLevel = LevelPass;
+
+		FadeControl fade = Host.Fade();
+		apt.fadeControl = fade;
+		apt.loadingBar = Host.Loading();
+
+		Purchase = Window<PurchaseWindow>("Purchase", ui);
+		Purchase.neededText = Host.Add<Text>("Needed", Purchase.transform);
+		apt.wndPurchase = Purchase;
+
+		Pause = Window<PauseWindow>("Pause", ui);
+		Pause.fadeControl = fade;
+		apt.wndPause = Pause;
+
+		Promo = Window<PromoWindow>("Promo", ui);
+		Promo.exitButton = Host.Obj("Exit", Promo.transform);
+		Promo.bannerImageData = Host.Obj("Banner", Promo.transform);
+		Promo.gateImageData = Host.Obj("GateImage", Promo.transform);
+		Promo.bannerImage = Promo.bannerImageData.AddComponent<Image>();
+		Promo.bannerText = Host.Add<Text>("Offer", Promo.transform);
+		Promo.oldPriceText = Host.Add<Text>("OldPrice", Promo.transform);
+		Promo.newPriceText = Host.Add<Text>("NewPrice", Promo.transform);
+		apt.wndPromo = Promo;
+
+		TryAgain = Window<TryAgainWindow>("TryAgain", ui);
+		TryAgain.fadeControl = fade;
+		TryAgain.priceText = Host.Add<Text>("Price", TryAgain.transform);
+		apt.wndTry = TryAgain;
+
+		GateBuy = Window<GateBuyWindow>("GateBuy", ui);
+		GateBuy.titleText = Host.Add<Text>("Title", GateBuy.transform);
+		GateBuy.priceText = Host.Add<Text>("Price", GateBuy.transform);
+		apt.gateBuy = GateBuy;
+	}
+
+	/// <summary>The flight board with its row and title templates (inactive, as prefabs in the scene).</summary>
+	void BuildBoard(Transform ui)
+	{
+		Board = Host.Add<FlightBoard>("FlightBoard", ui);
+		Board.gameObject.AddComponent<ScrollRect>();
+		Board.dataPos = Host.Obj("Content", Board.transform).transform;
+
+		GameObject row = Host.Obj("Row", Board.transform);
+		row.AddComponent<FlightBoardItem>();
+		Host.Add<Text>("Flight", row.transform);
+		Host.Add<Text>("Model", row.transform);
+		Host.Add<Image>("Airline", row.transform);
+		Transform status = Host.Obj("FlightStatus", row.transform).transform;
+		Host.Add<Text>("Text", status);
+		Host.Obj("GreenBkg", status);
+		Host.Obj("YellowBkg", status);
+		Transform flag = Host.Obj("FlightFlag", row.transform).transform;
+		Host.Obj("WhiteBkg", flag);
+		Host.Obj("YellowBkg", flag);
+		Host.Obj("RedBkg", flag);
+		Host.Add<Text>("Text", flag);
+		Host.Obj("Lamps", row.transform);
+		Host.Obj("Select", row.transform);
+		Host.Obj("levelbar_min", Host.Obj("Timer", row.transform).transform);
+		row.SetActive(false);
+		Board.dataField = row;
+
+		FlightBoardTitle title = Host.Add<FlightBoardTitle>("Title", Board.transform);
+		title.titleText = title.gameObject.AddComponent<Text>();
+		title.gameObject.SetActive(false);
+		Board.dataTitle = title.gameObject;
+		Airport.listVars = Board;
+	}
+
+	/// <summary>
+	/// The radar: the map window (a pinchable scroll view), templates for aircraft plots, gate
+	/// buttons and route buttons, the gate picker's two taxi-in routes and one runway track per
+	/// landing direction.
+	/// </summary>
+	void BuildRadar(Transform ui)
+	{
+		Radar = Window<RadarControlWindow>("Radar", ui);
+		GameObject window = Radar.transform.Find("Window").gameObject;
+		window.AddComponent<PinchableScrollRect>();
+		Radar.contentRect = (RectTransform)Host.Obj("Content", window.transform).transform;
+		Radar.mapRect = (RectTransform)Host.Obj("Map", Radar.contentRect).transform;
+		Radar.radarSize = new Vector2(2000f, 1200f);
+		Radar.mapLocation = Radar.mapRect.gameObject.AddComponent<Image>();
+		Radar.trackLocation = Host.Add<Image>("Track", Radar.contentRect);
+		Radar.runwayLocation = Host.Add<Image>("Runway", Radar.contentRect);
+		Radar.transparentSprite = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f), 100f);
+		Radar.aircraftFolder = Host.Obj("Aircraft", Radar.contentRect);
+		Radar.gatesFolder = Host.Obj("Gates", Radar.contentRect);
+		Radar.runwaysFolder = Host.Obj("Runways", Radar.contentRect);
+		Radar.titleObject = Host.Obj("Title", window.transform);
+		Radar.titleText = Radar.titleObject.AddComponent<Text>();
+		Radar.runwayMaps = new[] { string.Empty, string.Empty };
+		Radar.airportTitles = new RadarControlWindow.AirportTitles[0];
+
+		RadarPlot plot = Host.Add<RadarPlot>("Plot", Radar.transform);
+		plot.plotRect = (RectTransform)plot.transform;
+		plot.plotText = Label("Flight", plot.transform);
+		plot.plotObject = Host.Obj("Icon", plot.transform).transform;
+		plot.plotColors = new[] { Color.white, Color.green, Color.yellow, Color.red };
+		plot.plotShapes = Enumerable.Range(0, 8).Select(i => Host.Obj("Shape" + i, plot.transform)).ToArray();
+		plot.gameObject.SetActive(false);
+		Radar.aircraftObject = plot.gameObject;
+
+		RadarGate gate = Host.Add<RadarGate>("Gate", Radar.transform);
+		gate.stateIcons = new[] { Host.Obj("No", gate.transform), Host.Obj("Ok", gate.transform), Host.Obj("ForSale", gate.transform) };
+		gate.gateTitle = Label("Name", gate.transform);
+		gate.gameObject.SetActive(false);
+		Radar.gateObject = gate.gameObject;
+
+		RadarButton button = Host.Add<RadarButton>("Button", Radar.transform);
+		button.buttonTitle = new[] { Label("Line1", button.transform) };
+		button.gameObject.SetActive(false);
+		Radar.button1Object = button.gameObject;
+
+		// The gate picker's taxi-in routes: the VIASELECT branch each one takes.
+		Radar.gateTracks = new[]
+		{
+			new RadarControlWindow.RadarTracks { buttonLine1 = "W", trackValue1 = 0 },
+			new RadarControlWindow.RadarTracks { buttonLine1 = "E", trackValue1 = 1 },
+		};
+		// One runway, one track per landing direction, reached by taxiway A.
+		Radar.runways = new RadarControlWindow.AirportRWY[2];
+		for (int rwy = 0; rwy < 2; rwy++)
+		{
+			Radar.runways[rwy] = new RadarControlWindow.AirportRWY
+			{
+				RWYData = new[] { new RadarControlWindow.RadarTracks { trackID = "A", trackValue1 = 0, trackValue2 = 0, buttonLine1 = "A" } },
+			};
+		}
+		Airport.wndRadarControl = Radar;
+	}
+
+	void BuildTimetable(Transform ui)
+	{
+		Timetable = Window<TimeWindow>("Timetable", ui);
+		Timetable.arrivalRows = Enumerable.Range(0, 9).Select(i => Row(Timetable.transform, "Arrival" + i)).ToArray();
+		Timetable.departureRows = Enumerable.Range(0, 9).Select(i => Row(Timetable.transform, "Departure" + i)).ToArray();
+		Airport.wndTime = Timetable;
+	}
+
+	static TimeWindow.TimeRow Row(Transform parent, string name)
+	{
+		Transform row = Host.Obj(name, parent).transform;
+		return new TimeWindow.TimeRow
+		{
+			icon = Host.Add<Image>("Icon", row),
+			model = Host.Add<Text>("Model", row),
+			flight = Host.Add<Text>("Flight", row),
+			time = Host.Add<Text>("Time", row),
+			airport = Host.Add<Text>("Airport", row),
+			gate = Host.Add<Text>("Gate", row),
+			status = Host.Add<Text>("Status", row),
+		};
+	}
+
+	// ------------------------------------------------------------------------------------------
+	// Prefabs the game loads
+
+	void BuildPrefabs()
+	{
+		// The livery list of the airport's aircraft set: "Liveries" (SceneData) holds one model
+		// with its liveries, "_0" being the free default.
+		LevelData data = MainVars.AirportData[MainVars.CurrentAirport];
+		GameObject list = new GameObject("LiveryList");
+		Transform liveries = Host.Obj("Liveries", list.transform).transform;
+		liveries.gameObject.AddComponent<SceneData>();
+		ModelListData model = Host.Add<ModelListData>("B737", liveries);
+		model.aircraftModel = "BOEING 737-800";
+		model.singleModel = "B737";
+		model.landingType = 0;
+		model.incomeLand = 100f;
+		model.meshPath = "Aircraft/Meshes/";
+		string[][] defs = { new[] { "b737_0", "AAL" }, new[] { "b737_1", "DAL" }, new[] { "b737_2", "UAL" } };
+		foreach (string[] def in defs)
+		{
+			AircraftLiveries livery = Host.Add<AircraftLiveries>(def[0], model.transform);
+			livery.productID = def[0];
+			livery.ICAO = def[1];
+			livery.objectPrefix = "B737";
+			livery.Textures = new AircraftLiveries.Livery[0];
+		}
+		string kind = data.aircraftType == 0 ? "Normal" : "Detailed";
+		Resources.Register("Aircraft/AircraftList/" + kind + "/" + data.aircraftList, list);
+
+		AircraftPrefab = BuildAircraft();
+		Resources.Register(model.meshPath + "B737", AircraftPrefab);
+
+		// The tug: its joint hooks onto the aircraft's tractor joint.
+		GameObject tug = new GameObject("StaffCar");
+		tug.AddComponent<CarControl>();
+		Host.Obj("TractorJoint1", tug.transform).transform.localPosition = new Vector3(0f, 0.5f, 2f);
+		Resources.Register("Aircraft/Staff/Tug", tug);
+
+		// The marshaller who walks out to guide the aircraft in.
+		GameObject finger = new GameObject("Finger");
+		Host.Obj("Object", finger.transform).AddComponent<Animator>();
+		Resources.Register("Characters/Finger", finger);
+	}
+
+	/// <summary>
+	/// The aircraft model, nose along +z: the landing and taxi light illuminations, the stop
+	/// sensors, the main door, the tractor joint and the tug with its track under "Tracks".
+	/// </summary>
+	static GameObject BuildAircraft()
+	{
+		GameObject acf = new GameObject("B737");
+		AircraftControl control = acf.AddComponent<AircraftControl>();
+		control.AircraftName = "B737-800";
+		control.canLand = false;
+		BoxCollider body = acf.AddComponent<BoxCollider>();
+		body.size = new Vector3(36f, 12f, 40f);
+
+		Transform lights = Host.Obj("Lights", acf.transform).transform;
+		Host.Obj("Illumination", Host.Obj("Landing Lights", lights).transform);
+		Host.Obj("Illumination", Host.Obj("Taxi Lights", lights).transform);
+
+		Transform sensors = Host.Obj("StopSensors", acf.transform).transform;
+		string[] names = { "SensorFront", "SensorRear", "SensorLeft", "SensorRight", "SensorFrontRight", "SensorRearRight", "SensorFrontLeft", "SensorRearLeft" };
+		Vector3[] at = { new Vector3(0, 0, 20), new Vector3(0, 0, -20), new Vector3(-17, 0, 0), new Vector3(17, 0, 0), new Vector3(17, 0, 15), new Vector3(17, 0, -15), new Vector3(-17, 0, 15), new Vector3(-17, 0, -15) };
+		for (int i = 0; i < names.Length; i++) Host.Obj(names[i], sensors).transform.localPosition = at[i];
+
+		Host.Obj("MainDoor", Host.Obj("DoorPoints", acf.transform).transform).transform.localPosition = new Vector3(-2f, 3f, 12f);
+		Host.Obj("TractorJoint1", acf.transform).transform.localPosition = new Vector3(0f, 0.5f, 18f);
+
+		// The tug drives in to the nose (TUG) and, let go after pushback, out by the gate's road.
+		Transform tracks = Host.Obj("Tracks", acf.transform).transform;
+		AircraftStaff tug = Host.Add<AircraftStaff>("Tug", tracks);
+		tug.mainPath = "Aircraft/Staff/Tug";
+		tug.randomPath = new string[0];
+		CarWaypoint approach = Car("TugApproach", tracks, 0f, 40f, 4f);
+		CarWaypoint hook = Car("TugHook", tracks, 0f, 21f, 2f, "TUG");
+		CarWaypoint leave = Car("TugLeave", tracks, 20f, 30f, 4f, "TRACKOUT");
+		approach.Next = new[] { hook };
+		hook.Next = new[] { leave };
+		leave.Next = new CarWaypoint[1];
+		tug.startWaypoint = new[] { approach };
+		return acf;
+	}
+}
