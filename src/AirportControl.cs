@@ -715,9 +715,9 @@ public class AirportControl : MonoBehaviour {
 								acfData[i].agentIndex = gates.gateList[acfData[i].currentGate].agentIndex;
 								break;
 							case 6: // Pushback wait
-								// listIndex may be -1 here when the aircraft is not in the shown
-								// list.
-								listVars.SetTimer(listIndex, acfData[i].aircraftStatus, acfData[i].serviceTime, acfData[i].serviceMaxTime); 
+								if(listIndex >= 0) {
+									listVars.SetTimer(listIndex, acfData[i].aircraftStatus, acfData[i].serviceTime, acfData[i].serviceMaxTime); 
+								}
 								wndVoice.PlayMessage(acfData[i].pilotVoice, airportName, MainVars.AirportData[MainVars.CurrentAirport].agentList[acfData[i].agentIndex].agentName, weather.dayManager.Cycle.Hour, acfData[i].flightCode, acfData[i].landingType==3, LangData.GetStringSpeech("atc_req_pb_speech"), string.Empty, gates.gateList[acfData[i].currentGate].gateName, string.Empty, MainVars.AirportData[MainVars.CurrentAirport].agentList[acfData[i].agentIndex].agentName + " " + acfData[i].flightCode, LangData.GetStringText("atc_req_pb_text") + " " + gates.gateList[acfData[i].currentGate].gateName, false, false, true);
 								break;
 							case 7: // Pushback ongoing
@@ -3264,6 +3264,9 @@ public class AirportControl : MonoBehaviour {
 
 			FullWindowOff(true, true);
 			acfData[flightIndex].SetGate(gateNum, true);
+			if(via >= 0) {
+				acfData[flightIndex].currentVia = via;
+			}
 
 			if(p >= 0) {
 				listVars.SetFlightFlag(p, acfData[flightIndex].aircraftStatus, acfData[flightIndex].canLand || acfData[flightIndex].collapsed > 0, acfData[flightIndex].gateName, acfData[flightIndex].runwayDest, acfData[flightIndex].runwayCross);

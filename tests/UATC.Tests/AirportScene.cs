@@ -78,6 +78,12 @@ public class AirportScene
 		return cond();
 	}
 
+	/// <summary>Runs frames of dt for seconds of game time.</summary>
+	public static void Run(float seconds, float dt)
+	{
+		for (float t = 0; t < seconds; t += dt) Host.Frame(dt);
+	}
+
 	/// <summary>The aircraft in the scene (parked, flying and taxiing), in creation order.</summary>
 	public List<AircraftControl> Aircraft()
 	{
