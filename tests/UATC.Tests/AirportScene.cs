@@ -160,7 +160,7 @@ public class AirportScene
 
 		BuildCamera();
 		BuildWeather();
-		Approach = BuildRoutes(out AirportWaypoint gateSelect, out AirportWaypoint[] taxiOut);
+		Approach = BuildRoutes(out AirportWaypoint gateSelect, out AirportWaypoint taxiOut);
 		BuildGates(gateSelect, taxiOut);
 		BuildWindows();
 		BuildPrefabs();
@@ -226,7 +226,6 @@ public class AirportScene
 		Rain.rainParticles = Host.Obj("RainParticles", Rain.transform);
 		Rain.rainShape = Host.Add<ParticleSystem>("RainShape", Rain.rainParticles.transform);
 		Rain.snowShape = Host.Add<ParticleSystem>("SnowShape", Rain.rainParticles.transform);
-		Day.rainVars = Rain;
 		RainAnimator = Rain.gameObject.AddComponent<Animator>();
 
 		GameObject reflections = new GameObject("MaterialReflectionList");
@@ -255,8 +254,11 @@ public class AirportScene
 
 	Transform routes;
 
-	/// <summary>Approach, landing, exit and taxi-in for both directions; returns the start points.</summary>
-	AirportWaypoint[] BuildRoutes(out AirportWaypoint gateSelect, out AirportWaypoint[] taxiOut)
+	/// <summary>
+	/// Approach (with go-around), landing and exit for both directions, the taxi-in to the gate
+	/// select point and the taxi-out from the gates; returns the approach start points.
+	/// </summary>
+	AirportWaypoint[] BuildRoutes(out AirportWaypoint gateSelect, out AirportWaypoint taxiOut)
 	{
 		routes = Host.Obj("Waypoints", root).transform;
 		var start = new AirportWaypoint[2];
@@ -267,7 +269,6 @@ public class AirportScene
 		{
 			float side = rwy == 0 ? -1f : 1f;   // where the aircraft come from
 			AirportWaypoint app = Point("Approach" + rwy, side * 2000f, 100f, 0f, 70f);
-			app.canView = true;
 			AirportWaypoint missed = Point("Missed" + rwy, side * 1200f, 50f, 0f, 65f, "MISSED");
 			AirportWaypoint goAround = Point("GoAround" + rwy, -side * 600f, 250f, 0f, 80f);
 			AirportWaypoint goAroundEnd = Point("GoAroundEnd" + rwy, -side * 3000f, 600f, 0f, 90f, "END");
@@ -327,7 +328,7 @@ public class AirportScene
 		parallel.canWait = true;
 		Link(parallel, holdFor[1]);
 		Link(south, holdFor[0], parallel);
-		taxiOut = new[] { west };
+		taxiOut = west;
 		return start;
 	}
 
@@ -335,7 +336,7 @@ public class AirportScene
 	// Gates: the stand (start point, GATE point, pushback to the TAXI point), the pad shown while
 	// the gate is for sale, the jet bridge, and the service road the tug comes and goes by.
 
-	void BuildGates(AirportWaypoint gateSelect, AirportWaypoint[] taxiOut)
+	void BuildGates(AirportWaypoint gateSelect, AirportWaypoint taxiOut)
 	{
 		GateList list = Host.Add<GateList>("Gates", root);
 		string[] stores = { "gate_1", "gate_3" };
@@ -367,7 +368,7 @@ public class AirportScene
 			Link(stand, stop);
 			Link(stop, push);
 			Link(push, taxi);
-			Link(taxi, taxiOut[0]);
+			Link(taxi, taxiOut);
 			gate.startPoint = stand;
 			leadIns[g] = leadIn;
 
@@ -465,7 +466,6 @@ public class AirportScene
 		GameObject talkButton = Host.Obj("Button", talk.transform);
 		talkButton.AddComponent<Button>();
 		talkButton.AddComponent<Image>();
-		talk.aptModule = apt;
 		apt.speechControl = talk;
 
 		Voice = Host.Add<VoiceControl>("Voice", ui);
@@ -666,7 +666,6 @@ public class AirportScene
 		Transform liveries = Host.Obj("Liveries", list.transform).transform;
 		liveries.gameObject.AddComponent<SceneData>();
 		ModelListData model = Host.Add<ModelListData>("B737", liveries);
-		model.aircraftModel = "BOEING 737-800";
 		model.singleModel = "B737";
 		model.landingType = 0;
 		model.incomeLand = 100f;

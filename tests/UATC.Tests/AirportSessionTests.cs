@@ -66,6 +66,7 @@ public class AirportSessionTests : GameTest
 		Assert.Equal("0/3", scene.Title.aircraftText.text);
 		Assert.Equal("--/--", scene.Title.missedText.text);
 		Assert.Equal("0", scene.Title.cashText.text);
+		Assert.False(scene.MoreGates.IsOpened());
 	}
 
 	[Fact]
