@@ -10,6 +10,49 @@ public class AirportSessionTests : GameTest
 		return row.Find(path).GetComponent<Text>().text;
 	}
 
+	/// <summary>Runs frames of dt until the aircraft reaches status, within seconds of game time.</summary>
+	static void RunTo(AircraftControl acf, int status, float seconds, float dt = 0.5f)
+	{
+		Assert.True(AirportScene.RunUntil(() => acf.aircraftStatus == status, seconds, dt), acf.flightCode + " stays at status " + acf.aircraftStatus + ", not " + status);
+	}
+
+	/// <summary>
+	/// From the pushback request to airborne: pushback, taxi by the runway's track, optionally a
+	/// hold and continue on the way, line-up and take-off clearance.
+	/// </summary>
+	static void Depart(AirportScene scene, AircraftControl acf, bool holdOnTheWay)
+	{
+		RunTo(acf, 6, 900f);
+		scene.Command(acf, 2);
+		RunTo(acf, 7, 1f);
+		RunTo(acf, 8, 120f);
+		scene.Command(acf, 3);
+		Assert.True(scene.Radar.IsActive());
+		scene.TrackButtons().Single().ButtonPressed();
+		RunTo(acf, 9, 1f);
+		Assert.Equal(-1, acf.currentGate);
+		if (holdOnTheWay)
+		{
+			AirportScene.Run(5f, 0.25f);
+			scene.Command(acf, 6);
+			Assert.True(acf.isWaiting);
+			AirportScene.Run(5f, 0.25f);
+			Vector3 held = acf.transform.position;
+			AirportScene.Run(5f, 0.25f);
+			Assert.Equal(held, acf.transform.position);
+			scene.Command(acf, 6);
+			Assert.False(acf.isWaiting);
+			AirportScene.Run(15f, 0.25f);
+			Assert.NotEqual(held, acf.transform.position);
+		}
+		RunTo(acf, 10, 300f);
+		scene.Command(acf, 4);
+		RunTo(acf, 12, 60f);
+		scene.Command(acf, 5);
+		RunTo(acf, 14, 60f);
+		Host.Frame();
+	}
+
 	[Fact]
 	public void TheSessionStartsWithParkedAircraftTheTimetableTheBoardTheRadarAndTheTitleBar()
 	{
@@ -30,6 +73,9 @@ public class AirportSessionTests : GameTest
 		AircraftControl parked = scene.Aircraft().Single(a => a.currentGate == 0);
 		AircraftControl closed = scene.Aircraft().Single(a => a.currentGate == 1);
 		Assert.Equal(5, parked.aircraftStatus);
+		// Only the free default livery is owned, so it flies, under its airline's code.
+		Assert.Equal("b737_0", parked.livery.productID);
+		Assert.StartsWith("AAL", parked.flightCode);
 		Assert.Equal("Pad1", closed.name);
 		Assert.False(closed.listShow);
 		Assert.Equal(new Vector3(-150f, 0.15f, 360f), parked.transform.position);
@@ -94,49 +140,6 @@ public class AirportSessionTests : GameTest
 		Assert.Equal("ON TIME", departure.status.text);
 		Assert.True(AirportScene.RunUntil(() => departure.status.text == "DELAYED", 300f, 0.5f));
 		Assert.InRange(scene.Sky.Cycle.Hour, 6f + 225f / 900f, 6f + 260f / 900f);
-	}
-
-	/// <summary>Runs frames of dt until the aircraft reaches status, within seconds of game time.</summary>
-	static void RunTo(AircraftControl acf, int status, float seconds, float dt = 0.5f)
-	{
-		Assert.True(AirportScene.RunUntil(() => acf.aircraftStatus == status, seconds, dt), acf.flightCode + " stays at status " + acf.aircraftStatus + ", not " + status);
-	}
-
-	/// <summary>
-	/// From the pushback request to airborne: pushback, taxi by the runway's track, optionally a
-	/// hold and continue on the way, line-up and take-off clearance.
-	/// </summary>
-	static void Depart(AirportScene scene, AircraftControl acf, bool holdOnTheWay)
-	{
-		RunTo(acf, 6, 900f);
-		scene.Command(acf, 2);
-		RunTo(acf, 7, 1f);
-		RunTo(acf, 8, 120f);
-		scene.Command(acf, 3);
-		Assert.True(scene.Radar.IsActive());
-		scene.TrackButtons().Single().ButtonPressed();
-		RunTo(acf, 9, 1f);
-		Assert.Equal(-1, acf.currentGate);
-		if (holdOnTheWay)
-		{
-			AirportScene.Run(5f, 0.25f);
-			scene.Command(acf, 6);
-			Assert.True(acf.isWaiting);
-			AirportScene.Run(5f, 0.25f);
-			Vector3 held = acf.transform.position;
-			AirportScene.Run(5f, 0.25f);
-			Assert.Equal(held, acf.transform.position);
-			scene.Command(acf, 6);
-			Assert.False(acf.isWaiting);
-			AirportScene.Run(15f, 0.25f);
-			Assert.NotEqual(held, acf.transform.position);
-		}
-		RunTo(acf, 10, 300f);
-		scene.Command(acf, 4);
-		RunTo(acf, 12, 60f);
-		scene.Command(acf, 5);
-		RunTo(acf, 14, 60f);
-		Host.Frame();
 	}
 
 	[Fact]
