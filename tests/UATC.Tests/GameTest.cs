@@ -18,6 +18,7 @@ public abstract class GameTest : IDisposable
 		MainVars.started = false;
 		MainVars.isCorrupted = false;
 		MainVars.AchievementList = null;
+		MainVars.lngCode = 0;
 		Host.NewScene();
 	}
 
