@@ -5,10 +5,12 @@
 // marshaller, reflection list). Only the objects and fields that the game's code reaches.
 //
 // Use: call GameTest.Start() (MainVars.ReadVars) first, then AirportScene.Build(). Inspector
-// values may be changed on the returned objects before the first frame (AirportControl.Start
-// runs then). The session starts after the three-second warm-up; RunUntil runs frames until a
-// condition holds. Aircraft are found with Aircraft(), selected like a tap on their flight board
-// row with Select(), and commanded through the menu buttons with Command(aircraft, index).
+// values may be changed on the returned objects (or on AircraftPrefab) before the first frame,
+// when AirportControl.Start runs. The session starts after the three-second warm-up. Run and
+// RunUntil run frames of a given length (larger frames keep long sessions fast). Aircraft are
+// found with Aircraft(), selected like a tap on their flight board row with Select(), and
+// commanded through the menu buttons with Command(aircraft, index) (AirportControl.MenuClick);
+// the radar's gate and route buttons are GateButtons() and TrackButtons().
 using System;
 using System.Collections.Generic;
 using System.Linq;
