@@ -76,7 +76,7 @@ public class VoiceControl : MonoBehaviour
 
                     // Later normal calls for that flight are dropped as well, so a superseded
                     // request does not follow the urgent one.
-                    for (int i = voiceIndex + 1; i < voiceBuffer.Count; i++)
+                    for (int i = voiceIndex; i < voiceBuffer.Count; i++)
                     {
                         if (voiceBuffer[i].played == false && voiceBuffer[i].flight == priorityBuffer[priorityIndex].flight)
                         {
@@ -280,7 +280,7 @@ public class VoiceControl : MonoBehaviour
 
         if (via != string.Empty)
         {
-            altMessage = altMessage + " " + LangData.GetStringText("atc_via");
+            altMessage = altMessage + " " + LangData.GetStringSpeech("atc_via");
             for (int i = 0; i < via.Length; i++)
             {
                 altMessage = altMessage + " " + LangData.GetStringSpeech("atc_digit" + via.Substring(i, 1));

@@ -30,6 +30,7 @@ public abstract class GameTest : IDisposable
 		Social.achievements.Clear();
 		Social.reportedScores.Clear();
 		Social.shownUI.Clear();
+		TextToSpeech.spoken.Clear();
 		Host.NewScene();
 	}
 
