@@ -3484,8 +3484,8 @@ public class AirportControl : MonoBehaviour {
 							int tIndex = -1;
 							string tName = string.Empty;
 
-							for(int k = 0; k < wndRadarControl.runways[rwyIndex].RWYData.Length; k++) {
-								RadarControlWindow.RadarTracks tTrack = wndRadarControl.runways[rwyIndex].RWYData[k];
+							for(int k = 0; k < wndRadarControl.runways[runway].RWYData.Length; k++) {
+								RadarControlWindow.RadarTracks tTrack = wndRadarControl.runways[runway].RWYData[k];
 								if(tTrack.trackValue2 >= 0 && tTrack.trackID != string.Empty) {
 									if(DigitCheck(string.Empty, tTrack.trackID, string.Empty, tList)) {
 										tIndex = tTrack.trackValue2;
@@ -3498,6 +3498,7 @@ public class AirportControl : MonoBehaviour {
 							forceFound = true;
 							TrackAssign(rwyIndex, tIndex, tName);
 						} else {
+							forceFound = true;
 							wndVoice.PlayMessage(acfData[flightIndex].pilotVoice, airportName, MainVars.AirportData[MainVars.CurrentAirport].agentList[acfData[flightIndex].agentIndex].agentName, weather.dayManager.Cycle.Hour, acfData[flightIndex].flightCode, acfData[flightIndex].landingType==3, LangData.GetStringSpeech("atc_wherewego_speech"), string.Empty, string.Empty, string.Empty, string.Empty, LangData.GetStringText("atc_wherewego_text") + " " + acfData[flightIndex].flightCode, true, false, false);
 						}
 					} else {

@@ -1,23 +1,76 @@
+using System.Linq;
+using System.Text.RegularExpressions;
 using KKSpeech;
 using UnityEngine;
 using Xunit;
 
 public class SpeechTests : GameTest
 {
+	AirportScene scene;
+	TalkButton talk;
+
 	public SpeechTests()
 	{
 		Start();
 	}
 
+	/// <summary>
+	/// The airport with the speech recognizer on its talk button and the Inspector values that
+	/// inspector sets, run until the session has started and faded in; returns the aircraft parked
+	/// at the open gate.
+	/// </summary>
+	AircraftControl Session(System.Action<AirportScene> inspector = null)
+	{
+		scene = AirportScene.Build();
+		talk = scene.Airport.speechControl;
+		VoiceScene.Speech(talk, scene.Airport);
+		inspector?.Invoke(scene);
+		Host.Run(4.5f);
+		return scene.Aircraft().Single(a => a.listShow);
+	}
+
+	static void RunTo(AircraftControl acf, int status, float seconds)
+	{
+		Assert.True(AirportScene.RunUntil(() => acf.aircraftStatus == status, seconds, 0.5f), acf.flightCode + " stays at status " + acf.aircraftStatus + ", not " + status);
+	}
+
+	/// <summary>The aircraft's call sign (the four digits of its flight), in the given spoken forms.</summary>
+	static string CallSign(AircraftControl acf, bool otherForms = false)
+	{
+		return string.Join(" ", acf.speechCall.Select(c =>
+		{
+			var forms = LangData.GetListSpeech("atc_digit" + c);
+			return otherForms ? forms.Last() : forms[0];
+		}));
+	}
+
+	/// <summary>
+	/// Once the radio is free (the device ends each phrase at once), holds the talk button, says the
+	/// phrase and lets go; returns the subtitles of the reply, or null if none comes.
+	/// </summary>
+	string Say(string phrase)
+	{
+		// A call that a status change asks for is queued on the next frames.
+		Host.Run(0.2f);
+		Assert.True(AirportScene.RunUntil(() => { TextToSpeech.FinishSpeaking(); return !scene.Voice.isTalking && !talk.buttonClose && talk.buttonActive; }, 30f));
+		int said = TextToSpeech.spoken.Count;
+		talk.ButtonDown();
+		Assert.True(SpeechRecognizer.Hear(phrase));
+		talk.ButtonUp();
+		if (!AirportScene.RunUntil(() => TextToSpeech.spoken.Count > said, 2f)) return null;
+		return (scene.Voice.labelBoxes[0].textObject[0].text + " " + scene.Voice.labelBoxes[1].textObject[0].text).Trim();
+	}
+
+	static string LastSaid()
+	{
+		return Regex.Replace(TextToSpeech.spoken.Last().Key, " +", " ");
+	}
+
 	[Fact]
 	public void WithVoiceOnTheTalkButtonShowsAndRecordsWhileHeldInTheGameLanguage()
 	{
-		AirportControl airport = Host.Add<AirportControl>("Airport");
-		airport.gameObject.SetActive(false);
-		SpeechControl speech = VoiceScene.Speech(airport);
-		Host.Frame();
-		TalkButton talk = speech.voiceButton.GetComponent<TalkButton>();
-		Assert.True(speech.voiceButton.activeSelf);
+		Session();
+		Assert.True(talk.gameObject.activeSelf);
 		Assert.Equal("en-US", SpeechRecognizer.detectionLanguage);
 
 		Time.timeScale = 4f;
@@ -37,10 +90,90 @@ public class SpeechTests : GameTest
 		MainVars.useVoice = false;
 		MainVars.lngCode = 1;
 		MainVars.RefreshLenguage();
-		Host.NewScene();
-		speech = VoiceScene.Speech(airport);
-		Host.Frame();
-		Assert.False(speech.voiceButton.activeSelf);
+		Session();
+		Assert.False(talk.gameObject.activeSelf);
 		Assert.Equal("pt-BR", SpeechRecognizer.detectionLanguage);
+	}
+
+	[Fact]
+	public void ASpokenCommandClearsTheAircraftWhoseCallSignItHears()
+	{
+		AircraftControl parked = Session();
+		// Being served at its gate, it has nothing to be cleared for.
+		Assert.Equal(5, parked.aircraftStatus);
+		Assert.Equal("Say again " + parked.flightCode, Say(CallSign(parked) + " PUSHBACK APPROVED"));
+
+		RunTo(parked, 6, 120f);
+		// Another call sign: nobody answers.
+		string other = string.Join(" ", parked.speechCall.Select(c => LangData.GetStringSpeech("atc_digit" + (char)('0' + (c - '0' + 1) % 10))));
+		Assert.Null(Say(other + " PUSHBACK APPROVED"));
+		Assert.Equal(6, parked.aircraftStatus);
+		// Its call sign, said in the other forms of the digits (e.g. TREE, NINER).
+		Assert.Equal("Pushback approved " + parked.flightCode, Say(CallSign(parked, true) + " PUSHBACK APPROVED"));
+		RunTo(parked, 7, 1f);
+	}
+
+	static RadarControlWindow.RadarTracks Track(string id, int track, int via)
+	{
+		return new RadarControlWindow.RadarTracks { trackID = id, buttonLine1 = id, trackValue1 = track, trackValue2 = via };
+	}
+
+	[Fact]
+	public void ByVoiceADepartureTaxisToTheSpokenRunwayAndViaAndAnArrivalLandsAndTaxisToTheNamedGate()
+	{
+		// Two parallel runways, 09L/27R and 09R/27L. The radar lists, for the direction in use,
+		// the taxiways to both (track, via); each direction has its own.
+		AircraftControl departure = Session(s =>
+		{
+			s.Airport.rwyList = new[] { "09L", "27R", "09R", "27L" };
+			s.Radar.runways[0].RWYData = new[] { Track("A", 0, 0), Track("B", 1, 1) };
+			s.Radar.runways[1].RWYData = new[] { Track("C", 1, 0), Track("D", 0, 1) };
+			s.Gates[0].gateName = "A1";
+			s.Gates[1].gateName = "B2";
+		});
+		string call = CallSign(departure);
+		RunTo(departure, 6, 120f);
+		Say(call + " PUSHBACK APPROVED");
+		RunTo(departure, 8, 120f);
+
+		// Taxi without a runway: the pilot asks which.
+		Assert.Equal("Confirm runway " + departure.flightCode, Say(call + " TAXI"));
+		Assert.Equal(8, departure.aircraftStatus);
+		// The runway on the right and the second taxiway that the direction in use lists.
+		int side = departure.currentRWY;
+		int track = 1 - side;
+		string runway = scene.Airport.rwyList[side + track * 2];
+		string spokenRunway = string.Join(" ", runway.Substring(0, 2).Select(c => LangData.GetStringSpeech("atc_digit" + c))) + " RIGHT";
+		string via = LangData.GetStringSpeech("atc_digit" + scene.Radar.runways[side].RWYData[1].trackID);
+		Assert.Equal("Taxi to runway " + runway + " " + departure.flightCode, Say(call + " TAXI RUNWAY " + spokenRunway + " VIA " + via));
+		Assert.Equal("TAXI TO HOLDING POINT RUNWAY " + spokenRunway + " VIA " + via + " AMERICAN " + call + ".", LastSaid());
+		Assert.Equal(track, departure.currentTrack);
+		Assert.Equal(1, departure.currentVia);
+		Assert.Equal(runway, departure.runwayDest);
+		RunTo(departure, 9, 1f);
+
+		AirportScene.Run(5f, 0.25f);
+		Assert.Equal("Holding position " + departure.flightCode, Say(call + " HOLD POSITION"));
+		Assert.True(departure.isWaiting);
+		Assert.Equal("Continuing " + departure.flightCode, Say(call + " CONTINUE"));
+		Assert.False(departure.isWaiting);
+		RunTo(departure, 10, 300f);
+		Assert.Equal("Line up and wait runway " + runway + " " + departure.flightCode, Say(call + " LINE UP AND WAIT"));
+		RunTo(departure, 12, 60f);
+		Assert.Equal("Cleared for takeoff runway " + runway + " " + departure.flightCode, Say(call + " CLEARED FOR TAKEOFF"));
+		RunTo(departure, 14, 60f);
+		RunTo(departure, 15, 120f);
+
+		AircraftControl arrival = null;
+		Assert.True(AirportScene.RunUntil(() => (arrival = scene.Aircraft().FirstOrDefault(a => a.listShow && a.aircraftStatus == 0)) != null, 900f, 0.5f));
+		call = CallSign(arrival);
+		Assert.Equal("Cleared to land RWY " + arrival.runwayDest + " for " + arrival.flightCode, Say(call + " CLEARED TO LAND"));
+		Assert.True(arrival.canLand);
+		RunTo(arrival, 2, 120f);
+		// The gate for sale is refused; the free one is given by its name.
+		Assert.Equal(arrival.flightCode + " unable gate B2", Say(call + " GATE BRAVO TWO"));
+		Assert.Equal(-1, arrival.currentGate);
+		Assert.Equal("Taxi to gate A1 " + arrival.flightCode, Say(call + " GATE ALPHA ONE"));
+		Assert.Equal(0, arrival.currentGate);
 	}
 }

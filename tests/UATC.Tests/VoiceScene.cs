@@ -33,14 +33,13 @@ public static class VoiceScene
 	}
 
 	/// <summary>
-	/// The speech recognizer: SpeechControl with its listener, and the talk button (voiceButton)
-	/// whose aptModule hears the commands.
+	/// The speech recognizer: SpeechControl with its listener, on the talk button (voiceButton)
+	/// whose aptModule is the airport that hears the commands.
 	/// </summary>
-	public static SpeechControl Speech(AirportControl airport)
+	public static SpeechControl Speech(TalkButton talk, AirportControl airport)
 	{
 		SpeechControl speech = Host.Add<SpeechControl>("Speech");
 		speech.listener = speech.gameObject.AddComponent<SpeechRecognizerListener>();
-		TalkButton talk = TalkButton();
 		talk.aptModule = airport;
 		speech.voiceButton = talk.gameObject;
 		return speech;
