@@ -53,6 +53,8 @@ public class AirportScene
 	public AirportWaypoint[] Approach;
 	/// <summary>The two branches of the taxi-in VIASELECT, picked by the gate picker's route buttons.</summary>
 	public AirportWaypoint[] ViaPoints;
+	/// <summary>The take-off roll points, by runway; as an ABORT point a rejected take-off takes Next[1] back to the taxiways.</summary>
+	public AirportWaypoint[] TakeoffRoll = new AirportWaypoint[2];
 	/// <summary>The aircraft model every livery of the list uses.</summary>
 	public GameObject AircraftPrefab;
 
@@ -321,8 +323,15 @@ public class AirportScene
 			AirportWaypoint departure = Point("Departure" + rwy, -side * 3000f, 500f, 0f, 90f, "END");
 			Link(hold, lineUp);
 			Link(lineUp, roll);
-			Link(roll, airborne);
+			// A rejected take-off brakes on along the runway and leaves it for the gates.
+			AirportWaypoint rejected = Point("Rejected" + rwy, -side * 300f, 0f, 0f, 10f);
+			rejected.onRunway = true;
+			AirportWaypoint rejectedExit = Point("RejectedExit" + rwy, -side * 300f, 0f, 60f, 8f, "ONTAXI");
+			Link(roll, airborne, rejected);
+			Link(rejected, rejectedExit);
+			Link(rejectedExit, gateWait);
 			Link(airborne, departure);
+			TakeoffRoll[rwy] = roll;
 			holdFor[rwy] = hold;
 		}
 		// Runway 1's holding point is reached along the parallel taxiway.
@@ -701,7 +710,7 @@ public class AirportScene
 
 	/// <summary>
 	/// The aircraft model, nose along +z: the landing and taxi light illuminations, the stop
-	/// sensors, the main door, the tractor joint and the tug with its track under "Tracks".
+	/// sensors, the main door, the tractor joint, the engine and the tug with its track under "Tracks".
 	/// </summary>
 	static GameObject BuildAircraft()
 	{
@@ -711,6 +720,10 @@ public class AirportScene
 		control.canLand = false;
 		BoxCollider body = acf.AddComponent<BoxCollider>();
 		body.size = new Vector3(36f, 12f, 40f);
+		// Held by the routes until a crash lets it fall.
+		Rigidbody rigid = acf.AddComponent<Rigidbody>();
+		rigid.useGravity = false;
+		rigid.freezeRotation = true;
 
 		Transform lights = Host.Obj("Lights", acf.transform).transform;
 		Host.Obj("Illumination", Host.Obj("Landing Lights", lights).transform);
@@ -723,6 +736,15 @@ public class AirportScene
 
 		Host.Obj("MainDoor", Host.Obj("DoorPoints", acf.transform).transform).transform.localPosition = new Vector3(-2f, 3f, 12f);
 		Host.Obj("TractorJoint1", acf.transform).transform.localPosition = new Vector3(0f, 0.5f, 18f);
+
+		// One engine, with its low and high speed fan models and the sound of it blowing.
+		EngineControl engines = Host.Add<EngineControl>("Engines", acf.transform);
+		EngineData engine = Host.Add<EngineData>("Engine", engines.transform);
+		engine.lowTexture = Host.Obj("FanLow", engine.transform);
+		engine.hiTexture = Host.Obj("FanHigh", engine.transform);
+		engine.blowAudio = engine.gameObject.AddComponent<AudioSource>();
+		engines.engines = new[] { engine };
+		control.engines = engines;
 
 		// The tug drives in to the nose (TUG) and, let go after pushback, out by the gate's road.
 		Transform tracks = Host.Obj("Tracks", acf.transform).transform;

@@ -35,4 +35,34 @@ public class LevelTests : GameTest
 		Assert.Equal(0, level.LevelAircraft);
 		Assert.Equal(0, level.CurrentAircraft);
 	}
+
+	[Fact]
+	public void MissesCountFromLevelTwoOneTooManyFailsTheLevelAndEachIsSaved()
+	{
+		Start();
+		LevelData level = MainVars.AirportData[0];
+		level.Clear();
+		level.TotalNoMissed = 4;
+		level.AddMissed();
+		Assert.Equal(0, level.CurrentMissed);
+		Assert.Equal(4, level.TotalNoMissed);
+
+		// 7 - level misses are allowed, never fewer than one: at level 8 the second fails.
+		level.CurrentLevel = 8;
+		level.Clear();
+		level.AddMissed();
+		Assert.Equal(1, level.CurrentMissed);
+		Assert.Equal(0, level.TotalNoMissed);
+		Assert.False(level.LevelFail);
+		level.AddMissed();
+		Assert.True(level.LevelFail);
+		Assert.Equal(1, level.CurrentMissed);
+		// A failed level counts no more departures.
+		level.AddAircraft(100f, true);
+		Assert.Equal(0, level.CurrentAircraft);
+
+		NewProcess();
+		Start();
+		Assert.Equal(1, MainVars.AirportData[0].CurrentMissed);
+	}
 }
