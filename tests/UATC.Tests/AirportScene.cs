@@ -1,8 +1,9 @@
 // A minimal airport scene (Airport<NN>), built as the engine would load it: the AirportControl
 // with its windows and buttons, one runway with both landing directions, the taxiways and the
 // departure routes as AirportWaypoints, two gates with marshaller and jet bridge, the cameras,
-// the sky and weather, and the prefabs the game loads (livery list, aircraft model, tug,
-// marshaller, reflection list). Only the objects and fields that the game's code reaches.
+// the sky and weather, the fire service, and the prefabs the game loads (livery list, aircraft
+// model with its engine and evacuation slide, tug, marshaller, fire truck, slide, evacuees,
+// reflection list). Only the objects and fields that the game's code reaches.
 //
 // Use: call GameTest.Start() (MainVars.ReadVars) first, then AirportScene.Build(). Inspector
 // values may be changed on the returned objects (or on AircraftPrefab) before the first frame,
@@ -10,7 +11,9 @@
 // RunUntil run frames of a given length (larger frames keep long sessions fast). Aircraft are
 // found with Aircraft(), selected like a tap on their flight board row with Select(), and
 // commanded through the menu buttons with Command(aircraft, index) (AirportControl.MenuClick);
-// the radar's gate and route buttons are GateButtons() and TrackButtons().
+// the radar's gate and route buttons are GateButtons() and TrackButtons(). TurnTo() and Tap()
+// are the player's finger on the 3D view. Emergencies need canCollapse on both the Airport and
+// AircraftPrefab's AircraftControl.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -27,7 +30,7 @@ public class AirportScene
 	public GateControl[] Gates;
 	/// <summary>The seven aircraft commands; SetClick(i) is what button i calls (MenuClick(i)).</summary>
 	public ControlMenu Menu;
-	/// <summary>View, binoculars, speed, follow, tower, internal, radar.</summary>
+	/// <summary>View, binoculars, speed, follow, tower, internal, radar, rescue.</summary>
 	public ControlButton[] Keys;
 	public ControlButton ClockButton;
 	public ControlButton PauseButton;
@@ -44,6 +47,15 @@ public class AirportScene
 	public PromoWindow Promo;
 	public TryAgainWindow TryAgain;
 	public GateBuyWindow GateBuy;
+	public BonusText Bonus;
+	/// <summary>The fire service the rescue button calls; its truck is "Aircraft/Staff/FireTruck".</summary>
+	public FireControl Fire;
+	/// <summary>The false-alarm notice (with its countdown) and the overlay that blinks for a rescue call.</summary>
+	public GameObject FalseCall;
+	public GameObject RescueBlink;
+	/// <summary>Where each landing direction's fire truck holds short of the runway, and the scene it then drives to.</summary>
+	public CarWaypoint[] FireHold;
+	public CarWaypoint[] FireScene;
 	public DayControl Day;
 	public TOD_Sky Sky;
 	public RainVars Rain;
@@ -141,6 +153,48 @@ public class AirportScene
 	public RadarButton[] TrackButtons()
 	{
 		return Radar.gatesFolder.GetComponentsInChildren<RadarButton>();
+	}
+
+	/// <summary>
+	/// Turns the fixed view to face a world point by dragging a finger across the free part of the
+	/// screen, as the player does: a drag across the touch area's width (three quarters of the
+	/// screen) turns the view 80 degrees, one across its height (85%) tilts it 80 degrees.
+	/// </summary>
+	public void TurnTo(Vector3 world)
+	{
+		float width = Screen.width * 0.75f, height = Screen.height * 0.85f;
+		for (int i = 0; i < 4; i++)
+		{
+			Vector3 d = world - Camera.transform.position;
+			Vector3 now = Camera.transform.eulerAngles;
+			float yaw = Mathf.DeltaAngle(now.y, Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg);
+			float pitch = Mathf.DeltaAngle(now.x, -Mathf.Atan2(d.y, new Vector2(d.x, d.z).magnitude) * Mathf.Rad2Deg);
+			if (Mathf.Abs(yaw) < 2f && Mathf.Abs(pitch) < 2f) return;
+			Vector2 move = new Vector2(-Mathf.Clamp(yaw, -60f, 60f) * width / 80f, Mathf.Clamp(pitch, -60f, 60f) * height / 80f);
+			Vector2 from = new Vector2(width / 2f, Screen.height - height / 2f) - move / 2f;
+			Engine.SetPointer(from, true);
+			Host.Frame();
+			Engine.SetPointer(from + move, true);
+			Host.Frame();
+			Engine.SetPointer(from + move, false);
+			Host.Frame();
+		}
+	}
+
+	/// <summary>Taps the screen where the main camera shows a world point: press, a frame, release, a frame.</summary>
+	public void Tap(Vector3 world)
+	{
+		Transform cam = Camera.transform;
+		Vector3 local = Quaternion.Inverse(cam.rotation) * (world - cam.position);
+		float tanHalf = (float)Math.Tan(Camera.fieldOfView * Mathf.Deg2Rad / 2f);
+		float aspect = (float)Screen.width / Screen.height;
+		Vector2 point = new Vector2(
+			(local.x / local.z / (tanHalf * aspect) + 1f) * Screen.width / 2f,
+			(local.y / local.z / tanHalf + 1f) * Screen.height / 2f);
+		Engine.SetPointer(point, true);
+		Host.Frame();
+		Engine.SetPointer(point, false);
+		Host.Frame();
 	}
 
 	/// <summary>Which icon a radar gate button shows: 0 not allowed, 1 allowed, 2 for sale, -1 none.</summary>
@@ -274,12 +328,15 @@ public class AirportScene
 			AirportWaypoint missed = Point("Missed" + rwy, side * 1200f, 50f, 0f, 65f, "MISSED");
 			AirportWaypoint goAround = Point("GoAround" + rwy, -side * 600f, 250f, 0f, 80f);
 			AirportWaypoint goAroundEnd = Point("GoAroundEnd" + rwy, -side * 3000f, 600f, 0f, 90f, "END");
-			AirportWaypoint touchdown = Point("Touchdown" + rwy, side * 550f, 0f, 0f, 55f);
+			AirportWaypoint touchdown = Point("Touchdown" + rwy, side * 550f, 0f, 0f, 55f, "COLLAPSE");
 			touchdown.onRunway = true;
+			// An aircraft in an emergency stops on the runway and is evacuated there.
+			AirportWaypoint emergency = Point("Emergency" + rwy, side * 250f, 0f, 0f, 5f, "EMERGENCY");
+			emergency.onRunway = true;
 			Link(app, missed);
 			Link(missed, goAround, touchdown);
 			Link(goAround, goAroundEnd);
-			Link(touchdown, exit);
+			Link(touchdown, exit, emergency);
 			start[rwy] = app;
 		}
 
@@ -455,7 +512,7 @@ public class AirportScene
 		ClockButton = Key("ClockButton", ui);
 		apt.pauseButton = PauseButton;
 		apt.timeButton = ClockButton;
-		string[] keys = { "View", "Binoculars", "Speed", "Follow", "Tower", "Internal", "Radar" };
+		string[] keys = { "View", "Binoculars", "Speed", "Follow", "Tower", "Internal", "Radar", "Rescue" };
 		Keys = keys.Select(k => Key(k, ui)).ToArray();
 		apt.controlKeysScript = Keys;
 
@@ -534,6 +591,50 @@ public class AirportScene
 		GateBuy.titleText = Host.Add<Text>("Title", GateBuy.transform);
 		GateBuy.priceText = Host.Add<Text>("Price", GateBuy.transform);
 		apt.gateBuy = GateBuy;
+
+		Bonus = Window<BonusText>("Bonus", ui);
+		Bonus.gameObject.AddComponent<Animator>();
+		Bonus.transform.Find("Window").gameObject.AddComponent<Image>();
+		apt.wndBonus = Bonus;
+
+		BuildRescue(ui);
+	}
+
+	/// <summary>
+	/// The fire service: one truck per call, which leaves the station south of the runway, holds
+	/// short of it until the stricken aircraft has stopped, then drives to where that landing
+	/// direction's emergency stop is. Also the false-alarm notice and the rescue overlay.
+	/// </summary>
+	void BuildRescue(Transform ui)
+	{
+		Fire = Host.Add<FireControl>("FireControl", root);
+		var stations = new CarWaypoint[2];
+		FireHold = new CarWaypoint[2];
+		FireScene = new CarWaypoint[2];
+		for (int rwy = 0; rwy < 2; rwy++)
+		{
+			float side = rwy == 0 ? -1f : 1f;
+			stations[rwy] = Car("FireStation" + rwy, Fire.transform, 0f, -200f, 20f);
+			FireHold[rwy] = Car("FireHold" + rwy, Fire.transform, side * 250f, -60f, 8f, "WAITCOLLAPSE");
+			FireScene[rwy] = Car("FireScene" + rwy, Fire.transform, side * 250f, -20f, 5f);
+			stations[rwy].Next = new[] { FireHold[rwy] };
+			FireHold[rwy].Next = new[] { FireScene[rwy] };
+			FireScene[rwy].Next = new CarWaypoint[1];
+		}
+		Fire.carData = new[] { new EmergencyCar { carObject = "FireTruck", startWaypoint = stations } };
+		GameObject truck = new GameObject("FireTruck");
+		truck.AddComponent<CarControl>();
+		Resources.Register("Aircraft/Staff/FireTruck", truck);
+		Airport.fireControl = Fire;
+
+		FalseCall = Host.Obj("FalseCall", ui);
+		Airport.falseText = Label("Countdown", FalseCall.transform);
+		FalseCall.SetActive(false);
+		Airport.wndFalseCall = FalseCall;
+		Airport.failSnd = Host.Add<AudioSource>("FailSound", ui);
+		RescueBlink = Host.Obj("RescueBlink", ui);
+		RescueBlink.SetActive(false);
+		Airport.blinkCollapse = RescueBlink;
 	}
 
 	/// <summary>The flight board with its row and title templates (inactive, as prefabs in the scene).</summary>
@@ -722,6 +823,7 @@ public class AirportScene
 		for (int i = 0; i < names.Length; i++) Host.Obj(names[i], sensors).transform.localPosition = at[i];
 
 		Host.Obj("MainDoor", Host.Obj("DoorPoints", acf.transform).transform).transform.localPosition = new Vector3(-2f, 3f, 12f);
+		BuildEmergencyParts(control);
 		Host.Obj("TractorJoint1", acf.transform).transform.localPosition = new Vector3(0f, 0.5f, 18f);
 
 		// The tug drives in to the nose (TUG) and, let go after pushback, out by the gate's road.
@@ -737,5 +839,48 @@ public class AirportScene
 		leave.Next = new CarWaypoint[1];
 		tug.startWaypoint = new[] { approach };
 		return acf;
+	}
+
+	/// <summary>
+	/// What an aircraft that can have an emergency carries: an engine (with its smoke and fire),
+	/// the nose sparks of a gear collapse, and the door control with one evacuation slide by the
+	/// main door. Registers the slide and the two evacuee prefabs.
+	/// </summary>
+	static void BuildEmergencyParts(AircraftControl control)
+	{
+		Transform acf = control.transform;
+		EngineControl engines = Host.Add<EngineControl>("EngineControl", acf);
+		EngineData engine = Host.Add<EngineData>("Engine1", engines.transform);
+		engine.lowTexture = Host.Obj("Low", engine.transform);
+		engine.hiTexture = Host.Obj("High", engine.transform);
+		Transform smoke = Host.Obj("Smoke", engine.transform).transform;
+		Host.Add<ParticleSystem>("EngineSmoke", smoke);
+		Host.Add<ParticleSystem>("EngineFire", smoke);
+		engines.engines = new[] { engine };
+		control.engines = engines;
+
+		Transform sparks = Host.Obj("Sparks", acf).transform;
+		Host.Add<ParticleSystem>("Nose", Host.Obj("Sparks", sparks).transform);
+		Host.Add<ParticleSystem>("Nose", Host.Obj("Smoke", sparks).transform);
+
+		Transform doors = Host.Add<DoorControl>("DoorControl", acf).transform;
+		SliderType slide = Host.Add<SliderType>("SlideL1", Host.Obj("Sliders", doors).transform);
+		slide.transform.localPosition = new Vector3(-2f, 3f, 12f);
+
+		// The slide swings down from the door (Part1 turns about z) until its end is on the ground.
+		GameObject slider = new GameObject("Slider1");
+		slider.AddComponent<Animator>();
+		Transform part3 = Host.Obj("Part3", Host.Obj("Part2", Host.Obj("Part1", slider.transform).transform).transform).transform;
+		Host.Obj("EndPoint", part3).transform.localPosition = new Vector3(-4f, 0f, 0f);
+		Host.Obj("Shadow", slider.transform);
+		Resources.Register("Aircraft/Sliders/Slider1", slider);
+
+		foreach (string name in new[] { "EvacuateMale", "EvacuateFemale" })
+		{
+			GameObject pax = new GameObject(name);
+			pax.AddComponent<EvacuateControl>();
+			Host.Add<Renderer>("H_DDS_CrowdRes", Host.Obj("Object", pax.transform).transform).materials = new[] { new Material() };
+			Resources.Register("Characters/" + name, pax);
+		}
 	}
 }
