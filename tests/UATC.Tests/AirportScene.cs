@@ -839,15 +839,6 @@ public class AirportScene
 		BuildEmergencyParts(control);
 		Host.Obj("TractorJoint1", acf.transform).transform.localPosition = new Vector3(0f, 0.5f, 18f);
 
-		// One engine, with its low and high speed fan models and the sound of it blowing.
-		EngineControl engines = Host.Add<EngineControl>("Engines", acf.transform);
-		EngineData engine = Host.Add<EngineData>("Engine", engines.transform);
-		engine.lowTexture = Host.Obj("FanLow", engine.transform);
-		engine.hiTexture = Host.Obj("FanHigh", engine.transform);
-		engine.blowAudio = engine.gameObject.AddComponent<AudioSource>();
-		engines.engines = new[] { engine };
-		control.engines = engines;
-
 		// The tug drives in to the nose (TUG) and, let go after pushback, out by the gate's road.
 		Transform tracks = Host.Obj("Tracks", acf.transform).transform;
 		AircraftStaff tug = Host.Add<AircraftStaff>("Tug", tracks);
@@ -864,9 +855,9 @@ public class AirportScene
 	}
 
 	/// <summary>
-	/// What an aircraft that can have an emergency carries: an engine (with its smoke and fire),
-	/// the nose sparks of a gear collapse, and the door control with one evacuation slide by the
-	/// main door. Registers the slide and the two evacuee prefabs.
+	/// What an aircraft carries for emergencies and aborts: an engine (with its smoke, fire and the
+	/// sound of it blowing), the nose sparks of a gear collapse, and the door control with one
+	/// evacuation slide by the main door. Registers the slide and the two evacuee prefabs.
 	/// </summary>
 	static void BuildEmergencyParts(AircraftControl control)
 	{
@@ -878,6 +869,7 @@ public class AirportScene
 		Transform smoke = Host.Obj("Smoke", engine.transform).transform;
 		Host.Add<ParticleSystem>("EngineSmoke", smoke);
 		Host.Add<ParticleSystem>("EngineFire", smoke);
+		engine.blowAudio = engine.gameObject.AddComponent<AudioSource>();
 		engines.engines = new[] { engine };
 		control.engines = engines;
 
