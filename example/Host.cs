@@ -13,8 +13,11 @@ public static class Host
 	public const float FrameTime = 1f / 30f;
 	/// <summary>Length of the fade clips, after which their end events fire.</summary>
 	public const float FadeTime = 1f;
+	/// <summary>Length of the rain animator's clips (Continuous twice as long), and when in them the ground gets wet.</summary>
+	public const float RainTime = 180f, RainWetTime = 30f;
 
 	static readonly List<KeyValuePair<float, Action>> pending = new List<KeyValuePair<float, Action>>();
+	static readonly List<KeyValuePair<float, Action>> clipEvents = new List<KeyValuePair<float, Action>>();
 	static readonly Dictionary<Animator, int> seenTriggers = new Dictionary<Animator, int>();
 
 	public static GameObject Obj(string name, Transform parent = null)
@@ -61,12 +64,14 @@ public static class Host
 	{
 		Engine.NewScene();
 		pending.Clear();
+		clipEvents.Clear();
 		seenTriggers.Clear();
 	}
 
 	/// <summary>
 	/// Runs one frame, then what the scene's animators do: the fade clips call EndFadeIn or
-	/// EndFadeOut when they end, and an open loading bar's clip calls Refresh every frame.
+	/// EndFadeOut when they end, an open loading bar's clip calls Refresh every frame, and the
+	/// rain animator's triggers play its clips (RainClip).
 	/// </summary>
 	public static void Frame(float dt = FrameTime)
 	{
@@ -82,6 +87,8 @@ public static class Host
 					string trigger = anim.triggers[i];
 					if (trigger == "FadeIn" || trigger == "FadeOut")
 						pending.Add(new KeyValuePair<float, Action>(Time.unscaledTime + FadeTime, () => Engine.SendEvent(go, "End" + trigger)));
+					else if (go.GetComponent<RainVars>() != null)
+						RainClip(go.GetComponent<RainVars>(), trigger);
 				}
 				seenTriggers[anim] = anim.triggers.Count;
 			}
@@ -90,6 +97,35 @@ public static class Host
 		}
 		foreach (var p in pending.ToArray())
 			if (Time.unscaledTime >= p.Key) { pending.Remove(p); p.Value(); }
+		foreach (var p in clipEvents.ToArray())
+			if (Time.time >= p.Key) { clipEvents.Remove(p); p.Value(); }
+	}
+
+	/// <summary>
+	/// A rain clip (trigger Light, Medium, Storm, Continuous or Snow), in game time: its curves hold
+	/// RainVars.isRaining, and isDanger in a storm, while it plays; its events bring the clouds and
+	/// the rain or snow, wet the ground (and thunder in a storm), and stop it all at the end.
+	/// </summary>
+	static void RainClip(RainVars rain, string trigger)
+	{
+		GameObject go = rain.gameObject;
+		bool snow = trigger == "Snow";
+		rain.isRaining = true;
+		rain.isDanger = trigger == "Storm";
+		Engine.SendEvent(go, "RainClouds");
+		Engine.SendEvent(go, snow ? "SnowPlay" : "RainPlay");
+		if (!snow)
+			clipEvents.Add(new KeyValuePair<float, Action>(Time.time + RainWetTime, () =>
+			{
+				Engine.SendEvent(go, "GroundRain");
+				if (rain.isDanger) Engine.SendEvent(go, "ThunderPlay");
+			}));
+		clipEvents.Add(new KeyValuePair<float, Action>(Time.time + (trigger == "Continuous" ? 2f : 1f) * RainTime, () =>
+		{
+			Engine.SendEvent(go, snow ? "SnowStop" : "RainStop");
+			rain.isRaining = false;
+			rain.isDanger = false;
+		}));
 	}
 
 	/// <summary>Runs frames until the game asks for a scene (returned) or the time is up (null).</summary>

@@ -197,12 +197,31 @@ public class AirportScene
 		GameObject tower = Host.Obj("null", cams.transform);
 		tower.transform.position = new Vector3(0f, 40f, 500f);
 		tower.AddComponent<CameraPlot>();
+		// An apron view outside, a terminal view, and a drone camera (its path is one point).
+		Plot(cams, "Apron", new Vector3(-100f, 10f, 300f)).isExternal = true;
+		Plot(cams, "Terminal", new Vector3(-200f, 8f, 420f)).isTerminalView = true;
+		DroneCamControl drone = Host.Add<DroneCamControl>("DronePath", root);
+		drone.firstPoint = Host.Add<DroneCamWaypoint>("DronePoint", drone.transform);
+		drone.firstPoint.Next = new DroneCamWaypoint[1];
+		Plot(cams, "Drone", new Vector3(0f, 80f, 200f)).camPathControl = drone;
 		Airport.camObjects = cams;
 
 		Airport.camLabel = Label("CameraLabel", root);
 		Airport.camInterior = Host.Add<WindowView>("WindowView", root);
+		// The cockpit overlay of panel type 0 and the window frame of window type 0.
+		Airport.camInterior.panelList = new[] { Host.Obj("Panel", Airport.camInterior.transform) };
+		Airport.camInterior.windowList = new[] { Host.Obj("WindowFrame", Airport.camInterior.transform) };
+		Airport.camInterior.panelList[0].SetActive(false);
+		Airport.camInterior.windowList[0].SetActive(false);
 		Airport.binocularMask = Host.Obj("BinocularMask", root);
 		Airport.binocularMask.SetActive(false);
+	}
+
+	static CameraPlot Plot(AirportCameras cams, string name, Vector3 position)
+	{
+		CameraPlot plot = Host.Add<CameraPlot>(name, cams.transform);
+		plot.transform.position = position;
+		return plot;
 	}
 
 	void BuildWeather()
@@ -229,6 +248,16 @@ public class AirportScene
 		Rain.rainShape = Host.Add<ParticleSystem>("RainShape", Rain.rainParticles.transform);
 		Rain.snowShape = Host.Add<ParticleSystem>("SnowShape", Rain.rainParticles.transform);
 		RainAnimator = Rain.gameObject.AddComponent<Animator>();
+
+		// The ambience: outdoors by day and by night, the tower cab full or empty (its clip
+		// starts at a random point), and the terminal's sound and calls.
+		Day.dayAmbient = Host.Add<AudioSource>("DayAmbient", Day.transform);
+		Day.nightAmbient = Host.Add<AudioSource>("NightAmbient", Day.transform);
+		Day.towerEmpty = Host.Add<AudioSource>("TowerEmpty", Day.transform);
+		Day.towerFull = Host.Add<AudioSource>("TowerFull", Day.transform);
+		Day.towerFull.clip = new AudioClip { length = 60f };
+		Airport.terminalSnd = Host.Add<AudioSource>("TerminalSound", root);
+		Airport.terminalCall = Host.Add<AudioSource>("TerminalCall", root);
 
 		GameObject reflections = new GameObject("MaterialReflectionList");
 		reflections.AddComponent<MaterialList>();
@@ -723,6 +752,10 @@ public class AirportScene
 
 		Host.Obj("MainDoor", Host.Obj("DoorPoints", acf.transform).transform).transform.localPosition = new Vector3(-2f, 3f, 12f);
 		Host.Obj("TractorJoint1", acf.transform).transform.localPosition = new Vector3(0f, 0.5f, 18f);
+		// The interior views: the cockpit panel and a cabin window.
+		Transform cabin = Host.Obj("Cabin", acf.transform).transform;
+		Host.Obj("PanelPoint", cabin).transform.localPosition = new Vector3(0f, 4f, 17f);
+		Host.Obj("WindowLeftPoint", cabin).transform.localPosition = new Vector3(-2f, 3.5f, 0f);
 
 		// The tug drives in to the nose (TUG) and, let go after pushback, out by the gate's road.
 		Transform tracks = Host.Obj("Tracks", acf.transform).transform;
