@@ -10,7 +10,8 @@
 // RunUntil run frames of a given length (larger frames keep long sessions fast). Aircraft are
 // found with Aircraft(), selected like a tap on their flight board row with Select(), and
 // commanded through the menu buttons with Command(aircraft, index) (AirportControl.MenuClick);
-// the radar's gate and route buttons are GateButtons() and TrackButtons().
+// the radar's gate and route buttons are GateButtons() and TrackButtons(). AddServiceVehicles(),
+// before the first frame, gives the aircraft model the service vehicles the density settings gate.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -726,6 +727,40 @@ public class AirportScene
 		GameObject finger = new GameObject("Finger");
 		Host.Obj("Object", finger.transform).AddComponent<Animator>();
 		Resources.Register("Characters/Finger", finger);
+	}
+
+	/// <summary>
+	/// Gives the aircraft model the service vehicles that the density settings gate, in
+	/// AircraftControl's staff slots under "Tracks": catering truck, two baggage trains, cargo
+	/// truck, supervisor and two vans. Each drives in by the gate's road to a stop (WAIT) beside
+	/// the aircraft and out again (TRACKOUT); each vehicle's prefab is named after its slot.
+	/// </summary>
+	public void AddServiceVehicles()
+	{
+		Transform tracks = AircraftPrefab.transform.Find("Tracks");
+		CarWaypoint approach = Car("ServiceApproach", tracks, 25f, 40f, 4f);
+		CarWaypoint stop = Car("ServiceStop", tracks, 20f, 25f, 2f, "WAIT");
+		CarWaypoint leave = Car("ServiceLeave", tracks, 25f, 30f, 4f, "TRACKOUT");
+		approach.Next = new[] { stop };
+		stop.Next = new[] { leave };
+		leave.Next = new CarWaypoint[1];
+		foreach (string slot in new[] { "CateringTruck", "Baggage1", "Baggage2", "CargoTruck", "Supervisor", "Van1", "Van2" })
+		{
+			AircraftStaff staff = Host.Add<AircraftStaff>(slot, tracks);
+			staff.mainPath = "Aircraft/Staff/" + slot;
+			staff.randomPath = new string[0];
+			staff.baggagePath = "Aircraft/Staff/Wagon";
+			staff.startWaypoint = new[] { approach };
+			GameObject car = new GameObject(slot);
+			car.AddComponent<CarControl>();
+			Host.Obj("TractorJoint1", car.transform);
+			Resources.Register(staff.mainPath, car);
+		}
+		GameObject wagon = new GameObject("Wagon");
+		wagon.AddComponent<CarControl>();
+		Host.Obj("TractorJoint1", wagon.transform).transform.localPosition = new Vector3(0f, 0f, 1f);
+		Host.Obj("TractorJoint2", wagon.transform).transform.localPosition = new Vector3(0f, 0f, -1f);
+		Resources.Register("Aircraft/Staff/Wagon", wagon);
 	}
 
 	/// <summary>

@@ -53,8 +53,10 @@ public class AirportWeatherTests : GameTest
 		Assert.InRange(heading, 0, 2);
 		Host.Run(10f);
 		Assert.Equal((heading + 50).ToString("000") + knots, monitor.windText.text);
-		Host.Run(50f);
-		Assert.Equal(sky.WindDegrees.ToString("000") + knots, monitor.windText.text);
+		string wind = sky.WindDegrees.ToString("000") + knots;
+		Assert.True(AirportScene.RunUntil(() => monitor.windText.text == wind, 50f, 0.05f), monitor.windText.text);
+		AirportScene.Run(5f, 0.05f);
+		Assert.Equal(wind, monitor.windText.text);
 	}
 
 	[Fact]
