@@ -13,7 +13,8 @@
 // commanded through the menu buttons with Command(aircraft, index) (AirportControl.MenuClick);
 // the radar's gate and route buttons are GateButtons() and TrackButtons(). TurnTo() and Tap()
 // are the player's finger on the 3D view. Emergencies need canCollapse on both the Airport and
-// AircraftPrefab's AircraftControl.
+// AircraftPrefab's AircraftControl. AddServiceVehicles(), before the first frame, gives the
+// aircraft model the service vehicles the density settings gate.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -253,12 +254,31 @@ public class AirportScene
 		GameObject tower = Host.Obj("null", cams.transform);
 		tower.transform.position = new Vector3(0f, 40f, 500f);
 		tower.AddComponent<CameraPlot>();
+		// An apron view outside, a terminal view, and a drone camera (its path is one point).
+		Plot(cams, "Apron", new Vector3(-100f, 10f, 300f)).isExternal = true;
+		Plot(cams, "Terminal", new Vector3(-200f, 8f, 420f)).isTerminalView = true;
+		DroneCamControl drone = Host.Add<DroneCamControl>("DronePath", root);
+		drone.firstPoint = Host.Add<DroneCamWaypoint>("DronePoint", drone.transform);
+		drone.firstPoint.Next = new DroneCamWaypoint[1];
+		Plot(cams, "Drone", new Vector3(0f, 80f, 200f)).camPathControl = drone;
 		Airport.camObjects = cams;
 
 		Airport.camLabel = Label("CameraLabel", root);
 		Airport.camInterior = Host.Add<WindowView>("WindowView", root);
+		// The cockpit overlay of panel type 0 and the window frame of window type 0.
+		Airport.camInterior.panelList = new[] { Host.Obj("Panel", Airport.camInterior.transform) };
+		Airport.camInterior.windowList = new[] { Host.Obj("WindowFrame", Airport.camInterior.transform) };
+		Airport.camInterior.panelList[0].SetActive(false);
+		Airport.camInterior.windowList[0].SetActive(false);
 		Airport.binocularMask = Host.Obj("BinocularMask", root);
 		Airport.binocularMask.SetActive(false);
+	}
+
+	static CameraPlot Plot(AirportCameras cams, string name, Vector3 position)
+	{
+		CameraPlot plot = Host.Add<CameraPlot>(name, cams.transform);
+		plot.transform.position = position;
+		return plot;
 	}
 
 	void BuildWeather()
@@ -285,6 +305,16 @@ public class AirportScene
 		Rain.rainShape = Host.Add<ParticleSystem>("RainShape", Rain.rainParticles.transform);
 		Rain.snowShape = Host.Add<ParticleSystem>("SnowShape", Rain.rainParticles.transform);
 		RainAnimator = Rain.gameObject.AddComponent<Animator>();
+
+		// The ambience: outdoors by day and by night, the tower cab full or empty (its clip
+		// starts at a random point), and the terminal's sound and calls.
+		Day.dayAmbient = Host.Add<AudioSource>("DayAmbient", Day.transform);
+		Day.nightAmbient = Host.Add<AudioSource>("NightAmbient", Day.transform);
+		Day.towerEmpty = Host.Add<AudioSource>("TowerEmpty", Day.transform);
+		Day.towerFull = Host.Add<AudioSource>("TowerFull", Day.transform);
+		Day.towerFull.clip = new AudioClip { length = 60f };
+		Airport.terminalSnd = Host.Add<AudioSource>("TerminalSound", root);
+		Airport.terminalCall = Host.Add<AudioSource>("TerminalCall", root);
 
 		GameObject reflections = new GameObject("MaterialReflectionList");
 		reflections.AddComponent<MaterialList>();
@@ -810,6 +840,40 @@ public class AirportScene
 	}
 
 	/// <summary>
+	/// Gives the aircraft model the service vehicles that the density settings gate, in
+	/// AircraftControl's staff slots under "Tracks": catering truck, two baggage trains, cargo
+	/// truck, supervisor and two vans. Each drives in by the gate's road to a stop (WAIT) beside
+	/// the aircraft and out again (TRACKOUT); each vehicle's prefab is named after its slot.
+	/// </summary>
+	public void AddServiceVehicles()
+	{
+		Transform tracks = AircraftPrefab.transform.Find("Tracks");
+		CarWaypoint approach = Car("ServiceApproach", tracks, 25f, 40f, 4f);
+		CarWaypoint stop = Car("ServiceStop", tracks, 20f, 25f, 2f, "WAIT");
+		CarWaypoint leave = Car("ServiceLeave", tracks, 25f, 30f, 4f, "TRACKOUT");
+		approach.Next = new[] { stop };
+		stop.Next = new[] { leave };
+		leave.Next = new CarWaypoint[1];
+		foreach (string slot in new[] { "CateringTruck", "Baggage1", "Baggage2", "CargoTruck", "Supervisor", "Van1", "Van2" })
+		{
+			AircraftStaff staff = Host.Add<AircraftStaff>(slot, tracks);
+			staff.mainPath = "Aircraft/Staff/" + slot;
+			staff.randomPath = new string[0];
+			staff.baggagePath = "Aircraft/Staff/Wagon";
+			staff.startWaypoint = new[] { approach };
+			GameObject car = new GameObject(slot);
+			car.AddComponent<CarControl>();
+			Host.Obj("TractorJoint1", car.transform);
+			Resources.Register(staff.mainPath, car);
+		}
+		GameObject wagon = new GameObject("Wagon");
+		wagon.AddComponent<CarControl>();
+		Host.Obj("TractorJoint1", wagon.transform).transform.localPosition = new Vector3(0f, 0f, 1f);
+		Host.Obj("TractorJoint2", wagon.transform).transform.localPosition = new Vector3(0f, 0f, -1f);
+		Resources.Register("Aircraft/Staff/Wagon", wagon);
+	}
+
+	/// <summary>
 	/// The aircraft model, nose along +z: the landing and taxi light illuminations, the stop
 	/// sensors, the main door, the tractor joint, the engine and the tug with its track under "Tracks".
 	/// </summary>
@@ -838,6 +902,10 @@ public class AirportScene
 		Host.Obj("MainDoor", Host.Obj("DoorPoints", acf.transform).transform).transform.localPosition = new Vector3(-2f, 3f, 12f);
 		BuildEmergencyParts(control);
 		Host.Obj("TractorJoint1", acf.transform).transform.localPosition = new Vector3(0f, 0.5f, 18f);
+		// The interior views: the cockpit panel and a cabin window.
+		Transform cabin = Host.Obj("Cabin", acf.transform).transform;
+		Host.Obj("PanelPoint", cabin).transform.localPosition = new Vector3(0f, 4f, 17f);
+		Host.Obj("WindowLeftPoint", cabin).transform.localPosition = new Vector3(-2f, 3.5f, 0f);
 
 		// The tug drives in to the nose (TUG) and, let go after pushback, out by the gate's road.
 		Transform tracks = Host.Obj("Tracks", acf.transform).transform;

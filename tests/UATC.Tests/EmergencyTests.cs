@@ -41,7 +41,7 @@ public class EmergencyTests : GameTest
 	public void AnEmergencyLocksTheAirportTheRescueMeetsItTheCabinIsEvacuatedAndSurvivingPays()
 	{
 		// The seed makes it an engine failure on runway 09.
-		AircraftControl arrival = EmergencyArrival(6, out AirportScene scene);
+		AircraftControl arrival = EmergencyArrival(30, out AirportScene scene);
 		Assert.Equal(1, arrival.collapsed);
 		Assert.Equal(0, arrival.currentRWY);
 		AircraftControl parked = scene.Aircraft().Single(a => a.currentGate == 0);
@@ -97,7 +97,7 @@ public class EmergencyTests : GameTest
 	public void AnEmergencyWithoutARescueCallEndsInACrash()
 	{
 		// The seed makes it a nose gear collapse.
-		AircraftControl arrival = EmergencyArrival(7, out AirportScene scene);
+		AircraftControl arrival = EmergencyArrival(35, out AirportScene scene);
 		Assert.Equal(2, arrival.collapsed);
 		RunTo(arrival, 18, 120f);
 		RunTo(arrival, 16, 1f);
