@@ -8,18 +8,20 @@
 // Use: call GameTest.Start() (MainVars.ReadVars) first, then AirportScene.Build(). Inspector
 // values may be changed on the returned objects (or on AircraftPrefab) before the first frame,
 // when AirportControl.Start runs. The session starts after the three-second warm-up. Run and
-// RunUntil run frames of a given length (larger frames keep long sessions fast). Aircraft are
-// found with Aircraft(), selected like a tap on their flight board row with Select(), and
-// commanded through the menu buttons with Command(aircraft, index) (AirportControl.MenuClick);
-// the radar's gate and route buttons are GateButtons() and TrackButtons(). TurnTo() and Tap()
-// are the player's finger on the 3D view. Emergencies need canCollapse on both the Airport and
-// AircraftPrefab's AircraftControl. AddServiceVehicles(), before the first frame, gives the
-// aircraft model the service vehicles the density settings gate.
+// RunUntil run frames of a given length (larger frames keep long sessions fast); RunTo runs
+// until an aircraft reaches a status. Aircraft are found with Aircraft(), selected like a tap on
+// their flight board row with Select(), and commanded through the menu buttons with
+// Command(aircraft, index) (AirportControl.MenuClick); the radar's gate and route buttons are
+// GateButtons() and TrackButtons(). Depart() gives a parked aircraft the departure's commands
+// from pushback on. TurnTo() and Tap() are the player's finger on the 3D view. Emergencies need
+// canCollapse on both the Airport and AircraftPrefab's AircraftControl. AddServiceVehicles(),
+// before the first frame, gives the aircraft model the service vehicles the density settings gate.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using Xunit;
 
 public class AirportScene
 {
@@ -99,6 +101,34 @@ public class AirportScene
 	public static void Run(float seconds, float dt)
 	{
 		for (float t = 0; t < seconds; t += dt) Host.Frame(dt);
+	}
+
+	/// <summary>Runs frames of 0.5 s until the aircraft reaches status; the test fails if seconds of game time pass first.</summary>
+	public static void RunTo(AircraftControl acf, int status, float seconds)
+	{
+		Assert.True(RunUntil(() => acf.aircraftStatus == status, seconds, 0.5f), acf.flightCode + " stays at status " + acf.aircraftStatus + ", not " + status);
+	}
+
+	/// <summary>
+	/// From the pushback request on, as far as status until: pushback (8, waiting for taxi
+	/// clearance), taxi by the runway's one track to the holding point (10), line-up (12) and
+	/// take-off (14, airborne), each run to with RunTo.
+	/// </summary>
+	public void Depart(AircraftControl acf, int until = 14)
+	{
+		RunTo(acf, 6, 900f);
+		Command(acf, 2);
+		RunTo(acf, 8, 120f);
+		if (until == 8) return;
+		Command(acf, 3);
+		TrackButtons().Single().ButtonPressed();
+		RunTo(acf, 10, 300f);
+		if (until == 10) return;
+		Command(acf, 4);
+		RunTo(acf, 12, 60f);
+		if (until == 12) return;
+		Command(acf, 5);
+		RunTo(acf, 14, 60f);
 	}
 
 	/// <summary>The aircraft in the scene (parked, flying and taxiing), in creation order.</summary>

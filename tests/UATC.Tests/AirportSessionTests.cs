@@ -10,26 +10,20 @@ public class AirportSessionTests : GameTest
 		return row.Find(path).GetComponent<Text>().text;
 	}
 
-	/// <summary>Runs frames of dt until the aircraft reaches status, within seconds of game time.</summary>
-	static void RunTo(AircraftControl acf, int status, float seconds, float dt = 0.5f)
-	{
-		Assert.True(AirportScene.RunUntil(() => acf.aircraftStatus == status, seconds, dt), acf.flightCode + " stays at status " + acf.aircraftStatus + ", not " + status);
-	}
-
 	/// <summary>
 	/// From the pushback request to airborne: pushback, taxi by the runway's track, optionally a
 	/// hold and continue on the way, line-up and take-off clearance.
 	/// </summary>
 	static void Depart(AirportScene scene, AircraftControl acf, bool holdOnTheWay)
 	{
-		RunTo(acf, 6, 900f);
+		AirportScene.RunTo(acf, 6, 900f);
 		scene.Command(acf, 2);
-		RunTo(acf, 7, 1f);
-		RunTo(acf, 8, 120f);
+		AirportScene.RunTo(acf, 7, 1f);
+		AirportScene.RunTo(acf, 8, 120f);
 		scene.Command(acf, 3);
 		Assert.True(scene.Radar.IsActive());
 		scene.TrackButtons().Single().ButtonPressed();
-		RunTo(acf, 9, 1f);
+		AirportScene.RunTo(acf, 9, 1f);
 		Assert.Equal(-1, acf.currentGate);
 		if (holdOnTheWay)
 		{
@@ -45,11 +39,11 @@ public class AirportSessionTests : GameTest
 			AirportScene.Run(15f, 0.25f);
 			Assert.NotEqual(held, acf.transform.position);
 		}
-		RunTo(acf, 10, 300f);
+		AirportScene.RunTo(acf, 10, 300f);
 		scene.Command(acf, 4);
-		RunTo(acf, 12, 60f);
+		AirportScene.RunTo(acf, 12, 60f);
 		scene.Command(acf, 5);
-		RunTo(acf, 14, 60f);
+		AirportScene.RunTo(acf, 14, 60f);
 		Host.Frame();
 	}
 
@@ -127,7 +121,7 @@ public class AirportSessionTests : GameTest
 		AircraftControl parked = scene.Aircraft().Single(a => a.listShow);
 		Assert.Empty(scene.Rows());
 
-		RunTo(parked, 6, 60f);
+		AirportScene.RunTo(parked, 6, 60f);
 		Host.Frame();
 		Assert.Equal("Request pushback, gate 1", scene.Voice.labelBoxes[1].textObject[0].text);
 
@@ -157,7 +151,7 @@ public class AirportSessionTests : GameTest
 		Depart(scene, parked, false);
 		Assert.Equal("2/3", scene.Title.aircraftText.text);
 		Assert.Equal(0f, StoreManager.GetCash());
-		RunTo(parked, 15, 120f);
+		AirportScene.RunTo(parked, 15, 120f);
 
 		// An arrival appears at its runway's approach start and calls for landing.
 		AircraftControl arrival = null;
@@ -176,7 +170,7 @@ public class AirportSessionTests : GameTest
 		// Cleared to land, it lands and leaves the runway.
 		scene.Command(arrival, 0);
 		Assert.Equal("LANDING\n" + runway, Shown(row, "FlightFlag/Text"));
-		RunTo(arrival, 2, 120f);
+		AirportScene.RunTo(arrival, 2, 120f);
 		Assert.False(arrival.onFlight);
 
 		// The gate picker offers the free gate and shows the other for sale; the player picks the
@@ -201,7 +195,7 @@ public class AirportSessionTests : GameTest
 		// once served it asks for pushback.
 		AirportScene.Run(5f, 0.25f);
 		Assert.True(scene.Gates[0].transform.Find("Gate/AnglePoint/FixedPoint").localPosition.z < -1f);
-		RunTo(arrival, 6, 900f);
+		AirportScene.RunTo(arrival, 6, 900f);
 		Host.Frame();
 		Assert.NotEqual(arrived, arrival.flightCode);
 		row = scene.Row(arrival).transform;

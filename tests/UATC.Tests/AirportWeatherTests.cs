@@ -15,11 +15,6 @@ public class AirportWeatherTests : GameTest
 		Host.Frame();
 	}
 
-	static void RunTo(AircraftControl acf, int status, float seconds)
-	{
-		Assert.True(AirportScene.RunUntil(() => acf.aircraftStatus == status, seconds, 0.5f), acf.flightCode + " stays at status " + acf.aircraftStatus + ", not " + status);
-	}
-
 	/// <summary>Builds the airport with the tower's weather monitor and runs the warm-up.</summary>
 	static AirportScene Session(out Monitor2Engine monitor)
 	{
@@ -104,7 +99,7 @@ public class AirportWeatherTests : GameTest
 		scene.Menu.btnStorm = overlay;
 		Host.Run(3.2f);
 		AircraftControl acf = scene.Aircraft().Single(a => a.listShow);
-		RunTo(acf, 6, 120f);
+		AirportScene.RunTo(acf, 6, 120f);
 
 		// Storms come from level 5: below it the roll passes without weather.
 		Roll(Storm);
@@ -130,11 +125,11 @@ public class AirportWeatherTests : GameTest
 		Assert.False(overlay[2].activeSelf);
 		Assert.True(monitor.precipitationObjects[0].activeSelf);
 		scene.Command(acf, 2);
-		RunTo(acf, 7, 1f);
-		RunTo(acf, 8, 120f);
+		AirportScene.RunTo(acf, 7, 1f);
+		AirportScene.RunTo(acf, 8, 120f);
 		scene.Command(acf, 3);
 		scene.TrackButtons().Single().ButtonPressed();
-		RunTo(acf, 10, 300f);
+		AirportScene.RunTo(acf, 10, 300f);
 
 		// At the holding point a storm refuses line-up and take-off.
 		Roll(Storm);
@@ -150,12 +145,12 @@ public class AirportWeatherTests : GameTest
 		Assert.True(AirportScene.RunUntil(() => !scene.Rain.isDanger, Host.RainTime, 0.5f));
 		Host.Frame();
 		scene.Command(acf, 4);
-		RunTo(acf, 12, 60f);
+		AirportScene.RunTo(acf, 12, 60f);
 		Roll(Storm);
 		Assert.True(scene.Rain.isDanger);
 		scene.Command(acf, 5);
 		Assert.False(overlay[5].activeSelf);
 		Assert.True(acf.canTakeoff);
-		RunTo(acf, 14, 60f);
+		AirportScene.RunTo(acf, 14, 60f);
 	}
 }

@@ -11,11 +11,6 @@ public class CameraTests : GameTest
 	static Transform Cam { get { return Camera.main.transform; } }
 	static Transform LookTarget { get { return Camera.main.GetComponent<SmoothLookAt>().target; } }
 
-	static void RunTo(AircraftControl acf, int status, float seconds)
-	{
-		Assert.True(AirportScene.RunUntil(() => acf.aircraftStatus == status, seconds, 0.5f), acf.flightCode + " stays at status " + acf.aircraftStatus + ", not " + status);
-	}
-
 	/// <summary>The session after its warm-up; the camera looks from the tower at the aircraft parked at the open gate.</summary>
 	static AirportScene Session(out AircraftControl parked)
 	{
@@ -96,7 +91,7 @@ public class CameraTests : GameTest
 		Assert.True(AirportScene.RunUntil(() => (arrival = scene.Aircraft().FirstOrDefault(a => a.listShow && a.aircraftStatus == 0)) != null, 900f, 0.5f));
 		scene.Select(arrival);
 		Assert.Same(arrival.transform, LookTarget);
-		RunTo(arrival, 15, 300f);
+		AirportScene.RunTo(arrival, 15, 300f);
 		Assert.True(AirportScene.RunUntil(() => LookTarget == null, 2f));
 		view.ButtonClick();
 		Assert.Equal(ApronView, Cam.position);

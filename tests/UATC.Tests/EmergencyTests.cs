@@ -4,11 +4,6 @@ using Xunit;
 
 public class EmergencyTests : GameTest
 {
-	static void RunTo(AircraftControl acf, int status, float seconds)
-	{
-		Assert.True(AirportScene.RunUntil(() => acf.aircraftStatus == status, seconds, 0.5f), acf.flightCode + " stays at status " + acf.aircraftStatus + ", not " + status);
-	}
-
 	static float FlatDistance(Transform a, Transform b)
 	{
 		return new Vector2(a.position.x - b.position.x, a.position.z - b.position.z).magnitude;
@@ -63,9 +58,9 @@ public class EmergencyTests : GameTest
 		Assert.False(scene.RescueBlink.activeSelf);
 		Assert.True(scene.Keys[7].buttonSelected);
 		CarControl truck = scene.Fire.GetComponentsInChildren<CarControl>().Single();
-		RunTo(arrival, 17, 120f);
+		AirportScene.RunTo(arrival, 17, 120f);
 		Assert.True(FlatDistance(truck.transform, scene.FireHold[0].transform) < 2f);
-		RunTo(arrival, 18, 60f);
+		AirportScene.RunTo(arrival, 18, 60f);
 		Assert.True(arrival.transform.Find("EngineControl/Engine1/Smoke/EngineFire").GetComponent<ParticleSystem>().isPlaying);
 		Vector3 stopped = arrival.transform.position;
 
@@ -82,7 +77,7 @@ public class EmergencyTests : GameTest
 		// Ninety seconds after it stopped the evacuation is over: the rescue pays 500, the bonus
 		// banner shows, the aircraft and the truck are cleared away and the airport opens again.
 		Assert.Equal(0f, StoreManager.GetCash());
-		RunTo(arrival, 15, 61f);
+		AirportScene.RunTo(arrival, 15, 61f);
 		Host.Frame();
 		Assert.Equal(500f, StoreManager.GetCash());
 		Assert.Equal("bonus500", scene.Bonus.transform.Find("Window").GetComponent<UnityEngine.UI.Image>().sprite.name);
@@ -99,8 +94,8 @@ public class EmergencyTests : GameTest
 		// The seed makes it a nose gear collapse.
 		AircraftControl arrival = EmergencyArrival(35, out AirportScene scene);
 		Assert.Equal(2, arrival.collapsed);
-		RunTo(arrival, 18, 120f);
-		RunTo(arrival, 16, 1f);
+		AirportScene.RunTo(arrival, 18, 120f);
+		AirportScene.RunTo(arrival, 16, 1f);
 		Host.Frame();
 		Assert.True(MainVars.PauseAll);
 		Assert.Equal("rescue0", scene.Message.transform.Find("Window").GetComponent<UnityEngine.UI.Image>().sprite.name);
@@ -130,7 +125,7 @@ public class EmergencyTests : GameTest
 		AirportScene scene = AirportScene.Build();
 		Host.Run(3.2f);
 		AircraftControl parked = scene.Aircraft().Single(a => a.listShow);
-		RunTo(parked, 6, 60f);
+		AirportScene.RunTo(parked, 6, 60f);
 
 		// The false alarm: the fail sound, the notice with its countdown, and no pushback.
 		scene.Keys[7].ButtonClick();

@@ -4,11 +4,6 @@ using Xunit;
 
 public class GateBuyTests : GameTest
 {
-	static void RunTo(AircraftControl acf, int status, float seconds)
-	{
-		Assert.True(AirportScene.RunUntil(() => acf.aircraftStatus == status, seconds, 0.5f), acf.flightCode + " stays at status " + acf.aircraftStatus + ", not " + status);
-	}
-
 	[Fact]
 	public void ALevelThatNeedsAnotherGateIsMetByTappingTheGateForSaleAndBuyingIt()
 	{
@@ -23,16 +18,7 @@ public class GateBuyTests : GameTest
 
 		// The parked aircraft leaves: the sixth departure passes level 2, and level 3 asks for two.
 		AircraftControl parked = scene.Aircraft().Single(a => a.listShow);
-		RunTo(parked, 6, 60f);
-		scene.Command(parked, 2);
-		RunTo(parked, 8, 120f);
-		scene.Command(parked, 3);
-		scene.TrackButtons().Single().ButtonPressed();
-		RunTo(parked, 10, 300f);
-		scene.Command(parked, 4);
-		RunTo(parked, 12, 60f);
-		scene.Command(parked, 5);
-		RunTo(parked, 14, 60f);
+		scene.Depart(parked);
 		Host.Frame();
 		Assert.Equal(3, MainVars.AirportData[MainVars.CurrentAirport].CurrentLevel);
 		Host.Frame();
@@ -72,7 +58,7 @@ public class GateBuyTests : GameTest
 		Host.Frame();
 		Assert.False(scene.MoreGates.IsOpened());
 		Assert.NotNull(scene.Row(closed));
-		RunTo(closed, 6, 600f);
+		AirportScene.RunTo(closed, 6, 600f);
 	}
 
 	/// <summary>Launches the game until the gate promo is due: its counter starts at three to five launches.</summary>

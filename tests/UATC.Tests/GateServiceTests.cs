@@ -4,11 +4,6 @@ using Xunit;
 
 public class GateServiceTests : GameTest
 {
-	static void RunTo(AircraftControl acf, int status, float seconds)
-	{
-		Assert.True(AirportScene.RunUntil(() => acf.aircraftStatus == status, seconds, 0.5f), acf.flightCode + " stays at status " + acf.aircraftStatus + ", not " + status);
-	}
-
 	static int Live(string name)
 	{
 		return Engine.RootObjects.Count(o => o.name == name);
@@ -26,22 +21,15 @@ public class GateServiceTests : GameTest
 
 		// The aircraft parked at the open gate leaves and frees it.
 		AircraftControl parked = scene.Aircraft().Single(a => a.listShow);
-		RunTo(parked, 6, 300f);
-		scene.Command(parked, 2);
-		RunTo(parked, 8, 120f);
-		scene.Command(parked, 3);
-		scene.TrackButtons().Single().ButtonPressed();
-		RunTo(parked, 10, 300f);
-		scene.Command(parked, 4);
-		RunTo(parked, 12, 60f);
+		scene.Depart(parked, 12);
 		scene.Command(parked, 5);
-		RunTo(parked, 15, 180f);
+		AirportScene.RunTo(parked, 15, 180f);
 
 		// An arrival lands and taxis to it.
 		AircraftControl arrival = null;
 		Assert.True(AirportScene.RunUntil(() => (arrival = scene.Aircraft().FirstOrDefault(a => a.listShow && a.aircraftStatus == 0)) != null, 900f, 0.5f));
 		scene.Command(arrival, 0);
-		RunTo(arrival, 2, 120f);
+		AirportScene.RunTo(arrival, 2, 120f);
 		scene.Command(arrival, 1);
 		scene.TrackButtons()[0].ButtonPressed();
 		scene.GateButtons()[0].ButtonPressed();

@@ -5,12 +5,6 @@ using Xunit;
 
 public class IncidentTests : GameTest
 {
-	/// <summary>Runs frames of dt until the aircraft reaches status, within seconds of game time.</summary>
-	static void RunTo(AircraftControl acf, int status, float seconds, float dt = 0.5f)
-	{
-		Assert.True(AirportScene.RunUntil(() => acf.aircraftStatus == status, seconds, dt), acf.flightCode + " stays at status " + acf.aircraftStatus + ", not " + status);
-	}
-
 	/// <summary>Runs the session until an arrival calls on the approach.</summary>
 	static AircraftControl NextArrival(AirportScene scene)
 	{
@@ -44,18 +38,13 @@ public class IncidentTests : GameTest
 
 		// The parked aircraft taxis out and waits short of the runway.
 		AircraftControl departure = scene.Aircraft().Single(a => a.listShow);
-		RunTo(departure, 6, 900f);
-		scene.Command(departure, 2);
-		RunTo(departure, 8, 120f);
-		scene.Command(departure, 3);
-		scene.TrackButtons().Single().ButtonPressed();
-		RunTo(departure, 10, 300f);
+		scene.Depart(departure, 10);
 
 		// Not cleared to land, the arrival goes around at the missed approach point and flies off;
 		// the miss is counted and the no-miss streak ends.
 		AircraftControl arrival = NextArrival(scene);
 		string flight = arrival.flightCode;
-		RunTo(arrival, 1, 120f);
+		AirportScene.RunTo(arrival, 1, 120f);
 		float wentAround = scene.Sky.Cycle.Hour * 900f;
 		Host.Frame();
 		Assert.True(arrival.onFlight);
@@ -63,7 +52,7 @@ public class IncidentTests : GameTest
 		Assert.Equal(1, level.CurrentMissed);
 		Assert.Equal(0, level.TotalNoMissed);
 		Assert.Equal("1/5", scene.Title.missedText.text);
-		RunTo(arrival, 15, 120f);
+		AirportScene.RunTo(arrival, 15, 120f);
 		Host.Frame();
 		Assert.DoesNotContain(arrival, scene.Aircraft());
 
@@ -75,7 +64,7 @@ public class IncidentTests : GameTest
 		Assert.InRange(scene.Sky.Cycle.Hour * 900f - wentAround, 90f, 120f);
 		scene.Command(again, 0);
 		Assert.True(again.canLand);
-		RunTo(again, 1, 120f);
+		AirportScene.RunTo(again, 1, 120f);
 		Host.Frame();
 		Assert.Equal(2, level.CurrentMissed);
 		Assert.Equal("2/5", scene.Title.missedText.text);
@@ -96,12 +85,10 @@ public class IncidentTests : GameTest
 		// The parked aircraft pushes back and waits for taxi clearance; an arrival lands and waits
 		// for a gate. The two collide.
 		AircraftControl departure = scene.Aircraft().Single(a => a.listShow);
-		RunTo(departure, 6, 900f);
-		scene.Command(departure, 2);
-		RunTo(departure, 8, 120f);
+		scene.Depart(departure, 8);
 		AircraftControl arrival = NextArrival(scene);
 		scene.Command(arrival, 0);
-		RunTo(arrival, 4, 300f);
+		AirportScene.RunTo(arrival, 4, 300f);
 		Assert.True(scene.Gates[0].GateFull());
 		Engine.Collide(departure.gameObject, arrival.gameObject);
 		Host.Frame();
@@ -145,7 +132,7 @@ public class IncidentTests : GameTest
 		// The next arrival, not cleared, goes around: one miss too many fails the level. The
 		// try-again window now asks twice the price.
 		AircraftControl next = NextArrival(scene);
-		RunTo(next, 1, 120f);
+		AirportScene.RunTo(next, 1, 120f);
 		Host.Frame();
 		Assert.True(level.LevelFail);
 		Assert.Equal("missed0", Message(scene));
@@ -200,14 +187,7 @@ public class IncidentTests : GameTest
 		Host.Run(3.2f);
 
 		AircraftControl departure = scene.Aircraft().Single(a => a.listShow);
-		RunTo(departure, 6, 900f);
-		scene.Command(departure, 2);
-		RunTo(departure, 8, 120f);
-		scene.Command(departure, 3);
-		scene.TrackButtons().Single().ButtonPressed();
-		RunTo(departure, 10, 300f);
-		scene.Command(departure, 4);
-		RunTo(departure, 12, 60f);
+		scene.Depart(departure, 12);
 		float gateTime = departure.gateTime;
 		string flight = departure.flightCode;
 		scene.Command(departure, 5);
@@ -225,13 +205,13 @@ public class IncidentTests : GameTest
 		Assert.Equal(13, departure.aircraftStatus);
 
 		// It brakes on the runway, leaves it and asks for a gate; the player gives it gate 1.
-		RunTo(departure, 2, 120f);
+		AirportScene.RunTo(departure, 2, 120f);
 		Assert.False(departure.onFlight);
-		RunTo(departure, 4, 120f);
+		AirportScene.RunTo(departure, 4, 120f);
 		scene.Command(departure, 1);
 		scene.TrackButtons()[0].ButtonPressed();
 		scene.GateButtons()[0].ButtonPressed();
-		RunTo(departure, 5, 300f);
+		AirportScene.RunTo(departure, 5, 300f);
 		Assert.True(Vector3.Distance(new Vector3(-150f, 0.15f, 360f), departure.transform.position) < 1f);
 
 		// Back at the gate under the same flight it waits twice its gate time, shown delayed, and
@@ -244,6 +224,6 @@ public class IncidentTests : GameTest
 		Assert.Equal("DELAYED", row.status.text);
 		Assert.Equal("Gate 1", row.gate.text);
 		scene.Airport.PressedClock();
-		RunTo(departure, 6, 900f);
+		AirportScene.RunTo(departure, 6, 900f);
 	}
 }

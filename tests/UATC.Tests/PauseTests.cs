@@ -30,7 +30,7 @@ public class PauseTests : GameTest
 		Assert.False(scene.Pause.transform.Find("Window").gameObject.activeSelf);
 		Assert.False(MainVars.GamePaused);
 		Assert.True(scene.PauseButton.buttonInteractable);
-		Assert.True(AirportScene.RunUntil(() => parked.aircraftStatus == 6, 60f, 0.5f));
+		AirportScene.RunTo(parked, 6, 60f);
 		float playing = scene.Sky.Cycle.Hour;
 		Assert.True(playing > hour);
 

@@ -29,11 +29,6 @@ public class SpeechTests : GameTest
 		return scene.Aircraft().Single(a => a.listShow);
 	}
 
-	static void RunTo(AircraftControl acf, int status, float seconds)
-	{
-		Assert.True(AirportScene.RunUntil(() => acf.aircraftStatus == status, seconds, 0.5f), acf.flightCode + " stays at status " + acf.aircraftStatus + ", not " + status);
-	}
-
 	/// <summary>The aircraft's call sign (the four digits of its flight), in the given spoken forms.</summary>
 	static string CallSign(AircraftControl acf, bool otherForms = false)
 	{
@@ -103,14 +98,14 @@ public class SpeechTests : GameTest
 		Assert.Equal(5, parked.aircraftStatus);
 		Assert.Equal("Say again " + parked.flightCode, Say(CallSign(parked) + " PUSHBACK APPROVED"));
 
-		RunTo(parked, 6, 120f);
+		AirportScene.RunTo(parked, 6, 120f);
 		// Another call sign: nobody answers.
 		string other = string.Join(" ", parked.speechCall.Select(c => LangData.GetStringSpeech("atc_digit" + (char)('0' + (c - '0' + 1) % 10))));
 		Assert.Null(Say(other + " PUSHBACK APPROVED"));
 		Assert.Equal(6, parked.aircraftStatus);
 		// Its call sign, said in the other forms of the digits (e.g. TREE, NINER).
 		Assert.Equal("Pushback approved " + parked.flightCode, Say(CallSign(parked, true) + " PUSHBACK APPROVED"));
-		RunTo(parked, 7, 1f);
+		AirportScene.RunTo(parked, 7, 1f);
 	}
 
 	static RadarControlWindow.RadarTracks Track(string id, int track, int via)
@@ -132,9 +127,9 @@ public class SpeechTests : GameTest
 			s.Gates[1].gateName = "B2";
 		});
 		string call = CallSign(departure);
-		RunTo(departure, 6, 120f);
+		AirportScene.RunTo(departure, 6, 120f);
 		Say(call + " PUSHBACK APPROVED");
-		RunTo(departure, 8, 120f);
+		AirportScene.RunTo(departure, 8, 120f);
 
 		// Taxi without a runway: the pilot asks which.
 		Assert.Equal("Confirm runway " + departure.flightCode, Say(call + " TAXI"));
@@ -150,26 +145,26 @@ public class SpeechTests : GameTest
 		Assert.Equal(track, departure.currentTrack);
 		Assert.Equal(1, departure.currentVia);
 		Assert.Equal(runway, departure.runwayDest);
-		RunTo(departure, 9, 1f);
+		AirportScene.RunTo(departure, 9, 1f);
 
 		AirportScene.Run(5f, 0.25f);
 		Assert.Equal("Holding position " + departure.flightCode, Say(call + " HOLD POSITION"));
 		Assert.True(departure.isWaiting);
 		Assert.Equal("Continuing " + departure.flightCode, Say(call + " CONTINUE"));
 		Assert.False(departure.isWaiting);
-		RunTo(departure, 10, 300f);
+		AirportScene.RunTo(departure, 10, 300f);
 		Assert.Equal("Line up and wait runway " + runway + " " + departure.flightCode, Say(call + " LINE UP AND WAIT"));
-		RunTo(departure, 12, 60f);
+		AirportScene.RunTo(departure, 12, 60f);
 		Assert.Equal("Cleared for takeoff runway " + runway + " " + departure.flightCode, Say(call + " CLEARED FOR TAKEOFF"));
-		RunTo(departure, 14, 60f);
-		RunTo(departure, 15, 120f);
+		AirportScene.RunTo(departure, 14, 60f);
+		AirportScene.RunTo(departure, 15, 120f);
 
 		AircraftControl arrival = null;
 		Assert.True(AirportScene.RunUntil(() => (arrival = scene.Aircraft().FirstOrDefault(a => a.listShow && a.aircraftStatus == 0)) != null, 900f, 0.5f));
 		call = CallSign(arrival);
 		Assert.Equal("Cleared to land RWY " + arrival.runwayDest + " for " + arrival.flightCode, Say(call + " CLEARED TO LAND"));
 		Assert.True(arrival.canLand);
-		RunTo(arrival, 2, 120f);
+		AirportScene.RunTo(arrival, 2, 120f);
 		// The gate for sale is refused; the free one is given by its name.
 		Assert.Equal(arrival.flightCode + " unable gate B2", Say(call + " GATE BRAVO TWO"));
 		Assert.Equal(-1, arrival.currentGate);
