@@ -74,7 +74,6 @@ public class VoicesWindow : MonoBehaviour
             Destroy(voiceList[i].gameObject);
         }
         voiceList.Clear();
-        if (TTSVoice.voiceTable == null) return;
 
         for (int i = 0; i < TTSVoice.voiceTable.Length; i++)
         {
