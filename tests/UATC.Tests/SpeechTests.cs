@@ -117,12 +117,13 @@ public class SpeechTests : GameTest
 	public void ByVoiceADepartureTaxisToTheSpokenRunwayAndViaAndAnArrivalLandsAndTaxisToTheNamedGate()
 	{
 		// Two parallel runways, 09L/27R and 09R/27L. The radar lists, for the direction in use,
-		// the taxiways to both (track, via); each direction has its own.
+		// the taxiways to both (track, via); each direction has its own. The first taxiway's letter
+		// starts a word said before the second's (RUNWAY, TAXI), which must not pick it.
 		AircraftControl departure = Session(s =>
 		{
 			s.Airport.rwyList = new[] { "09L", "27R", "09R", "27L" };
-			s.Radar.runways[0].RWYData = new[] { Track("A", 0, 0), Track("B", 1, 1) };
-			s.Radar.runways[1].RWYData = new[] { Track("C", 1, 0), Track("D", 0, 1) };
+			s.Radar.runways[0].RWYData = new[] { Track("R", 0, 0), Track("S", 1, 1) };
+			s.Radar.runways[1].RWYData = new[] { Track("T", 1, 0), Track("U", 0, 1) };
 			s.Gates[0].gateName = "A1";
 			s.Gates[1].gateName = "B2";
 		});
