@@ -1,6 +1,7 @@
 // Stand-in for the device's text-to-speech engine (the platform voices that the game reaches
 // through a native plug-in): a few named voices per language; speaking records the text and the
-// voice, and lasts until the host calls FinishSpeaking.
+// voice, and lasts as long as the text takes to say (the frame runner advances it) or until a
+// test calls FinishSpeaking.
 using System;
 using System.Collections.Generic;
 
@@ -16,6 +17,9 @@ public static class TextToSpeech
 	/// <summary>What was said, in order: the text and the device index of the voice.</summary>
 	public static readonly List<KeyValuePair<string, int>> spoken = new List<KeyValuePair<string, int>>();
 	static Action onDone;
+	static float left;
+	/// <summary>How fast the device speaks, in characters a second.</summary>
+	const float CharactersPerSecond = 15f;
 
 	/// <summary>The device indexes of the voices that speak the language (e.g. "en").</summary>
 	public static List<int> GetVoices(string language)
@@ -31,6 +35,14 @@ public static class TextToSpeech
 	{
 		spoken.Add(new KeyValuePair<string, int>(text, voiceIndex));
 		onDone = done;
+		left = text.Length / CharactersPerSecond;
+	}
+
+	/// <summary>The frame runner: dt seconds of real time pass; a phrase said to its end finishes.</summary>
+	public static void Advance(float dt)
+	{
+		left -= dt;
+		if (onDone != null && left <= 0f) FinishSpeaking();
 	}
 
 	public static bool isSpeaking { get { return onDone != null; } }

@@ -229,7 +229,14 @@ namespace UnityEngine
 		public void Play() { isPlaying = true; played.Add(clip); }
 		public void PlayDelayed(float delay) { Play(); }
 		public void PlayOneShot(AudioClip c) { played.Add(c); }
-		public void Stop() { isPlaying = false; }
+		public void Stop() { isPlaying = false; time = 0f; }
+		/// <summary>The frame runner: a non-looping clip of known length stops once it has played to its end.</summary>
+		internal void Advance(float dt)
+		{
+			if (!isPlaying || loop || clip == null || clip.length <= 0f) return;
+			time += dt;
+			if (time >= clip.length) Stop();
+		}
 		public void Pause() { isPlaying = false; }
 	}
 

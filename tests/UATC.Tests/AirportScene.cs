@@ -344,7 +344,10 @@ public class AirportScene
 		Day.towerFull = Host.Add<AudioSource>("TowerFull", Day.transform);
 		Day.towerFull.clip = new AudioClip { length = 60f };
 		Airport.terminalSnd = Host.Add<AudioSource>("TerminalSound", root);
+		foreach (AudioSource ambience in new[] { Day.dayAmbient, Day.nightAmbient, Day.towerEmpty, Day.towerFull, Airport.terminalSnd })
+			ambience.loop = true;
 		Airport.terminalCall = Host.Add<AudioSource>("TerminalCall", root);
+		Airport.terminalCall.clip = new AudioClip { name = "terminal call", length = 6f };
 
 		GameObject reflections = new GameObject("MaterialReflectionList");
 		reflections.AddComponent<MaterialList>();
@@ -968,6 +971,7 @@ public class AirportScene
 		Host.Add<ParticleSystem>("EngineSmoke", smoke);
 		Host.Add<ParticleSystem>("EngineFire", smoke);
 		engine.blowAudio = engine.gameObject.AddComponent<AudioSource>();
+		engine.blowAudio.loop = true;
 		engines.engines = new[] { engine };
 		control.engines = engines;
 

@@ -227,8 +227,7 @@ public class CameraTests : GameTest
 		Assert.Equal(1f, Time.timeScale);
 		speed.ButtonClick();
 		Assert.Equal(1f, Time.timeScale);
-		TextToSpeech.FinishSpeaking();
-		Assert.True(AirportScene.RunUntil(() => !scene.Voice.isTalking, 2f));
+		Assert.True(AirportScene.RunUntil(() => !scene.Voice.isTalking, 12f));
 		speed.ButtonClick();
 		Assert.Equal(4f, Time.timeScale);
 
@@ -295,9 +294,12 @@ public class CameraTests : GameTest
 		Assert.True(day.towerEmpty.isPlaying);
 		Assert.False(day.towerFull.isPlaying);
 
-		// A terminal call within the first 40 s; after 18:30 outside is the night's ambience.
+		// A terminal call within the first 40 s; once its clip has ended, the next 50-200 s later.
+		Assert.True(AirportScene.RunUntil(() => call.played.Count == 1, 40f, 0.5f));
+		Assert.True(AirportScene.RunUntil(() => !call.isPlaying, 6.5f, 0.5f));
+		Assert.True(AirportScene.RunUntil(() => call.played.Count == 2, 200f, 0.5f));
+		// After 18:30 outside is the night's ambience.
 		Assert.True(AirportScene.RunUntil(() => scene.Sky.Cycle.Hour > 18.5f, 120f, 0.5f));
-		Assert.NotEmpty(call.played);
 		scene.Keys[0].ButtonClick();
 		Assert.True(day.nightAmbient.isPlaying);
 		Assert.False(day.dayAmbient.isPlaying);

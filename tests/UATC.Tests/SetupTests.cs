@@ -169,7 +169,6 @@ public class SetupTests : GameTest
 		Assert.Equal("voice unchecked", rows[1].itemCheck.sprite.name);
 		rows[2].ItemPlay();
 		Assert.Equal(new KeyValuePair<string, int>("Daniel", TTSVoice.voiceTable[2].voiceIndex), TextToSpeech.spoken.Last());
-		TextToSpeech.FinishSpeaking();
 
 		setup.voicesWnd.WindowClose();
 		Assert.False(setup.voicesWnd.transform.Find("Window").gameObject.activeSelf);

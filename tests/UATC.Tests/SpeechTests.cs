@@ -40,14 +40,14 @@ public class SpeechTests : GameTest
 	}
 
 	/// <summary>
-	/// Once the radio is free (the device ends each phrase at once), holds the talk button, says the
-	/// phrase and lets go; returns the subtitles of the reply, or null if none comes.
+	/// Once the radio is free, holds the talk button, says the phrase and lets go; returns the
+	/// subtitles of the reply, or null if none comes.
 	/// </summary>
 	string Say(string phrase)
 	{
 		// A call that a status change asks for is queued on the next frames.
 		Host.Run(0.2f);
-		Assert.True(AirportScene.RunUntil(() => { TextToSpeech.FinishSpeaking(); return !scene.Voice.isTalking && !talk.buttonClose && talk.buttonActive; }, 30f));
+		Assert.True(AirportScene.RunUntil(() => !scene.Voice.isTalking && !talk.buttonClose && talk.buttonActive, 30f));
 		int said = TextToSpeech.spoken.Count;
 		talk.ButtonDown();
 		Assert.True(SpeechRecognizer.Hear(phrase));

@@ -34,16 +34,6 @@ public class VoiceTests : GameTest
 			"TOWER " + flight, speech, false, priority, false);
 	}
 
-	/// <summary>Runs the radio until the queue is empty, the device ending each phrase at once.</summary>
-	static void PlayAll()
-	{
-		for (int i = 0; i < 300; i++)
-		{
-			Host.Frame();
-			TextToSpeech.FinishSpeaking();
-		}
-	}
-
 	[Fact]
 	public void ACallIsSpokenWithThePilotVoiceAndTheRadioHashAndShownAsSubtitlesUntilAfterTheVoice()
 	{
@@ -60,9 +50,7 @@ public class VoiceTests : GameTest
 
 		Host.Run(2f);
 		Assert.True(radio.hashSource.isPlaying);
-		TextToSpeech.FinishSpeaking();
-		Host.Frame();
-		Assert.False(radio.hashSource.isPlaying);
+		Assert.True(AirportScene.RunUntil(() => !radio.hashSource.isPlaying, 7f));
 		Assert.Equal("TOWER AAL123|Request landing RWY 27R", Subtitles(radio));
 
 		Host.Run(1.1f);
@@ -82,7 +70,8 @@ public class VoiceTests : GameTest
 		Call("UAL7", "MAYDAY", true);
 		// The urgent call drops the flight's normal call that has not played yet.
 		Call("AAL123", "GOING AROUND", true);
-		PlayAll();
+		// Frames alone: each phrase ends when it has been said, well before the radio's 10 s limit.
+		Host.Run(20f);
 
 		Assert.Equal(new[]
 		{
@@ -118,7 +107,7 @@ public class VoiceTests : GameTest
 		MainVars.RefreshLenguage();
 		radio.PlayMessage(0, "apt_0", MainVars.AirportData[0].agentList[0].agentName, 10f, "TAM3", false,
 			LangData.GetStringSpeech("atc_req_taxi_speech"), string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, false, false, false);
-		PlayAll();
+		Host.Run(60f);
 
 		Assert.Equal(new[]
 		{

@@ -58,6 +58,7 @@ public static class WorldScene
 		rain.rainShape = Host.Add<ParticleSystem>("RainShape", rain.rainParticles.transform);
 		rain.snowShape = Host.Add<ParticleSystem>("SnowShape", rain.rainParticles.transform);
 		rain.audioRain = Host.Add<AudioSource>("RainSound", rain.transform);
+		rain.audioRain.loop = true;
 		rain.audioThunder = Host.Add<AudioSource>("ThunderSound", rain.transform);
 		return rain;
 	}
@@ -91,6 +92,7 @@ public static class WorldScene
 			new Engine2DList { audioSource = Host.Add<AudioSource>("Flaps", sounds.transform), isFlap = true,
 				soundData = new[] { Curve(0f, 0.5f, 100f, 0.5f) } }
 		};
+		sounds.soundList[0].audioSource.loop = sounds.soundList[1].audioSource.loop = true;
 		return sounds;
 	}
 
