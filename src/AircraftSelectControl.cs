@@ -290,7 +290,10 @@ public class AircraftSelectControl : MonoBehaviour
     {
         if (isDetailedAircraft != isLegacy)
         {
-            MainVars.AirportData[MainVars.CurrentAirport].aircraftType = isLegacy ? 1 : 0;
+            if (isLegacy)
+                MainVars.AirportData[MainVars.CurrentAirport].aircraftType = 1;
+            else
+                MainVars.AirportData[MainVars.CurrentAirport].aircraftType = 0;
             AircraftLoad(isLegacy, true);
         }
     }

@@ -11,7 +11,6 @@ public class Monitor3Engine : MonoBehaviour {
 
 	private class MonitorRow {
 		public string flightName;
-		public string flightCode;
 		public string iconPath;
 		public int status;
 		public bool canLand;
@@ -41,7 +40,6 @@ public class Monitor3Engine : MonoBehaviour {
 	public void DataAdd(string flightName, string flightCode, string iconPath, int status, bool canLand, string gateName, bool isDelayed) {
 		MonitorRow row = new MonitorRow();
 		row.flightName = flightName;
-		row.flightCode = flightCode;
 		row.iconPath = iconPath;
 		row.status = status;
 		row.canLand = canLand;
@@ -71,7 +69,11 @@ public class Monitor3Engine : MonoBehaviour {
 			flights += ShowName(dataList[i].flightName);
 			states += StatusText(dataList[i].status, dataList[i].canLand);
 			gates += dataList[i].gateName;
-			delays += LangData.GetStringText(dataList[i].isDelayed ? "menu_timetable_status_delayed" : "menu_timetable_status_ontime");
+			if(dataList[i].isDelayed) {
+				delays += LangData.GetStringText("menu_timetable_status_delayed");
+			} else {
+				delays += LangData.GetStringText("menu_timetable_status_ontime");
+			}
 		}
 
 		if(flightColumn != null) {
@@ -117,7 +119,10 @@ public class Monitor3Engine : MonoBehaviour {
 	private string StatusText(int status, bool canLand) {
 		switch(status) {
 			case 0:
-				return LangData.GetStringText(canLand ? "menu_landing" : "menu_app");
+				if(canLand) {
+					return LangData.GetStringText("menu_landing");
+				}
+				return LangData.GetStringText("menu_app");
 			case 1:
 				return LangData.GetStringText("menu_missed");
 			case 2:

@@ -153,7 +153,11 @@ public class PaxControl : MonoBehaviour {
 		while(point != null && !visited.Contains(point)) {
 			visited.Add(point);
 			route.Add(point.transform.position);
-			point = (point.Next != null && point.Next.Length > 0) ? point.Next[0] : null;
+			if(point.Next != null && point.Next.Length > 0) {
+				point = point.Next[0];
+			} else {
+				point = null;
+			}
 		}
 		if(direction == 1) {
 			route.Reverse();

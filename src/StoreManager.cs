@@ -19,8 +19,9 @@ public static class StoreManager
 		products.Clear();
 		aircraftList.Clear();
 		TextAsset productList = Resources.Load("Store/products") as TextAsset;
-		foreach (string line in productList.text.Split('\n')) {
-			List<string> fields = MainVars.GetParams(line.Trim(), ";");
+		string[] lines = productList.text.Split('\n');
+		for (int i = 0; i < lines.Length; i++) {
+			List<string> fields = MainVars.GetParams(lines[i].Trim(), ";");
 			if (fields.Count < 3) continue;
 			products.Add(new StoreItem(fields[1], float.Parse(fields[2], CultureInfo.InvariantCulture)));
 			if (fields[0] == "livery") aircraftList.Add(fields[1]);
@@ -29,7 +30,10 @@ public static class StoreManager
 
 	static StoreItem FindItem(string itemID)
 	{
-		return products.Find(p => p.itemID == itemID);
+		for (int i = 0; i < products.Count; i++) {
+			if (products[i].itemID == itemID) return products[i];
+		}
+		return null;
 	}
 
 	public static bool IsOwn(string itemID)
@@ -40,7 +44,8 @@ public static class StoreManager
 	public static float GetItemPrice(string itemID)
 	{
 		StoreItem item = FindItem(itemID);
-		return (item == null) ? 0f : item.itemPrice;
+		if (item == null) return 0f;
+		return item.itemPrice;
 	}
 
 	public static float GetCash()
@@ -86,9 +91,9 @@ public static class StoreManager
 	/// <summary>Locks every priced item again; free items stay owned.</summary>
 	public static void LockAll()
 	{
-		foreach (StoreItem item in products) {
-			if (item.itemID != coinsID && item.itemPrice > 0f) {
-				ZPlayerPrefs.SetBool("UATC.store." + item.itemID, false);
+		for (int i = 0; i < products.Count; i++) {
+			if (products[i].itemID != coinsID && products[i].itemPrice > 0f) {
+				ZPlayerPrefs.SetBool("UATC.store." + products[i].itemID, false);
 			}
 		}
 	}
@@ -100,11 +105,11 @@ public static class StoreManager
 	public static string GetProducts()
 	{
 		List<string> owned = new List<string>();
-		foreach (StoreItem item in products) {
-			if (item.itemID != coinsID && IsOwn(item.itemID)) owned.Add(item.itemID);
+		for (int i = 0; i < products.Count; i++) {
+			if (products[i].itemID != coinsID && IsOwn(products[i].itemID)) owned.Add(products[i].itemID);
 		}
 		string retVal = owned.Count.ToString("0") + ";";
-		foreach (string itemID in owned) retVal += itemID + ";";
+		for (int i = 0; i < owned.Count; i++) retVal += owned[i] + ";";
 		return retVal + GetCash().ToString("0", CultureInfo.InvariantCulture) + ";";
 	}
 

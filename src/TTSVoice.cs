@@ -36,7 +36,11 @@ public static class TTSVoice
 	{
 		string retVal = string.Empty;
 		for (int i = 0; i < voiceTable.Length; i++) {
-			retVal += voiceTable[i].voiceUsed ? "1" : "0";
+			if (voiceTable[i].voiceUsed) {
+				retVal += "1";
+			} else {
+				retVal += "0";
+			}
 		}
 		return retVal;
 	}
@@ -69,7 +73,13 @@ public static class TTSVoice
 	public static void PlayVoice(string text, int voice, AudioSource source)
 	{
 		isTalking = true;
-		TextToSpeech.Speak(text, voice, () => isTalking = false);
+		TextToSpeech.Speak(text, voice, EndTalking);
+	}
+
+	/// <summary>The device has finished the phrase.</summary>
+	static void EndTalking()
+	{
+		isTalking = false;
 	}
 
 	/// <summary>A sample of the voice: it says its own name.</summary>

@@ -76,29 +76,42 @@ public class TimeWindow : MonoBehaviour
     }
 
     /// <summary>
-    /// Rows are filled whether the window is open or not. Status -1 marks an empty row; rows the
-    /// scene does not have are skipped.
+    /// Rows are filled whether the window is open or not. Status -1 marks an empty row.
     /// </summary>
     void SetRow(TimeRow[] rows, int index, string iconPath, string model, string flight, string time, string airport, string gate, int status, bool delayed)
     {
-        if (rows == null || index >= rows.Length) return;
         TimeRow row = rows[index];
 
-        row.icon.sprite = status < 0 ? null : ResourceData.SpriteLoad(iconPath);
-        row.icon.enabled = row.icon.sprite != null;
-        row.model.text = model;
-        // "HHH" flights show as "N", as on the flight board.
-        row.flight.text = flight.StartsWith("HHH") ? "N" + flight.Substring(3) : flight;
-        row.time.text = time;
-        row.airport.text = airport;
-        row.gate.text = gate;
         if (status < 0)
         {
+            row.icon.sprite = null;
             row.status.text = string.Empty;
         }
         else
         {
-            row.status.text = LangData.GetStringText(delayed ? "menu_timetable_status_delayed" : "menu_timetable_status_ontime");
+            row.icon.sprite = ResourceData.SpriteLoad(iconPath);
+            if (delayed)
+            {
+                row.status.text = LangData.GetStringText("menu_timetable_status_delayed");
+            }
+            else
+            {
+                row.status.text = LangData.GetStringText("menu_timetable_status_ontime");
+            }
         }
+        row.icon.enabled = row.icon.sprite != null;
+        row.model.text = model;
+        // "HHH" flights show as "N", as on the flight board.
+        if (flight.StartsWith("HHH"))
+        {
+            row.flight.text = "N" + flight.Substring(3);
+        }
+        else
+        {
+            row.flight.text = flight;
+        }
+        row.time.text = time;
+        row.airport.text = airport;
+        row.gate.text = gate;
     }
 }

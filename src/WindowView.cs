@@ -76,8 +76,16 @@ public class WindowView : MonoBehaviour {
 	}
 
 	private void SetOverlays(bool showPanel, bool showWindow) {
-		SetList(panelList, showPanel ? panelType : -1);
-		SetList(windowList, showWindow ? windowType : -1);
+		int panelIndex = -1;
+		int windowIndex = -1;
+		if(showPanel) {
+			panelIndex = panelType;
+		}
+		if(showWindow) {
+			windowIndex = windowType;
+		}
+		SetList(panelList, panelIndex);
+		SetList(windowList, windowIndex);
 	}
 
 	private void SetList(GameObject[] list, int index) {
