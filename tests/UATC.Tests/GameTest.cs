@@ -11,8 +11,8 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test starts as a new install in a new process: a clean PlayerPrefs in a temporary folder,
-/// the game's statics as at launch, signed out of an empty cloud, and an empty scene.
+/// Each test starts as a new install, as if in a new process: a clean PlayerPrefs in a temporary
+/// folder, the game's statics as at launch, signed out of an empty cloud, and an empty scene.
 /// </summary>
 public abstract class GameTest : IDisposable
 {
