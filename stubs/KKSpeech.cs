@@ -10,7 +10,7 @@ using UnityEngine.Events;
 
 namespace KKSpeech
 {
-	public enum AuthorizationStatus { Authorized, Denied }
+	public enum AuthorizationStatus { Authorized }
 
 	public class LanguageOption
 	{

@@ -24,9 +24,9 @@ public class TOD_CloudParameters
 	public float Coverage;
 }
 
-public enum TOD_CloudQualityType { Low, Medium, High }
-public enum TOD_MeshQualityType { Low, Medium, High }
-public enum TOD_StarQualityType { Low, Medium, High }
+public enum TOD_CloudQualityType { Low, High }
+public enum TOD_MeshQualityType { Low, High }
+public enum TOD_StarQualityType { Medium, High }
 
 public class TOD_Sky : MonoBehaviour
 {

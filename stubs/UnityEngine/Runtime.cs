@@ -15,22 +15,15 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		public static float unscaledTime { get; internal set; }
 		public static float timeSinceLevelLoad { get; internal set; }
-		public static float fixedDeltaTime = 0.02f;
-		public static int frameCount { get; internal set; }
 	}
 
-	public enum SystemLanguage { English, Portuguese, Spanish, Unknown }
-	public enum RuntimePlatform { Android, IPhonePlayer, LinuxPlayer }
+	public enum SystemLanguage { English, Portuguese, Spanish }
 
 	public static partial class Application
 	{
 		public static int targetFrameRate = -1;
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "uatc-data");
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static bool isEditor { get { return false; } }
-		public static void Quit() { Engine.quitRequested = true; }
-		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 	}
 
 	public static partial class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
@@ -42,15 +35,12 @@ namespace UnityEngine
 		public static int height = 720;
 	}
 
-	public enum AnisotropicFiltering { Disable, Enable, ForceEnable }
+	public enum AnisotropicFiltering { Enable }
 
 	public static partial class QualitySettings
 	{
 		public static AnisotropicFiltering anisotropicFiltering;
-		static int level;
-		public static void SetQualityLevel(int index) { level = index; }
-		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = index; }
-		public static int GetQualityLevel() { return level; }
+		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { }
 	}
 
 	public static partial class Debug
@@ -58,7 +48,6 @@ namespace UnityEngine
 		/// <summary>Where the game's log lines go; the host prints or collects them.</summary>
 		public static Action<string> logger = s => Console.WriteLine(s);
 		public static void Log(object message) { logger("" + message); }
-		public static void LogWarning(object message) { logger("Warning: " + message); }
 		public static void LogError(object message) { logger("Error: " + message); }
 	}
 
@@ -108,8 +97,6 @@ namespace UnityEngine
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out string v) ? v : defaultValue; }
 		public static void SetString(string key, string value) { Values[key] = value ?? ""; }
-		public static int GetInt(string key) { return int.TryParse(GetString(key), out int v) ? v : 0; }
-		public static void SetInt(string key, int value) { SetString(key, value.ToString()); }
 		public static void DeleteKey(string key) { Values.Remove(key); }
 		public static void DeleteAll() { Values.Clear(); }
 
@@ -142,11 +129,10 @@ namespace UnityEngine
 
 	public partial class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
 		{
-			return new Sprite { texture = texture, rect = rect, name = texture == null ? "" : texture.name };
+			return new Sprite { rect = rect, name = texture == null ? "" : texture.name };
 		}
 	}
 
@@ -158,15 +144,11 @@ namespace UnityEngine
 
 	public partial class Material : Object
 	{
-		public Color color = Color.white;
-		public Texture mainTexture;
 		public readonly Dictionary<string, object> properties = new Dictionary<string, object>();
 		public Material() { }
 		public Material(Material source)
 		{
 			name = source.name;
-			color = source.color;
-			mainTexture = source.mainTexture;
 			foreach (var p in source.properties) properties[p.Key] = p.Value;
 		}
 		public void SetTexture(string property, Texture value) { properties[property] = value; }
@@ -204,15 +186,12 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
-		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { progress = 1f, isDone = true }; }
+		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { progress = 1f }; }
 	}
 
 	public partial class AsyncOperation
 	{
 		public float progress;
-		public bool isDone;
-		public bool allowSceneActivation = true;
 	}
 
 	public partial class AudioSource : Behaviour
@@ -228,9 +207,7 @@ namespace UnityEngine
 		public readonly List<AudioClip> played = new List<AudioClip>();
 		public void Play() { isPlaying = true; played.Add(clip); }
 		public void PlayDelayed(float delay) { Play(); }
-		public void PlayOneShot(AudioClip c) { played.Add(c); }
 		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
 	}
 
 	public static partial class AudioListener
@@ -243,13 +220,7 @@ namespace UnityEngine
 	{
 		/// <summary>Every trigger set, in order; the host plays the clip events that follow.</summary>
 		public readonly List<string> triggers = new List<string>();
-		public float speed = 1f;
 		public void SetTrigger(string name) { triggers.Add(name); }
-		public void ResetTrigger(string name) { triggers.Remove(name); }
-		public void SetBool(string name, bool value) { triggers.Add(name + "=" + value); }
-		public void SetFloat(string name, float value) { triggers.Add(name + "=" + value); }
-		public void SetInteger(string name, int value) { triggers.Add(name + "=" + value); }
-		public void Play(string stateName) { triggers.Add(stateName); }
 	}
 
 	public static partial class RenderSettings
@@ -257,7 +228,5 @@ namespace UnityEngine
 		public static Color ambientLight = Color.white;
 		public static float reflectionIntensity = 1f;
 		public static float fogDensity;
-		public static bool fog;
-		public static Color fogColor = Color.gray;
 	}
 }

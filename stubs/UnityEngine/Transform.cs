@@ -15,7 +15,6 @@ namespace UnityEngine
 
 		public Transform parent { get { return parentT; } set { SetParent(value, true); } }
 		public int childCount { get { return children.Count; } }
-		public Transform root { get { return parentT == null ? this : parentT.root; } }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -32,9 +31,6 @@ namespace UnityEngine
 
 		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
-		public void SetAsLastSibling() { if (parentT != null) { parentT.children.Remove(this); parentT.children.Add(this); } }
-		public void SetAsFirstSibling() { if (parentT != null) { parentT.children.Remove(this); parentT.children.Insert(0, this); } }
-		public int GetSiblingIndex() { return parentT == null ? 0 : parentT.children.IndexOf(this); }
 
 		public Transform Find(string n)
 		{
@@ -74,8 +70,6 @@ namespace UnityEngine
 		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -89,7 +83,6 @@ namespace UnityEngine
 			return new Vector3(s.x == 0 ? 0 : l.x / s.x, s.y == 0 ? 0 : l.y / s.y, s.z == 0 ? 0 : l.z / s.z);
 		}
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
 		public void LookAt(Transform target) { LookAt(target.position); }
 		public void LookAt(Vector3 worldPosition)
@@ -97,10 +90,6 @@ namespace UnityEngine
 			Vector3 d = worldPosition - position;
 			if (d.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(d);
 		}
-		public void Rotate(Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-		public void Translate(Vector3 t) { position += rotation * t; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 
 		// RectTransform data, kept here so that every UI object can answer as a RectTransform.
 		internal virtual void CopyRect(Transform src) { }
@@ -111,19 +100,12 @@ namespace UnityEngine
 	{
 		public Vector2 anchoredPosition;
 		public Vector2 sizeDelta;
-		public Vector2 pivot = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
-		public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
 
 		internal override void CopyRect(Transform src)
 		{
 			RectTransform r = (RectTransform)src;
 			anchoredPosition = r.anchoredPosition;
 			sizeDelta = r.sizeDelta;
-			pivot = r.pivot;
-			anchorMin = r.anchorMin;
-			anchorMax = r.anchorMax;
 		}
 	}
 }

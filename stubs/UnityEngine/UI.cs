@@ -5,21 +5,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
-	public partial class UnityEvent
-	{
-		readonly List<Action> calls = new List<Action>();
-		public void AddListener(Action a) { calls.Add(a); }
-		public void RemoveListener(Action a) { calls.Remove(a); }
-		public void RemoveAllListeners() { calls.Clear(); }
-		public void Invoke() { foreach (Action a in calls.ToArray()) a(); }
-	}
-
 	public partial class UnityEvent<T0>
 	{
 		readonly List<Action<T0>> calls = new List<Action<T0>>();
 		public void AddListener(Action<T0> a) { calls.Add(a); }
-		public void RemoveListener(Action<T0> a) { calls.Remove(a); }
-		public void RemoveAllListeners() { calls.Clear(); }
 		public void Invoke(T0 arg) { foreach (Action<T0> a in calls.ToArray()) a(arg); }
 	}
 }
@@ -29,24 +18,16 @@ namespace UnityEngine.UI
 	public partial class Graphic : MonoBehaviour
 	{
 		public Color color = Color.white;
-		public RectTransform rectTransform { get { return (RectTransform)transform; } }
 	}
 
 	public partial class Text : Graphic
 	{
 		public string text = "";
-		public int fontSize = 14;
 	}
 
 	public partial class Image : Graphic
 	{
 		public Sprite sprite;
-		public float fillAmount = 1f;
-	}
-
-	public partial class RawImage : Graphic
-	{
-		public Texture texture;
 	}
 
 	public partial class Selectable : MonoBehaviour
@@ -56,7 +37,6 @@ namespace UnityEngine.UI
 
 	public partial class Button : Selectable
 	{
-		public Events.UnityEvent onClick = new Events.UnityEvent();
 	}
 
 	public partial class ScrollRect : MonoBehaviour
@@ -64,8 +44,6 @@ namespace UnityEngine.UI
 		public RectTransform content;
 		public float verticalNormalizedPosition = 1f;
 		public float horizontalNormalizedPosition;
-		public bool horizontal = true;
-		public bool vertical = true;
 	}
 }
 
@@ -84,10 +62,9 @@ namespace UnityEngine.EventSystems
 
 	public struct RaycastResult
 	{
-		public GameObject gameObject;
 	}
 
-	/// <summary>The UI raycast: hits every active, interactable Button whose screen rect holds the point.</summary>
+	/// <summary>The UI raycast: one hit for each of the host's uiAreas rects that holds the point.</summary>
 	public partial class EventSystem : Behaviour
 	{
 		static EventSystem instance;

@@ -76,15 +76,10 @@ namespace UnityEngine
 	public enum RigidbodyConstraints
 	{
 		None = 0,
-		FreezePositionX = 2,
-		FreezePositionY = 4,
-		FreezePositionZ = 8,
 		FreezeRotationX = 16,
 		FreezeRotationY = 32,
 		FreezeRotationZ = 64,
-		FreezePosition = FreezePositionX | FreezePositionY | FreezePositionZ,
-		FreezeRotation = FreezeRotationX | FreezeRotationY | FreezeRotationZ,
-		FreezeAll = FreezePosition | FreezeRotation
+		FreezeRotation = FreezeRotationX | FreezeRotationY | FreezeRotationZ
 	}
 
 	/// <summary>Plain state: the stand-in engine does not simulate bodies.</summary>
@@ -164,8 +159,6 @@ namespace UnityEngine
 		public Collider collider { get; internal set; }
 		/// <summary>The hit Rigidbody's transform if the collider belongs to one, else the collider's.</summary>
 		public Transform transform { get; internal set; }
-		public Vector3 point { get; internal set; }
-		public float distance { get; internal set; }
 	}
 
 	public static partial class Physics
@@ -189,9 +182,7 @@ namespace UnityEngine
 			hitInfo = new RaycastHit
 			{
 				collider = best,
-				transform = BodyTransform(best.transform),
-				point = origin + d * bestDistance,
-				distance = bestDistance
+				transform = BodyTransform(best.transform)
 			};
 			return true;
 		}
@@ -277,11 +268,10 @@ namespace UnityEngine
 
 		public Vector3 size = new Vector3(1000f, 600f, 1000f);
 
-		/// <summary>Samples per side; setting it starts a flat heightmap of that resolution.</summary>
+		/// <summary>Samples per side.</summary>
 		public int heightmapResolution
 		{
 			get { return heights.GetLength(0); }
-			set { int n = Math.Max(2, value); heights = new float[n, n]; }
 		}
 
 		/// <summary>Writes a block of heights [y, x] (0 to 1) with its corner at (xBase, yBase).</summary>
