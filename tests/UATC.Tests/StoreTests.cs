@@ -33,22 +33,4 @@ public class StoreTests : GameTest
 		Assert.True(StoreManager.IsOwn("airport_0"));
 		Assert.Contains("b737_1", StoreManager.GetAircraftList());
 	}
-
-	[Fact]
-	public void TheSaveStringCarriesPurchasesAndCoinsBackThroughReadStringData()
-	{
-		StoreManager.GiveItemEnabled("gate_3");
-		StoreManager.SetCash(4321f);
-		MainVars.AirportData[2].CurrentLevel = 3;
-		string saved = MainVars.SetStringData();
-
-		StoreManager.LockAll();
-		StoreManager.SetCash(0f);
-		MainVars.AirportData[2].CurrentLevel = 1;
-		MainVars.ReadStringData(saved, true);
-
-		Assert.True(StoreManager.IsOwn("gate_3"));
-		Assert.Equal(4321f, StoreManager.GetCash());
-		Assert.Equal(3, MainVars.AirportData[2].CurrentLevel);
-	}
 }

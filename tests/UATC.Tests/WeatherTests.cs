@@ -145,8 +145,12 @@ public class WeatherTests : WorldTest
 		Assert.Equal(0f, day.dayManager.Atmosphere.Fogginess);
 	}
 
+	/// <summary>
+	/// The runway markers and the precipitation levels are followed through AirportControl in
+	/// AirportWeatherTests; here what only the monitor decides.
+	/// </summary>
 	[Fact]
-	public void TowerMonitorShowsTheWindTheRunwayInUseAndThePrecipitation()
+	public void TowerMonitorStartsClearAndTurnsTheArrowAndRoundsTheHeadingOnTheWind()
 	{
 		Monitor2Engine monitor = WorldScene.TowerMonitor();
 		Host.Frame();
@@ -157,20 +161,7 @@ public class WeatherTests : WorldTest
 		monitor.SetWind(95.4f, 12f, 0);
 		Assert.Equal("095° 12KT", monitor.windText.text);
 		Assert.Equal(264.6f, monitor.windArrow.localEulerAngles.z, 2);
-		Assert.True(monitor.runwayObjects[0].activeSelf);
-		Assert.False(monitor.runwayObjects[1].activeSelf);
 		monitor.SetWind(359.6f, 8f, 1);
 		Assert.Equal("000° 8KT", monitor.windText.text);
-		Assert.False(monitor.runwayObjects[0].activeSelf);
-		Assert.True(monitor.runwayObjects[1].activeSelf);
-
-		// RainCheck: 1 rain or snow, 2 storm, 0 when it stops.
-		monitor.Precipitation(2);
-		Assert.False(monitor.precipitationObjects[0].activeSelf);
-		Assert.False(monitor.precipitationObjects[1].activeSelf);
-		Assert.True(monitor.precipitationObjects[2].activeSelf);
-		monitor.Precipitation(0);
-		Assert.True(monitor.precipitationObjects[0].activeSelf);
-		Assert.False(monitor.precipitationObjects[2].activeSelf);
 	}
 }
