@@ -3256,7 +3256,7 @@ public class AircraftControl : MonoBehaviour
 		// lights. Later calls do work only on a change.
 		if (Math.Abs(smokeColor - lastSmoke) > 0)
 		{
-			SetParticleColor(tSmoke, true, smokeColor);
+			SetParticleColor(tSmoke, false, smokeColor);
 			SetParticleColor(sprayList, false, smokeColor * 0.5f);
 
             if (engines != null)
@@ -3323,9 +3323,15 @@ public class AircraftControl : MonoBehaviour
 					}
 				}
 			}
-			// Both light-illumination shadows must exist here, and they are used unchecked.
-			landingShadow.SetActive(aLights);
-			taxiShadow.SetActive(aLights);
+			// A light group without an Illumination child has no shadow to switch.
+			if (landingShadow != null)
+			{
+				landingShadow.SetActive(aLights);
+			}
+			if (taxiShadow != null)
+			{
+				taxiShadow.SetActive(aLights);
+			}
 			lastLights = lightsBrightness;
 		}
 	}

@@ -400,7 +400,8 @@ public class AircraftPosition
 			// calc meters
 			if (this.currentDist > this.totalDist)
 			{
-				// no more meters
+				// no more meters; the next leg starts at the curve exit if this one has a curve
+				this.isStep2 = this.haveStep2;
 				flag = false;
 			}
 			// enable step2

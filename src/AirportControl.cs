@@ -1351,7 +1351,9 @@ public class AirportControl : MonoBehaviour {
 		wndTry.WindowClose();
 		gateBuy.WindowClose();
 		wndPurchase.WindowClose();
-		wndPromo.WindowClose();
+		if(wndPromo != null) {
+			wndPromo.WindowClose();
+		}
 	}
 
 	private void FullWindowOff(bool closeRadar, bool radarMode) {

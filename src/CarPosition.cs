@@ -219,7 +219,8 @@ public class CarPosition
 			if(this.currentDist > this.totalDist)
 			{
 				// Position is left unchanged on overshoot; the extra distance stays in currentDist
-				// for the next CalcTrack.
+				// for the next CalcTrack, which starts at the curve exit if the leg has a curve.
+				this.isStep2 = this.haveStep2;
 				result = false;
 			}
 			else

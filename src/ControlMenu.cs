@@ -22,6 +22,11 @@ public class ControlMenu : MonoBehaviour
             // The cache sizes to buttons; SetMenu needs btEnabled, btAlert and btnStorm to be at
             // least that long.
             buttonData = new int[buttons.Length];
+            // -1 matches no state code, so the first SetMenu configures every button.
+            for (int i = 0; i < buttonData.Length; i++)
+            {
+                buttonData[i] = -1;
+            }
         }
     }
     public void SetControl(ControlFunction ctrFunction)

@@ -195,7 +195,7 @@ public class DoorControl : MonoBehaviour
 		{
 			serviceDoorAnim.SetTrigger("Open");
 		}
-		if (slots != null)
+		if (slots != null && slots.Length > 0)
 		{
 			inflateIndex = 0;
 			inflateTime = 0f;

@@ -26,7 +26,7 @@ public class DroneCamControl : MonoBehaviour
 			float dTime = Time.deltaTime;
 			// When the current leg is finished, the next waypoint becomes the start and a new leg
 			// is computed.
-			if (!objPos.Advance(dTime, startPoint.Speed))
+			if (!objPos.Advance(dTime, objPos.speed))
 			{
 				startPoint = nextPoint;
 				CalcStartPoints(false);
@@ -56,7 +56,7 @@ public class DroneCamControl : MonoBehaviour
 	/// </summary>
 	private void CalcStartPoints(bool isStart)
 	{
-		if (startPoint.Next[0] != null)
+		if (startPoint.Next.Length > 0 && startPoint.Next[0] != null)
 		{
 			nextPoint = startPoint.Next[0];
 		}
@@ -64,7 +64,7 @@ public class DroneCamControl : MonoBehaviour
 		{
 			nextPoint = firstPoint;
 		}
-		if (nextPoint.Next[0] != null)
+		if (nextPoint.Next.Length > 0 && nextPoint.Next[0] != null)
 		{
 			curvePoint = nextPoint.Next[0];
 		}

@@ -59,6 +59,8 @@ public class DroneCamPosition {
 			point0 = loc0;
 			point1 = point0;
 			position = point0;
+			// A new run starts at its first point, whatever an earlier run covered.
+			currentDist = 0.0f;
 		}
 		else {
 			// On a later leg the start is where the last leg stopped: point3 if it finished on its
@@ -177,6 +179,8 @@ public class DroneCamPosition {
 			float currentStepDist = 0.0f;
 			currentDist += cSpeed * cTime;
 			if(currentDist > totalDist) {
+				// The next leg starts at the curve exit if this one has a curve.
+				isStep2 = haveStep2;
 				blockReturn = false;
 			}
 			else {

@@ -69,8 +69,10 @@ public class DroneCamWaypoint : MonoBehaviour {
 	}
 	
 	float CalcAng(Vector3 src, Vector3 dst) {
-		float ang = Vector3.Angle((dst - src), Vector3.forward);
-		float sign = Mathf.Sign(Vector3.Dot(Vector3.up, Vector3.Cross((dst - src), Vector3.forward))) * -1.0f;
+		// The heading is taken in the ground plane, as DroneCamPosition takes it.
+		Vector3 dir = new Vector3(dst.x - src.x, 0.0f, dst.z - src.z);
+		float ang = Vector3.Angle(dir, Vector3.forward);
+		float sign = Mathf.Sign(Vector3.Dot(Vector3.up, Vector3.Cross(dir, Vector3.forward))) * -1.0f;
 		return sign * ang;
 	}
 	

@@ -52,8 +52,9 @@ public class FadeText : MonoBehaviour
 
     public void MsgEnd()
     {
-        // FadeOut is only triggered when the message is showing, so a repeated MsgEnd does not
-        // replay the animation.
+        // Ending the message stops its countdown too. FadeOut is only triggered when the message
+        // is showing, so a repeated MsgEnd does not replay the animation.
+        timeCount = false;
         if (isOn)
         {
             FadeOut();

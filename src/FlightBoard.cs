@@ -161,7 +161,7 @@ public class FlightBoard : MonoBehaviour
     }
     /// <summary>
     /// tFlag selects the status text; emergency codes 15 to 18 also switch the background from
-    /// white to yellow or red.
+    /// white to yellow or red, and any other code sets it back to white.
     /// </summary>
     public void SetFlightFlag(int index, int tFlag, bool app, string gateText, string runwayText, string crossText)
     {
@@ -170,6 +170,9 @@ public class FlightBoard : MonoBehaviour
         GameObject dataRed = dataList[index].transform.Find("FlightFlag").transform.Find("RedBkg").gameObject;
         Text dataText = dataList[index].transform.Find("FlightFlag").transform.Find("Text").GetComponent<Text>();
         string dataString = string.Empty;
+        dataWhite.SetActive(true);
+        dataYellow.SetActive(false);
+        dataRed.SetActive(false);
         switch (tFlag)
         {
             case 0: //LANDING OR APP
@@ -249,8 +252,6 @@ public class FlightBoard : MonoBehaviour
                 break;
             case 15: //EMERGENCY
                 dataString = LangData.GetStringText("menu_emergency");
-                // The coloured backgrounds are only turned on here, never reset, so a row that
-                // leaves an emergency state keeps its colour until it is rebuilt.
                 dataWhite.SetActive(false);
                 dataYellow.SetActive(true);
                 break;

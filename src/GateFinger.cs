@@ -128,9 +128,9 @@ public class GateFinger : MonoBehaviour {
             float lDist = braceDist;
 
             float fX = Mathf.Sin(aAngle * Mathf.Deg2Rad) * aDist;
-            // The absolute value keeps the square root real if the target is farther out sideways
+            // Clamping at zero keeps the square root real if the target is farther out sideways
             // than braceDist can reach; the bridge then just gets as close as it can.
-            float fY = Mathf.Sqrt(Mathf.Abs(lDist * lDist - (fX * fX)));
+            float fY = Mathf.Sqrt(Mathf.Max(0f, lDist * lDist - (fX * fX)));
 
             Vector3 wPos = DegreesXY(CalcAng(new Vector3(movePoint.position.x, 0f, movePoint.position.z), new Vector3(fixedPoint.position.x, 0f, fixedPoint.position.z)) + 90f, fX, targetPoint);
             wPos = DegreesXY(CalcAng(new Vector3(movePoint.position.x, 0f, movePoint.position.z), new Vector3(fixedPoint.position.x, 0f, fixedPoint.position.z)) + 180f, fY, wPos);

@@ -177,6 +177,8 @@ public class RadarControlWindow : MonoBehaviour
     {
         int ind;
 
+        // A rebuilt map gets its zoom and gate titles set up again on the next open.
+        isInit = true;
         windowObject = transform.Find("Window").gameObject;
         scrollArea = windowObject.GetComponent<PinchableScrollRect>();
 
@@ -309,7 +311,7 @@ public class RadarControlWindow : MonoBehaviour
 
         closeSelect = cldType;
 
-        // Zoom and gate titles are set up lazily on the first open or centering, not in RadarSet.
+        // Zoom and gate titles are set up lazily on the first open or centering after RadarSet.
         CheckInit();
 
         if (windowObject != null) windowObject.SetActive(true);

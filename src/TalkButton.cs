@@ -113,8 +113,9 @@ public class TalkButton : MonoBehaviour
             }
 
             // buttonStatus starts at 1, so the normal sprite set in Start is not reassigned until
-            // the state changes.
-            if (buttonStatus != buffStatus)
+            // the state changes. Without a buttonName there are no sprites and the image is left
+            // unchanged.
+            if (buttonStatus != buffStatus && buttonName != string.Empty)
             {
                 buttonStatus = buffStatus;
 

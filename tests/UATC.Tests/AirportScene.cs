@@ -284,12 +284,13 @@ public class AirportScene
 		GameObject tower = Host.Obj("null", cams.transform);
 		tower.transform.position = new Vector3(0f, 40f, 500f);
 		tower.AddComponent<CameraPlot>();
-		// An apron view outside, a terminal view, and a drone camera (its path is one point).
+		// An apron view outside, a terminal view, and a drone camera (its path is one point, left
+		// unlinked as the editor leaves it).
 		Plot(cams, "Apron", new Vector3(-100f, 10f, 300f)).isExternal = true;
 		Plot(cams, "Terminal", new Vector3(-200f, 8f, 420f)).isTerminalView = true;
 		DroneCamControl drone = Host.Add<DroneCamControl>("DronePath", root);
 		drone.firstPoint = Host.Add<DroneCamWaypoint>("DronePoint", drone.transform);
-		drone.firstPoint.Next = new DroneCamWaypoint[1];
+		drone.firstPoint.Next = new DroneCamWaypoint[0];
 		Plot(cams, "Drone", new Vector3(0f, 80f, 200f)).camPathControl = drone;
 		Airport.camObjects = cams;
 

@@ -52,6 +52,9 @@ public class AirportSessionTests : GameTest
 	{
 		Start();
 		AirportScene scene = AirportScene.Build();
+		// This model's light groups have no illumination under them.
+		scene.AircraftPrefab.transform.Find("Lights/Landing Lights/Illumination").name = "Lamp";
+		scene.AircraftPrefab.transform.Find("Lights/Taxi Lights/Illumination").name = "Lamp";
 		Host.Run(2.9f);
 		Assert.Empty(scene.Aircraft());
 		Host.Run(0.2f);

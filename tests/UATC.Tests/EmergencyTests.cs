@@ -153,4 +153,17 @@ public class EmergencyTests : GameTest
 		scene.Command(parked, 2);
 		Assert.True(parked.canPushback);
 	}
+
+	[Fact]
+	public void AnAircraftWithoutSlidesOpensItsDoorsInAnEmergency()
+	{
+		Start();
+		DoorControl doors = Host.Add<DoorControl>("DoorControl");
+		Host.Obj("Sliders", doors.transform);
+		Host.Obj("MainDoor", doors.transform).AddComponent<Animator>();
+		Host.Frame();
+		doors.EmergencyDoors(0f, false);
+		Host.Run(2f);
+		Assert.Contains("Open", doors.transform.Find("MainDoor").GetComponent<Animator>().triggers);
+	}
 }

@@ -336,4 +336,20 @@ public class GroundLifeTests : WorldTest
 		Host.Run(0.35f);
 		Assert.True(light.activeSelf);
 	}
+
+	[Fact]
+	public void ACarThatPassesAWholeCornerInOneFrameGoesOnFromTheCornerExit()
+	{
+		MainVars.densityRoad = true;
+		WorldScene.Vehicle("Road/Car");
+		// A metre a frame: the corner's curve, from 0.5 before it to 0.5 after, is shorter, and no
+		// frame ends on it.
+		CarWaypoint track = WorldScene.Route("Road", 30f, ("", Vector3.zero), ("", new Vector3(10.6f, 0f, 0f)), ("", new Vector3(10.6f, 0f, 10f)), ("END", new Vector3(10.6f, 0f, 20f)));
+		track.Next[0].CurveDist = 0.5f;
+		WorldScene.RoadTraffic(new[] { "Road/Car" }, track);
+		Host.Frame();
+		GameObject car = WorldScene.Live("Car")[0];
+		Assert.True(RunUntil(() => car.transform.position.z > 0.05f, 1f));
+		Assert.InRange(car.transform.position.x, 10.55f, 10.65f);
+	}
 }

@@ -11,6 +11,8 @@ public class PauseTests : GameTest
 		// The airport was started from the airport selection, which is where the exit leads.
 		MainVars.menuReturn = "AirportSelect";
 		AirportScene scene = AirportScene.Build();
+		// This airport has no promo window, which pausing closes with the others.
+		scene.Airport.wndPromo = null;
 		Host.Run(4.2f);
 		AircraftControl parked = scene.Aircraft().Single(a => a.listShow);
 

@@ -64,7 +64,9 @@ public class SpeechTests : GameTest
 	[Fact]
 	public void WithVoiceOnTheTalkButtonShowsAndRecordsWhileHeldInTheGameLanguage()
 	{
-		Session();
+		// The talk button has no name, so no sprites of its own: its image stays as the scene set it.
+		Sprite art = Sprite.Create(new Texture2D(8, 8), new Rect(0, 0, 8, 8), Vector2.zero, 100f);
+		Session(s => s.Airport.speechControl.transform.Find("Button").GetComponent<UnityEngine.UI.Image>().sprite = art);
 		Assert.True(talk.gameObject.activeSelf);
 		Assert.Equal("en-US", SpeechRecognizer.detectionLanguage);
 
@@ -78,6 +80,7 @@ public class SpeechTests : GameTest
 		talk.ButtonDown();
 		Host.Run(14.8f);
 		Assert.True(SpeechRecognizer.IsRecording());
+		Assert.Same(art, talk.transform.Find("Button").GetComponent<UnityEngine.UI.Image>().sprite);
 		Host.Run(0.3f);
 		Assert.False(SpeechRecognizer.IsRecording());
 		talk.ButtonUp();
