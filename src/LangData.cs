@@ -55,8 +55,8 @@ public static class LangData
 	}
 	public static string GetStringText( string name )
 	{
-		// textStrings is null until SetLanguage has succeeded once; a lookup before then is empty.
-		if ( textStrings == null || !textStrings.ContainsKey(name) )
+		// textStrings is empty until SetLanguage has succeeded once.
+		if ( !textStrings.ContainsKey(name) )
 		{
 			Debug.Log( "The specified string does not exist: " + name );
 			// The first invocation it hasn't been generated yet.
@@ -66,7 +66,7 @@ public static class LangData
 	}
 	public static string GetStringSpeech( string name )
 	{
-		if ( textStrings == null || !textStrings.ContainsKey(name) )
+		if ( !textStrings.ContainsKey(name) )
 		{
 			Debug.Log( "The specified string does not exist: " + name );
 			// The first invocation it hasn't been generated yet.
@@ -90,7 +90,7 @@ public static class LangData
 		string newSpeechLoad = string.Empty;
 		string newSpeechData = string.Empty;
 
-		if ( textStrings != null && textStrings.ContainsKey(name) )
+		if ( textStrings.ContainsKey(name) )
 		{
 			newSpeechLoad = textStrings[name].ToString(); 
 		}
@@ -118,5 +118,5 @@ public static class LangData
 
 	// PRIVATE
 	// Text Information
-	static Hashtable textStrings;
+	static Hashtable textStrings = new Hashtable();
 }
