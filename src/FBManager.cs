@@ -3,8 +3,6 @@ using Facebook.Unity;
 
 public static class FBManager
 {
-	static InitDelegate m;
-
 	/// <summary>
 	/// Sets up the SDK on the first call; later calls only log an app activation.
 	/// </summary>
