@@ -31,7 +31,7 @@ public class SpeechControl : MonoBehaviour
                 buttonScript = voiceButton.GetComponent<TalkButton>();
                 // The talk button owns push-to-talk: pressing starts and releasing stops recording
                 // through these callbacks.
-                buttonScript.SetTalkFunction(new TalkButton.TalkStart(StartRecord),new TalkButton.TalkStop(StopRecord));
+                buttonScript.SetTalkFunction(StartRecord,StopRecord);
                 SpeechRecognizer.RequestAccess();
             }
         }
