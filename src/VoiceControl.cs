@@ -193,7 +193,7 @@ public class VoiceControl : MonoBehaviour
         }
 
         string altAgent = newAptName + " " + agent;
-        string altAirport = string.Empty;
+        string altFlight = string.Empty;
         string altMessage = mainMessage;
         string finalText = string.Empty;
 
@@ -237,16 +237,16 @@ public class VoiceControl : MonoBehaviour
             // replaced by "N".
             if (flight.Substring(0, 3) == "HHH")
             {
-                altAirport = " " + flight.Substring(3);
+                altFlight = " " + flight.Substring(3);
             }
             else
             {
-                altAirport = " " + LangData.GetStringSpeech("atc_airline_" + flight.Substring(0, 3)) + " " + flight.Substring(3);
+                altFlight = " " + LangData.GetStringSpeech("atc_airline_" + flight.Substring(0, 3)) + " " + flight.Substring(3);
             }
         }
         else
         {
-            altAirport = " " + flight.Substring(3);
+            altFlight = " " + flight.Substring(3);
         }
 
         if (rwy != string.Empty)
@@ -289,11 +289,11 @@ public class VoiceControl : MonoBehaviour
 
         if (invertCall)
         {
-            altMessage = altAgent + " " + altMessage + altAirport;
+            altMessage = altAgent + " " + altMessage + altFlight;
         }
         else
         {
-            altMessage = altAgent + altAirport + " " + altMessage;
+            altMessage = altAgent + altFlight + " " + altMessage;
         }
 
         // Each single digit becomes its own spoken word padded with spaces, so "27" is read as two
