@@ -54,11 +54,11 @@ public class TalkButton : MonoBehaviour
                 // 2 selected; name "Talk" with code 2 gives "Talk20", "Talk21" and "Talk22".
                 Texture2D hideTexture = ResourceData.Texture2DLoad("Menus/GameMenu/" + buttonName + MainVars.lngCode.ToString("0") + "0");
                 Texture2D normTexture = ResourceData.Texture2DLoad("Menus/GameMenu/" + buttonName + MainVars.lngCode.ToString("0") + "1");
-                Texture2D sellTexture = ResourceData.Texture2DLoad("Menus/GameMenu/" + buttonName + MainVars.lngCode.ToString("0") + "2");
+                Texture2D selectTexture = ResourceData.Texture2DLoad("Menus/GameMenu/" + buttonName + MainVars.lngCode.ToString("0") + "2");
 
                 buttonHide = Sprite.Create(hideTexture, new Rect(0, 0, hideTexture.width, hideTexture.height), new Vector2(0.5f, 0.5f), 100.0f);
                 buttonNormal = Sprite.Create(normTexture, new Rect(0, 0, normTexture.width, normTexture.height), new Vector2(0.5f, 0.5f), 100.0f);
-                buttonSelect = Sprite.Create(sellTexture, new Rect(0, 0, sellTexture.width, sellTexture.height), new Vector2(0.5f, 0.5f), 100.0f);
+                buttonSelect = Sprite.Create(selectTexture, new Rect(0, 0, selectTexture.width, selectTexture.height), new Vector2(0.5f, 0.5f), 100.0f);
 
                 buttonObject.GetComponent<Image>().sprite = buttonNormal;
             }
