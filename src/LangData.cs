@@ -20,8 +20,7 @@ public static class LangData
 		// A null resolver stops the parser fetching external entities or DTDs.
 		xmlDoc.XmlResolver = null;
 
-		TextAsset tempSourceText = new TextAsset();
-		tempSourceText = Resources.Load( "Language/"+flName ) as TextAsset;
+		TextAsset tempSourceText = Resources.Load( "Language/"+flName ) as TextAsset;
 
 		xmlDoc.LoadXml( tempSourceText.text );
 
