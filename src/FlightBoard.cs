@@ -86,7 +86,7 @@ public class FlightBoard : MonoBehaviour
                         callbackTitle(pos);
                     }
 
-                    dataList.Add((GameObject)Instantiate(dataField, dataPos));
+                    dataList.Add(Instantiate(dataField, dataPos));
                     FlightBoardItem dataControl = dataList[pos].GetComponent<FlightBoardItem>();
                     // The row index is bound here, so clicks report the index the row had when
                     // this fill ran.
@@ -333,7 +333,7 @@ public class FlightBoard : MonoBehaviour
     /// </summary>
     public void SetTitle(string titleString)
     {
-        titleList.Add((GameObject)Instantiate(dataTitle, dataPos));
+        titleList.Add(Instantiate(dataTitle, dataPos));
         int maxPos = titleList.Count;
         FlightBoardTitle titleCtr = titleList[maxPos - 1].GetComponent<FlightBoardTitle>();
         titleCtr.SetTitle(titleString);

@@ -28,7 +28,7 @@ public class IntroMessage : MonoBehaviour
 
 		QualitySettings.anisotropicFiltering = AnisotropicFiltering.Enable;
 		Application.targetFrameRate = 30;
-		Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		Resources.UnloadUnusedAssets ();
 		
 		// Time

@@ -59,7 +59,7 @@ public class LiveryBoard : MonoBehaviour
                     // so reused rows get refreshed.
                     if (pos >= dataList.Count)
                     {
-                        dataList.Add((GameObject)Instantiate(dataField, dataPos));
+                        dataList.Add(Instantiate(dataField, dataPos));
                         LiveryBoardItem dataControl = dataList[pos].GetComponent<LiveryBoardItem>();
                         dataControl.SetControl(Checked, Clicked, pos);
                         dataList[pos].SetActive(true);
