@@ -21,8 +21,8 @@ public class MainMenuControl : MonoBehaviour {
 		MainVars.InputLocked = true;
 		MainVars.GamePaused = false;
 		if (MainVars.started) {
-			fadeControl.SetControl(null, new FadeControl.OutFunction(NextScreen));
-			loadingBar.SetControl(new LoadingBar.LoadingFunction(DataLoad));
+			fadeControl.SetControl(null, NextScreen);
+			loadingBar.SetControl(DataLoad);
 		}
 		else {
 			SceneManager.LoadScene("intro_message");

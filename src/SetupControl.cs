@@ -46,13 +46,13 @@ public class SetupControl : MonoBehaviour {
 			// this after every change.
 			AudioListener.pause = (MainVars.masterVolume <= 0);
 
-			fadeControl.SetControl(new FadeControl.InFunction(FadeEnd), new FadeControl.OutFunction(NextScreen));
-			resetWnd.SetControl(new ResetWindow.ControlFunction(WindowCheck));
-			voicesWnd.SetControl(new VoicesWindow.ControlFunction(WindowCheck), fadeControl);
-			restoreWindow.SetControl(new RestoreDataWindow.ControlFunction(WindowCheck), null);
-			norestoreWindow.SetControl(new RestoreDataWindow.ControlFunction(WindowCheck), null);
-			loadingBar.SetControl(new LoadingBar.LoadingFunction(DataLoad));
-			buttonList[0].GetComponent<ControlButton>().SetControl(new ControlButton.ClickFunction(PrevScreen));
+			fadeControl.SetControl(FadeEnd, NextScreen);
+			resetWnd.SetControl(WindowCheck);
+			voicesWnd.SetControl(WindowCheck, fadeControl);
+			restoreWindow.SetControl(WindowCheck, null);
+			norestoreWindow.SetControl(WindowCheck, null);
+			loadingBar.SetControl(DataLoad);
+			buttonList[0].GetComponent<ControlButton>().SetControl(PrevScreen);
 			// One slot per settings row, so currentList[k] matches buttonList[k+1]. SetData writes
 			// up to index 34, so buttonList needs at least 36 entries.
 			currentList = new bool[buttonList.Length-1];
