@@ -32,9 +32,7 @@ public class PercentBar : MonoBehaviour
 
 	void SetValue()
     {
-        float val=currentValue1;
-        float val2=currentValue2;
-        SetValue(val, val2);
+        SetValue(currentValue1, currentValue2);
 	}
 
     public void SetValue(float newValue1,float newValue2, float newMax)
