@@ -184,10 +184,10 @@ public class AircraftSelectControl : MonoBehaviour
             int i = MainVars.CurrentAirport + 1;
             string s1 = aircraftListData.aircraftData[currentAircraftIndex].liveries[j].productID;
             string s2 = string.Empty;
-            bool b = true;
+            bool isSelectable = true;
             // Product IDs ending in "_0" get no option button, so that livery cannot be toggled.
             if (s1.Length > 2)
-                b = s1.Substring(s1.Length - 2, 2) != "_0";
+                isSelectable = s1.Substring(s1.Length - 2, 2) != "_0";
             if (ZPlayerPrefs.HasKey("UATC.aircraftlist." + s1))
                 s2 = ZPlayerPrefs.GetString("UATC.aircraftlist." + s1);
             // Missing flags are padded with '1', so liveries start enabled at airports not yet
@@ -205,7 +205,7 @@ public class AircraftSelectControl : MonoBehaviour
             if (currentAircraftLivery == j)
                 scrollPos = l;
             liveryList.Add(Instantiate(liveryListField, liveryPanelForm));
-            liveryList[l].GetComponent<AircraftLiveryItemControl>().ItemSet(l, b, currentAircraftLivery == j,
+            liveryList[l].GetComponent<AircraftLiveryItemControl>().ItemSet(l, isSelectable, currentAircraftLivery == j,
                 aircraftListData.aircraftData[currentAircraftIndex].liveries[j].Selected, !StoreManager.IsOwn(s1),
                 ResourceData.SpriteLoad("Aircraft/Logos/" + aircraftListData.aircraftData[currentAircraftIndex].liveries[j].ICAO),
                 aircraftListData.aircraftData[currentAircraftIndex].liveries[j].comments, LiveryToggle, LiverySelect);
@@ -331,26 +331,26 @@ public class AircraftSelectControl : MonoBehaviour
     /// </summary>
     public void LiveryToggle(int itemIndex)
     {
-        string s1 = aircraftListData.aircraftData[currentAircraftIndex].liveries[itemIndex].productID;
-        string s2 = ZPlayerPrefs.GetString("UATC.aircraftlist." + s1);
-        string s3 = string.Empty;
+        string productID = aircraftListData.aircraftData[currentAircraftIndex].liveries[itemIndex].productID;
+        string storedFlags = ZPlayerPrefs.GetString("UATC.aircraftlist." + productID);
+        string newFlags = string.Empty;
         aircraftListData.aircraftData[currentAircraftIndex].liveries[itemIndex].Selected = !aircraftListData.aircraftData[currentAircraftIndex].liveries[itemIndex].Selected;
         liveryList[itemIndex].GetComponent<AircraftLiveryItemControl>().ItemSelect(aircraftListData.aircraftData[currentAircraftIndex].liveries[itemIndex].Selected, false);
         // The rebuild covers only stored characters; AircraftDataSet has already padded the string
         // up to this airport.
-        for (int i = 0; i < s2.Length; i++)
+        for (int i = 0; i < storedFlags.Length; i++)
         {
             if (i == MainVars.CurrentAirport)
             {
                 if (aircraftListData.aircraftData[currentAircraftIndex].liveries[itemIndex].Selected)
-                    s3 += "1";
+                    newFlags += "1";
                 else
-                    s3 += "0";
+                    newFlags += "0";
             }
             else
-                s3 += s2.Substring(i, 1);
+                newFlags += storedFlags.Substring(i, 1);
         }
-        ZPlayerPrefs.SetString("UATC.aircraftlist." + s1, s3);
+        ZPlayerPrefs.SetString("UATC.aircraftlist." + productID, newFlags);
         // Toggling a different row also makes it the highlighted livery.
         if (itemIndex == currentAircraftLivery)
         {
@@ -493,27 +493,27 @@ public class AircraftSelectControl : MonoBehaviour
         }
         for (int i = 0; i < liveryList.Count; i++)
         {
-            string s1 = aircraftListData.aircraftData[currentAircraftIndex].liveries[i].productID;
-            string s2 = ZPlayerPrefs.GetString("UATC.aircraftlist." + s1);
-            string s3 = string.Empty;
+            string productID = aircraftListData.aircraftData[currentAircraftIndex].liveries[i].productID;
+            string storedFlags = ZPlayerPrefs.GetString("UATC.aircraftlist." + productID);
+            string newFlags = string.Empty;
             if (StoreManager.IsOwn(aircraftListData.aircraftData[currentAircraftIndex].liveries[i].productID))
                 aircraftListData.aircraftData[currentAircraftIndex].liveries[i].Selected = isSelected;
             else
                 aircraftListData.aircraftData[currentAircraftIndex].liveries[i].Selected = true;
             liveryList[i].GetComponent<AircraftLiveryItemControl>().ItemSelect(aircraftListData.aircraftData[currentAircraftIndex].liveries[i].Selected, false);
-            for (int j = 0; j < s2.Length; j++)
+            for (int j = 0; j < storedFlags.Length; j++)
             {
                 if (j == MainVars.CurrentAirport)
                 {
                     if (aircraftListData.aircraftData[currentAircraftIndex].liveries[i].Selected)
-                        s3 += "1";
+                        newFlags += "1";
                     else
-                        s3 += "0";
+                        newFlags += "0";
                 }
                 else
-                    s3 += s2.Substring(j, 1);
+                    newFlags += storedFlags.Substring(j, 1);
             }
-            ZPlayerPrefs.SetString("UATC.aircraftlist." + s1, s3);
+            ZPlayerPrefs.SetString("UATC.aircraftlist." + productID, newFlags);
         }
     }
 
@@ -530,24 +530,24 @@ public class AircraftSelectControl : MonoBehaviour
     /// </summary>
     GameObject GetObjectIn(GameObject mainObj, string objName)
     {
-        GameObject G = null;
-        string s1 = objName;
-        string s2 = string.Empty;
-        int i = s1.IndexOf(";", StringComparison.Ordinal);
-        while (i >= 0)
+        GameObject found = null;
+        string restPath = objName;
+        string childName = string.Empty;
+        int separator = restPath.IndexOf(";", StringComparison.Ordinal);
+        while (separator >= 0)
         {
-            s2 = s1.Substring(0, i);
-            s1 = s1.Substring(i + 1);
-            if (G != null)
-                G = G.transform.Find(s2).gameObject;
+            childName = restPath.Substring(0, separator);
+            restPath = restPath.Substring(separator + 1);
+            if (found != null)
+                found = found.transform.Find(childName).gameObject;
             else
-                G = mainObj.transform.Find(s2).gameObject;
-            i = s1.IndexOf(";", StringComparison.Ordinal);
+                found = mainObj.transform.Find(childName).gameObject;
+            separator = restPath.IndexOf(";", StringComparison.Ordinal);
         }
-        if (G != null)
-            G = G.transform.Find(s1).gameObject;
+        if (found != null)
+            found = found.transform.Find(restPath).gameObject;
         else
-            G = mainObj.transform.Find(s1).gameObject;
-        return G;
+            found = mainObj.transform.Find(restPath).gameObject;
+        return found;
     }
 }
