@@ -231,7 +231,7 @@ public class DayControl : MonoBehaviour
 	/// </summary>
 	public void StartWeather()
 	{
-		GameObject gameObject = (GameObject)Resources.Load("Airports/Lights/MaterialReflection" + materialListID);
+		GameObject reflectionObject = (GameObject)Resources.Load("Airports/Lights/MaterialReflection" + materialListID);
 		if (TestVersion.isActive && TestVersion.forceDay)
 		{
 			MainVars.AirportData[MainVars.CurrentAirport].dayTime = 6.2f;
@@ -248,7 +248,7 @@ public class DayControl : MonoBehaviour
 		RenderSettings.reflectionIntensity = ambientReflection;
 		if (reflectionList == null)
 		{
-			reflectionList = gameObject.GetComponent<MaterialList>();
+			reflectionList = reflectionObject.GetComponent<MaterialList>();
 		}
 		// Starts with all light materials dark and no gloss, so the first SetDayLight can switch
 		// lights on from a known state.
@@ -349,16 +349,16 @@ public class DayControl : MonoBehaviour
 	/// </summary>
 	public float SmokeColor()
 	{
-		float num = lightRed;
-		if (num < lightGreen)
+		float brightest = lightRed;
+		if (brightest < lightGreen)
 		{
-			num = lightGreen;
+			brightest = lightGreen;
 		}
-		if (num < lightBlue)
+		if (brightest < lightBlue)
 		{
-			num = lightBlue;
+			brightest = lightBlue;
 		}
-		return num / 255f;
+		return brightest / 255f;
 	}
 
 	/// <summary>
@@ -371,26 +371,26 @@ public class DayControl : MonoBehaviour
 		{
 			return;
 		}
-		bool flag = false;
-		bool flag2 = false;
+		bool lightsNeeded = false;
+		bool aircraftLightsNeeded = false;
 		MainVars.AirportData[MainVars.CurrentAirport].dayTime = dayManager.Cycle.Hour;
 		SetHour(dayManager.Cycle.Hour);
 		lightRed = RenderSettings.ambientLight.r * 255f;
 		lightGreen = RenderSettings.ambientLight.g * 255f;
 		lightBlue = RenderSettings.ambientLight.b * 255f;
-		float num = SmokeColor();
+		float brightness = SmokeColor();
 		// Ground lights turn on below 0.52 brightness, in rain, or in dense fog. The fog branch
 		// needs a density above 0.008, which is above maxFogDens and rainFogDens.
-		if (num <= 0.52f || MainVars.isRaining || targetFogDens > 0.008f)
+		if (brightness <= 0.52f || MainVars.isRaining || targetFogDens > 0.008f)
 		{
-			flag = true;
+			lightsNeeded = true;
 		}
 		// Aircraft lights use a slightly lower 0.515 threshold, so they lag the ground lights at
 		// dusk.
-		flag2 |= (num <= 0.515f);
-		if (flag != lightSwitch)
+		aircraftLightsNeeded |= (brightness <= 0.515f);
+		if (lightsNeeded != lightSwitch)
 		{
-			if (flag)
+			if (lightsNeeded)
 			{
 				LightsOn();
 			}
@@ -399,9 +399,9 @@ public class DayControl : MonoBehaviour
 				LightsOff();
 			}
 		}
-		if (flag2 != aircraftLightSwitch)
+		if (aircraftLightsNeeded != aircraftLightSwitch)
 		{
-			if (flag2)
+			if (aircraftLightsNeeded)
 			{
 				AircraftLightsOn();
 			}
@@ -430,29 +430,29 @@ public class DayControl : MonoBehaviour
 		MainVars.AirportData[MainVars.CurrentAirport].weatherLights = 1;
 		for (int i = 0; i < lightList.Length; i++)
 		{
-			lightList[i].SetActive(value: true);
+			lightList[i].SetActive(true);
 		}
 		for (int j = 0; j < invertLightList.Length; j++)
 		{
-			invertLightList[j].SetActive(value: false);
+			invertLightList[j].SetActive(false);
 		}
 		if (materials == null)
 		{
 			return;
 		}
-		string text = string.Empty;
+		string loadedPath = string.Empty;
 		Texture texture = null;
 		// Consecutive entries with the same lightMapPath reuse the texture loaded just before.
 		for (int k = 0; k < materials.Length; k++)
 		{
 			if (materials[k].lightMapPath != string.Empty)
 			{
-				if (text != materials[k].lightMapPath)
+				if (loadedPath != materials[k].lightMapPath)
 				{
 					texture = ResourceData.TextureLoad(materials[k].lightMapPath);
 				}
 				materials[k].matObject.SetTexture("_LightMap", texture);
-				text = materials[k].lightMapPath;
+				loadedPath = materials[k].lightMapPath;
 			}
 			else
 			{
@@ -466,11 +466,11 @@ public class DayControl : MonoBehaviour
 		lightSwitch = false;
 		for (int i = 0; i < lightList.Length; i++)
 		{
-			lightList[i].SetActive(value: false);
+			lightList[i].SetActive(false);
 		}
 		for (int j = 0; j < invertLightList.Length; j++)
 		{
-			invertLightList[j].SetActive(value: true);
+			invertLightList[j].SetActive(true);
 		}
 		if (materials != null)
 		{
@@ -503,10 +503,10 @@ public class DayControl : MonoBehaviour
 
 	private void SetHour(float hour)
 	{
-		float num = Mathf.Floor(hour);
+		float hours = Mathf.Floor(hour);
 		// Converts fractional hours to HH:MM, so 6.2 becomes "06:12".
-		float num2 = Mathf.Floor((hour - num) * 60f);
-		hourText.text = num.ToString("00") + ":" + num2.ToString("00");
+		float minutes = Mathf.Floor((hour - hours) * 60f);
+		hourText.text = hours.ToString("00") + ":" + minutes.ToString("00");
 	}
 
 	public void AmbientPlay()
