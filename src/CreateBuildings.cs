@@ -41,10 +41,10 @@ public class CreateBuildings : MonoBehaviour
 		{
 			return;
 		}
-		int num = 0;
-		for (float num2 = startPoint.x; num2 <= endPoint.x; num2 += blockDistanceX)
+		int count = 0;
+		for (float blockX = startPoint.x; blockX <= endPoint.x; blockX += blockDistanceX)
 		{
-			for (float num3 = startPoint.y; num3 <= endPoint.y; num3 += blockDistanceZ)
+			for (float blockZ = startPoint.y; blockZ <= endPoint.y; blockZ += blockDistanceZ)
 			{
 				for (int i = 0; i < buildingsPerBlock; i++)
 				{
@@ -52,22 +52,22 @@ public class CreateBuildings : MonoBehaviour
 					float y = 0f;
 					// Buildings face one of 0, 90 or 180 degrees, because the upper bound of the
 					// int Range is excluded.
-					float z = Random.Range(0, 3) * 90;
-					bool flag = true;
-					bool flag2 = false;
+					float angle = Random.Range(0, 3) * 90;
+					bool isAllowed = true;
+					bool isLimited = false;
 					switch (i)
 					{
 					case 0:
-						x = num2 - distance;
-						y = num3 + (Random.Range(0f, randomicZ * 2f) - randomicZ);
+						x = blockX - distance;
+						y = blockZ + (Random.Range(0f, randomicZ * 2f) - randomicZ);
 						break;
 					case 1:
-						x = num2 + distance;
-						y = num3 + (Random.Range(0f, randomicZ * 2f) - randomicZ);
+						x = blockX + distance;
+						y = blockZ + (Random.Range(0f, randomicZ * 2f) - randomicZ);
 						break;
 					case 2:
-						x = num2;
-						y = num3 + (Random.Range(0f, randomicZ * 2f) - randomicZ);
+						x = blockX;
+						y = blockZ + (Random.Range(0f, randomicZ * 2f) - randomicZ);
 						break;
 					}
 					// excludeArea and limitedArea are read as consecutive pairs (min, max), so
@@ -76,7 +76,7 @@ public class CreateBuildings : MonoBehaviour
 					{
 						if (x >= excludeArea[j].x && x <= excludeArea[j + 1].x && y >= excludeArea[j].y && y <= excludeArea[j + 1].y)
 						{
-							flag = false;
+							isAllowed = false;
 							break;
 						}
 					}
@@ -84,35 +84,34 @@ public class CreateBuildings : MonoBehaviour
 					{
 						if (x >= limitedArea[k].x && x <= limitedArea[k + 1].x && y >= limitedArea[k].y && y <= limitedArea[k + 1].y)
 						{
-							flag2 = true;
+							isLimited = true;
 							break;
 						}
 					}
-					if (!flag)
+					if (!isAllowed)
 					{
 						continue;
 					}
-					int num4 = Random.Range(0, objectList.Length);
-					if (flag2)
+					int objectIndex = Random.Range(0, objectList.Length);
+					if (isLimited)
 					{
 						// Inside a limited area, only limitedObjects are used; if there are none,
 						// nothing is placed there.
-						num4 = ((limitedObjects.Length <= 0) ? (-1) : Random.Range(0, limitedObjects.Length));
+						objectIndex = ((limitedObjects.Length <= 0) ? (-1) : Random.Range(0, limitedObjects.Length));
 					}
-					if (num4 < 0)
+					if (objectIndex < 0)
 					{
 						continue;
 					}
-					num++;
-					GameObject gameObject = null;
-					gameObject = ((!flag2) ? Object.Instantiate(objectList[num4], highParent) : Object.Instantiate(limitedObjects[num4], highParent));
-					gameObject.transform.name = objectName + " (" + num.ToString("0") + ")";
-					gameObject.transform.position = new Vector3(x, base.transform.position.y, y);
-					gameObject.transform.eulerAngles = new Vector3(0f, z, 0f);
-					gameObject.layer = base.gameObject.layer;
+					count++;
+					GameObject building = ((!isLimited) ? Object.Instantiate(objectList[objectIndex], highParent) : Object.Instantiate(limitedObjects[objectIndex], highParent));
+					building.transform.name = objectName + " (" + count.ToString("0") + ")";
+					building.transform.position = new Vector3(x, transform.position.y, y);
+					building.transform.eulerAngles = new Vector3(0f, angle, 0f);
+					building.layer = gameObject.layer;
 				}
 			}
 		}
-		Debug.Log("Total Objects: " + num.ToString("0"));
+		Debug.Log("Total Objects: " + count.ToString("0"));
 	}
 }

@@ -39,32 +39,32 @@ public class CreateObjects : MonoBehaviour
 			return;
 		}
 		isInit = true;
-		int num = 1;
-		for (float num2 = minX; num2 < maxX; num2 += objectDistance)
+		int count = 1;
+		for (float gridX = minX; gridX < maxX; gridX += objectDistance)
 		{
-			for (float num3 = minZ; num3 < maxZ; num3 += objectDistance)
+			for (float gridZ = minZ; gridZ < maxZ; gridZ += objectDistance)
 			{
-				float x = num2 + (Random.Range(0f, objectRandomDistance * 2f) - objectRandomDistance);
-				float z = num3 + (Random.Range(0f, objectRandomDistance * 2f) - objectRandomDistance);
+				float x = gridX + (Random.Range(0f, objectRandomDistance * 2f) - objectRandomDistance);
+				float z = gridZ + (Random.Range(0f, objectRandomDistance * 2f) - objectRandomDistance);
 				// The empty rectangle is tested after the jitter, so a prop can fall just outside
 				// its edge.
 				if (x >= minEmptyX && x <= maxEmptyX && z >= minEmptyZ && z <= maxEmptyZ)
 				{
 					continue;
 				}
-				int num4 = Random.Range(0, objectList.Length);
+				int objectIndex = Random.Range(0, objectList.Length);
 				Vector3 position = new Vector3(x, 0f, z);
-				GameObject gameObject = Object.Instantiate(objectList[num4], base.transform);
+				GameObject newObject = Object.Instantiate(objectList[objectIndex], transform);
 				// Needs an active terrain; y is sampled after placement so the prop sits on the
 				// ground.
 				position.y = Terrain.activeTerrain.SampleHeight(position);
-				gameObject.transform.name = objectName + " (" + num.ToString("0") + ")";
-				gameObject.transform.position = position;
-				gameObject.SetActive(value: true);
-				num++;
+				newObject.transform.name = objectName + " (" + count.ToString("0") + ")";
+				newObject.transform.position = position;
+				newObject.SetActive(true);
+				count++;
 			}
 		}
-		// num starts at 1, so this figure is one more than the number of props placed.
-		Debug.Log("Total of Random Objects: " + num.ToString("0"));
+		// count starts at 1, so this figure is one more than the number of props placed.
+		Debug.Log("Total of Random Objects: " + count.ToString("0"));
 	}
 }
