@@ -114,13 +114,13 @@ public class DroneCamPosition {
 					new Vector3(tCurve.transform.position.x, 0.0f, tCurve.transform.position.z), 
 					destPoint.CurveDist);
 
-				Vector3 lineEnd = point1;
+				Vector3 lineStart = point1;
 				// Curve length is the sum of the ten chord lengths, which is a little shorter than
 				// the true arc.
 				for(float i = 1.0f; i <= lineSegs; i++) {
-					Vector3 lineStart = GetDrawPoint(point1, point2, point3, i * tSeg);
-					step2Dist += Vector3.Distance(lineStart, lineEnd);
-					lineEnd = lineStart;
+					Vector3 lineEnd = GetDrawPoint(point1, point2, point3, i * tSeg);
+					step2Dist += Vector3.Distance(lineEnd, lineStart);
+					lineStart = lineEnd;
 				}
 			}
 			step1Dist = Vector3.Distance(point0, point1);
@@ -237,17 +237,16 @@ public class DroneCamPosition {
 	/// </summary>
 	Vector3 GetDrawPoint(bool isInverted, Vector3 p0, Vector3 p1, float t) {
 		Vector3 curPoint = new Vector3(p0.x, p0.y, p0.z);
-		float value1 = t;
 		float curAng = CalcAng(p0, p1);
 		
 		if(isInverted) {
-			curPoint.x = p1.x + (Mathf.Cos((curAng - 90.0f) * (Mathf.PI / 180.0f)) * value1);
-			curPoint.z = p1.z - (Mathf.Sin((curAng - 90.0f) * (Mathf.PI / 180.0f)) * value1);
+			curPoint.x = p1.x + (Mathf.Cos((curAng - 90.0f) * Mathf.Deg2Rad) * t);
+			curPoint.z = p1.z - (Mathf.Sin((curAng - 90.0f) * Mathf.Deg2Rad) * t);
 			curPoint.y = p1.y;
 		}
 		else {
-			curPoint.x = p0.x + (Mathf.Cos((curAng - 90.0f) * (Mathf.PI / 180.0f)) * value1);
-			curPoint.z = p0.z - (Mathf.Sin((curAng - 90.0f) * (Mathf.PI / 180.0f)) * value1);
+			curPoint.x = p0.x + (Mathf.Cos((curAng - 90.0f) * Mathf.Deg2Rad) * t);
+			curPoint.z = p0.z - (Mathf.Sin((curAng - 90.0f) * Mathf.Deg2Rad) * t);
 		}
 		
 		return curPoint;
@@ -257,8 +256,8 @@ public class DroneCamPosition {
 	/// Quadratic Bezier with t clamped to 0..1; t = 0.5 gives 0.25 p0 + 0.5 p1 + 0.25 p2.
 	/// </summary>
 	Vector3 GetDrawPoint(Vector3 p0, Vector3 p1, Vector3 p2, float t) {
-		float clthed = Mathf.Clamp01(t);
-		float oneMinT = 1.0f - clthed;
-		return oneMinT * oneMinT * p0 + 2.0f * oneMinT * clthed * p1 + clthed * clthed * p2;
+		float clamped = Mathf.Clamp01(t);
+		float oneMinT = 1.0f - clamped;
+		return oneMinT * oneMinT * p0 + 2.0f * oneMinT * clamped * p1 + clamped * clamped * p2;
 	}
 }

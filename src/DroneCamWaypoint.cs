@@ -77,8 +77,8 @@ public class DroneCamWaypoint : MonoBehaviour {
 	}
 	
 	Vector3 GetDrawPoint(Vector3 p0, Vector3 p1, Vector3 p2, float t) {
-		float clthed = Mathf.Clamp01(t);
-		float oneMinT = 1.0f - clthed;
-		return oneMinT * oneMinT * p0 + 2.0f * oneMinT * clthed * p1 + clthed * clthed * p2;
+		float clamped = Mathf.Clamp01(t);
+		float oneMinT = 1.0f - clamped;
+		return oneMinT * oneMinT * p0 + 2.0f * oneMinT * clamped * p1 + clamped * clamped * p2;
 	}
 }
