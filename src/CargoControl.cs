@@ -85,7 +85,7 @@ public class CargoControl : MonoBehaviour
 					isWaiting = false;
 					if (currentTime > 0f)
 					{
-						visibleCrate.SetActive(value: true);
+						visibleCrate.SetActive(true);
 						AddCart();
 					}
 					else
@@ -261,7 +261,7 @@ public class CargoControl : MonoBehaviour
 		elevPoint.Next[0] = loadingWaypoint;
 		loadingWaypoint.Next[1] = elevPoint;
 		visibleCrate = ResourceData.ObjectLoad(cratePath);
-		visibleCrate.SetActive(value: false);
+		visibleCrate.SetActive(false);
 	}
 
 	public void KillAll()
@@ -276,18 +276,16 @@ public class CargoControl : MonoBehaviour
 	private void AddCart()
 	{
 		KillCart();
-		int num = direction;
 		if (currentTime < midTime)
 		{
-			num = 0;
+			direction = 0;
 		}
-		direction = num;
 		tractorObj = ResourceData.ObjectLoad(tractorPath);
 		cartObj = ResourceData.ObjectLoad(wagonPath);
 		tractorControl = tractorObj.GetComponent<CarControl>();
 		tractorControl.CarStart(gateNum, tractorWaypoint, trackIn, trackOut, 0f, 10000f, 0);
-		tractorObj.SetActive(value: true);
-		cartObj.SetActive(value: true);
+		tractorObj.SetActive(true);
+		cartObj.SetActive(true);
 		GameObject jointObj = tractorObj.transform.Find("TractorJoint1").gameObject;
 		CarControl component = cartObj.GetComponent<CarControl>();
 		cartPoint = cartObj.transform.Find("CratePos").gameObject.GetComponent<CarWaypoint>();
