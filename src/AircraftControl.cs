@@ -3341,7 +3341,7 @@ public class AircraftControl : MonoBehaviour
 		GameObject newObject = null;
 		string searchObj = objName;
 		string partObj = string.Empty;
-		int element = searchObj.IndexOf(";", comparisonType: StringComparison.InvariantCulture);
+		int element = searchObj.IndexOf(";", StringComparison.InvariantCulture);
 
 		while (element >= 0)
 	    {
@@ -3355,7 +3355,7 @@ public class AircraftControl : MonoBehaviour
 			{
 	        	newObject = newObject.transform.Find(partObj).gameObject;
 			}
-		    element = searchObj.IndexOf(";", comparisonType: StringComparison.InvariantCulture);
+		    element = searchObj.IndexOf(";", StringComparison.InvariantCulture);
 	    }
 		if (newObject == null)
 		{

@@ -146,7 +146,7 @@ public class CargoControl : MonoBehaviour
 						legDist = Vector3.Distance(currentWaypoint.transform.position, next.transform.position);
 						legPos = 0f;
 					}
-					Vector3 vector = next.transform.position;
+					Vector3 cratePos = next.transform.position;
 					// legPos is distance travelled, so at Speed 2 a 10-unit leg takes 5 seconds.
 					legPos += deltaTime * currentWaypoint.Speed;
 					if (legPos >= legDist)
@@ -183,9 +183,9 @@ public class CargoControl : MonoBehaviour
 					{
 						// Only x and z are interpolated; y keeps the starting waypoint's height
 						// until the leg ends.
-						vector = GetDrawPoint(currentWaypoint.transform.position, next.transform.position, legPos);
+						cratePos = GetDrawPoint(currentWaypoint.transform.position, next.transform.position, legPos);
 					}
-					visibleCrate.transform.position = vector;
+					visibleCrate.transform.position = cratePos;
 				}
 			}
 		}
@@ -287,10 +287,10 @@ public class CargoControl : MonoBehaviour
 		tractorObj.SetActive(true);
 		cartObj.SetActive(true);
 		GameObject jointObj = tractorObj.transform.Find("TractorJoint1").gameObject;
-		CarControl component = cartObj.GetComponent<CarControl>();
+		CarControl cartControl = cartObj.GetComponent<CarControl>();
 		cartPoint = cartObj.transform.Find("CratePos").gameObject.GetComponent<CarWaypoint>();
-		component.WagonStart(tractorObj.transform.eulerAngles.y, jointObj, 0);
-		tractorControl.WagonAdd(component);
+		cartControl.WagonStart(tractorObj.transform.eulerAngles.y, jointObj, 0);
+		tractorControl.WagonAdd(cartControl);
 		// The cart is new on each trip, so the lift's Next[1] must be rewired to its crate slot.
 		elevPoint.Next[1] = cartPoint;
 		cartPoint.Next[0] = elevPoint;
@@ -332,33 +332,33 @@ public class CargoControl : MonoBehaviour
 	/// </summary>
 	private GameObject GetObjectIn(GameObject mainObj, string objName)
 	{
-		GameObject gameObject = null;
-		string text = objName;
-		string text2 = string.Empty;
-		int num = text.IndexOf(";", StringComparison.InvariantCulture);
-		while (num >= 0)
+		GameObject newObject = null;
+		string searchObj = objName;
+		string partObj = string.Empty;
+		int element = searchObj.IndexOf(";", StringComparison.InvariantCulture);
+		while (element >= 0)
 		{
-			text2 = text.Substring(0, num);
-			text = text.Substring(num + 1);
-			if (gameObject == null)
+			partObj = searchObj.Substring(0, element);
+			searchObj = searchObj.Substring(element + 1);
+			if (newObject == null)
 			{
-				gameObject = mainObj.transform.Find(text2).gameObject;
+				newObject = mainObj.transform.Find(partObj).gameObject;
 			}
 			else
 			{
-				gameObject = gameObject.transform.Find(text2).gameObject;
+				newObject = newObject.transform.Find(partObj).gameObject;
 			}
-			num = text.IndexOf(";", StringComparison.InvariantCulture);
+			element = searchObj.IndexOf(";", StringComparison.InvariantCulture);
 		}
-		if (gameObject == null)
+		if (newObject == null)
 		{
-			gameObject = mainObj.transform.Find(text).gameObject;
+			newObject = mainObj.transform.Find(searchObj).gameObject;
 		}
 		else
 		{
-			gameObject = gameObject.transform.Find(text).gameObject;
+			newObject = newObject.transform.Find(searchObj).gameObject;
 		}
-		return gameObject;
+		return newObject;
 	}
 
 	/// <summary>
@@ -367,19 +367,18 @@ public class CargoControl : MonoBehaviour
 	private float CalcAng(Vector3 src, Vector3 dst)
 	{
 		Vector3 from = dst - src;
-		float num = Vector3.Angle(from, Vector3.forward);
-		float num2 = Mathf.Sign(Vector3.Dot(Vector3.up, Vector3.Cross(from, Vector3.forward))) * -1f;
-		return num2 * num;
+		float angle = Vector3.Angle(from, Vector3.forward);
+		float sign = Mathf.Sign(Vector3.Dot(Vector3.up, Vector3.Cross(from, Vector3.forward))) * -1f;
+		return sign * angle;
 	}
 
 	private Vector3 GetDrawPoint(Vector3 p0, Vector3 p1, float t)
 	{
 		Vector3 result = new Vector3(p0.x, p0.y, p0.z);
-		float num = t;
-		float num2 = CalcAng(p0, p1);
+		float angle = CalcAng(p0, p1);
 		// This places the crate t units from p0 along the heading computed by CalcAng.
-		result.x = p0.x + Mathf.Cos((num2 - 90f) * ((float)Math.PI / 180f)) * num;
-		result.z = p0.z - Mathf.Sin((num2 - 90f) * ((float)Math.PI / 180f)) * num;
+		result.x = p0.x + Mathf.Cos((angle - 90f) * Mathf.Deg2Rad) * t;
+		result.z = p0.z - Mathf.Sin((angle - 90f) * Mathf.Deg2Rad) * t;
 		return result;
 	}
 }
