@@ -1557,12 +1557,10 @@ public class AircraftControl : MonoBehaviour
 	//-----------------------------------------
 	private Vector3 DegreesXY(float Degs, float Rad, Vector3 tPos)
 	{
-		Vector3 x;
-		Vector3 tmp1 = new Vector3(tPos.x, tPos.y, tPos.z);
-		tmp1.x = tPos.x + (Mathf.Cos((Degs - 90) * 0.017453292f) * Rad);
-		tmp1.z = tPos.z - (Mathf.Sin((Degs - 90) * 0.017453292f) * Rad);
-		x = tmp1;
-		return x;
+		Vector3 point = new Vector3(tPos.x, tPos.y, tPos.z);
+		point.x = tPos.x + (Mathf.Cos((Degs - 90) * Mathf.Deg2Rad) * Rad);
+		point.z = tPos.z - (Mathf.Sin((Degs - 90) * Mathf.Deg2Rad) * Rad);
+		return point;
 	}
 	//-----------------------------------------
 	void GearBufferWrite(float tValue)

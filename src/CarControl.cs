@@ -806,8 +806,8 @@ public class CarControl : MonoBehaviour
     private Vector3 DegreesXY(float Degs, float Rad, Vector3 tPos)
     {
         Vector3 tPos2 = new Vector3(tPos.x, tPos.y, tPos.z);
-        tPos2.x = tPos.x + (Mathf.Cos((Degs - 90f) * 0.017453292f) * Rad);
-        tPos2.z = tPos.z - (Mathf.Sin((Degs - 90f) * 0.017453292f) * Rad);
+        tPos2.x = tPos.x + (Mathf.Cos((Degs - 90f) * Mathf.Deg2Rad) * Rad);
+        tPos2.z = tPos.z - (Mathf.Sin((Degs - 90f) * Mathf.Deg2Rad) * Rad);
         return tPos2;
     }
 

@@ -60,11 +60,9 @@ public class WagonProcess : MonoBehaviour
     /// </summary>
     private Vector3 DegreesXY(float Degs, float Rad, Vector3 tPos)
     {
-        Vector3 retVal;
         Vector3 tmpPos = new Vector3(tPos.x, tPos.y, tPos.z);
-        tmpPos.x = tPos.x + (Mathf.Cos((Degs - 90) * (Mathf.PI / 180))) * Rad;
-        tmpPos.z = tPos.z - (Mathf.Sin((Degs - 90) * (Mathf.PI / 180))) * Rad;
-        retVal = tmpPos;
-        return retVal;
+        tmpPos.x = tPos.x + (Mathf.Cos((Degs - 90) * Mathf.Deg2Rad)) * Rad;
+        tmpPos.z = tPos.z - (Mathf.Sin((Degs - 90) * Mathf.Deg2Rad)) * Rad;
+        return tmpPos;
     }
 }
