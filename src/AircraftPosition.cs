@@ -53,7 +53,7 @@ public class AircraftPosition
 	/// </summary>
 	public bool CalcTrack(bool isStart, float startDist, AirportWaypoint tCurrent, float endDist, AirportWaypoint tNext, AirportWaypoint tCurve, float tDrift)
 	{
-		bool flag = true;
+		bool onLeg = true;
 		Vector3 a = new Vector3(0f, 0f, 0f);
 		Vector3 b = new Vector3(0f, 0f, 0f);
 
@@ -369,12 +369,12 @@ public class AircraftPosition
 				// end
 				else
 				{
-					flag = false;
+					onLeg = false;
 				}
 			}
 		}
 
-		return flag;
+		return onLeg;
 	}
 
 	// **************************************************************
@@ -382,7 +382,7 @@ public class AircraftPosition
 	// **************************************************************
 	public bool Advance(float cTime, float cSpeed)
 	{
-		bool flag = true;
+		bool onLeg = true;
 
 		// save last point
 		this.lastPosition = this.position;
@@ -402,7 +402,7 @@ public class AircraftPosition
 			{
 				// no more meters; the next leg starts at the curve exit if this one has a curve
 				this.isStep2 = this.haveStep2;
-				flag = false;
+				onLeg = false;
 			}
 			// enable step2
 			else if (this.currentDist > this.step1Dist && this.haveStep2 == true)
@@ -419,7 +419,7 @@ public class AircraftPosition
 			}
 
 			// set position
-			if (flag == true)
+			if (onLeg == true)
 			{
 				// ------------------------
 				// set new position
@@ -460,10 +460,10 @@ public class AircraftPosition
 		// end move
 		else
 		{
-			flag = false;
+			onLeg = false;
 		}
 
-		return flag;
+		return onLeg;
 	}
 
 	// **************************************************************
