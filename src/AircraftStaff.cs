@@ -88,7 +88,7 @@ public class AircraftStaff : MonoBehaviour
 		{
 			this.visibleObject = ResourceData.ObjectLoad(this.mainPath);
 		}
-		this.controlObject = (CarControl)this.visibleObject.GetComponent<CarControl>();
+		this.controlObject = this.visibleObject.GetComponent<CarControl>();
 
 		// set start
 		if (staffObj != null)
@@ -144,7 +144,7 @@ public class AircraftStaff : MonoBehaviour
 			}
 
 			// start wagon
-			this.baggage[i] = (CarControl)this.baggageObj[i].GetComponent<CarControl>();
+			this.baggage[i] = this.baggageObj[i].GetComponent<CarControl>();
 			this.baggage[i].WagonStart(startAngle, pointObj, 0);
 
 			// add to tractor
@@ -240,7 +240,7 @@ public class AircraftStaff : MonoBehaviour
 				{
 					this.visibleObject = ResourceData.ObjectLoad(this.mainPath);
 				}
-				this.controlObject = (CarControl)this.visibleObject.GetComponent<CarControl>();
+				this.controlObject = this.visibleObject.GetComponent<CarControl>();
 
 				// set start
 				if (staffObj != null)
@@ -356,13 +356,13 @@ public class AircraftStaff : MonoBehaviour
 
 	public bool IsConnected()
 	{
-		bool flag = false;
+		bool connected = false;
 		if (this.controlObject != null)
 		{
-			flag = this.controlObject.isPulled;
+			connected = this.controlObject.isPulled;
 		}
 
-		return flag;
+		return connected;
 	}
 	// **************************************************************
 	//
