@@ -63,7 +63,7 @@ public class CarControl : MonoBehaviour
     private List<Transform> gearObject = new List<Transform>();
 
     // settings for moving wheel averaging
-    private float maxtrackBuffer = 15f;
+    private float maxGearBuffer = 15f;
     private float maxTrackBuffer = 3f;
 
     private List<float> trackBuffer = new List<float>();
@@ -850,9 +850,9 @@ public class CarControl : MonoBehaviour
 
     private void GearLeftBufferWrite(float tValue)
     {
-        // Steering legs use the larger window maxtrackBuffer (15), so wheel turns are smoothed
+        // Steering legs use the larger window maxGearBuffer (15), so wheel turns are smoothed
         // more than the body heading.
-        if (gearLeftBuffer.Count >= maxtrackBuffer)
+        if (gearLeftBuffer.Count >= maxGearBuffer)
         {
             gearLeftBuffer.RemoveAt(0);
         }
@@ -886,7 +886,7 @@ public class CarControl : MonoBehaviour
 
     private void GearRightBufferWrite(float tValue)
     {
-        if (gearRightBuffer.Count >= maxtrackBuffer)
+        if (gearRightBuffer.Count >= maxGearBuffer)
         {
             gearRightBuffer.RemoveAt(0);
         }
