@@ -22,7 +22,6 @@ public class EvacuateControl : MonoBehaviour
 	{
 		if (!killMe && !MainVars.GamePaused && isInit && (trackIndex < 3))
 		{
-			float dTime = Time.deltaTime;
 			// At speed 0.5 the first leg takes two seconds; the second leg at 0.05 takes twenty.
 			trackSub += Time.deltaTime * trackSpeed;
 			if (trackSub > 1f)
