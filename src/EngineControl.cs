@@ -70,24 +70,22 @@ public class EngineControl : MonoBehaviour
 			// still pushes the speed to every engine.
 			if ((Mathf.Abs(currentSpeed - engineSpeed) > 0f) || (onFlight != flightStatus))
 			{
-				float cSpeed = currentSpeed;
 				if (currentSpeed < engineSpeed)
 				{
-					cSpeed += Time.deltaTime;
-					if (cSpeed > engineSpeed)
+					currentSpeed += Time.deltaTime;
+					if (currentSpeed > engineSpeed)
 					{
-						cSpeed = engineSpeed;
+						currentSpeed = engineSpeed;
 					}
 				}
 				else
 				{
-					cSpeed -= Time.deltaTime;
-					if (cSpeed < engineSpeed)
+					currentSpeed -= Time.deltaTime;
+					if (currentSpeed < engineSpeed)
 					{
-						cSpeed = engineSpeed;
+						currentSpeed = engineSpeed;
 					}
 				}
-				currentSpeed = cSpeed;
 				flightStatus = onFlight;
 				for (int i = 0; i < engines.Length; i++)
 				{
