@@ -3200,10 +3200,7 @@ public class AircraftControl : MonoBehaviour
 	//-------------------------------------
 	public bool GetAlert()
 	{
-		bool result = false;
-		result = (((aircraftStatus == 0) && (canLand == false)) || ((canGate) && (currentGate < 0)) || ((aircraftStatus == 6) && (canPushback == false)) || ((aircraftStatus == 8) && (canTaxi == false)) || ((aircraftStatus >= 10) && (aircraftStatus <= 12) && ((canAlign == false) || (canTakeoff == false))) || (isWaiting) || (aircraftStatus == 16));
-
-		return result;
+		return (((aircraftStatus == 0) && (canLand == false)) || ((canGate) && (currentGate < 0)) || ((aircraftStatus == 6) && (canPushback == false)) || ((aircraftStatus == 8) && (canTaxi == false)) || ((aircraftStatus >= 10) && (aircraftStatus <= 12) && ((canAlign == false) || (canTakeoff == false))) || (isWaiting) || (aircraftStatus == 16));
 	}
 	//-------------------------------------
 	public void SetParticleColor(List<ParticleSystem> tParticle, bool setSmoke, float smokeColor)
