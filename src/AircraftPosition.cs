@@ -502,23 +502,21 @@ public class AircraftPosition
 	{
 		Vector3 pos = new Vector3(p0.x, p0.y, p0.z);
 
-		// invert factors
-		float selT = t;
 		float ang = this.CalcAng(p0, p1);
 
 		// ------------------------------------------------
 		// calc position
 		if (isInverted == true)
 		{
-			pos.x = p1.x + Mathf.Cos((ang - 90f) * Mathf.Deg2Rad) * selT;
-			pos.z = p1.z - Mathf.Sin((ang - 90f) * Mathf.Deg2Rad) * selT;
+			pos.x = p1.x + Mathf.Cos((ang - 90f) * Mathf.Deg2Rad) * t;
+			pos.z = p1.z - Mathf.Sin((ang - 90f) * Mathf.Deg2Rad) * t;
 			pos.y = p1.y;
 		}
 		else
 		{
 			// compose point
-			pos.x = p0.x + Mathf.Cos((ang - 90f) * Mathf.Deg2Rad) * selT;
-			pos.z = p0.z - Mathf.Sin((ang - 90f) * Mathf.Deg2Rad) * selT;
+			pos.x = p0.x + Mathf.Cos((ang - 90f) * Mathf.Deg2Rad) * t;
+			pos.z = p0.z - Mathf.Sin((ang - 90f) * Mathf.Deg2Rad) * t;
 		}
 
 		return pos;

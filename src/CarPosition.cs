@@ -279,12 +279,11 @@ public class CarPosition
 	{
 		Vector3 res = new Vector3( p0.x, p0.y, p0.z );
 		
-		float cDist = t;
-		float cAngTwo = this.CalcAng( p0, p1 );
+		float ang = this.CalcAng( p0, p1 );
 		
 		
-		res.x = p0.x + ( Mathf.Cos((cAngTwo - 90f) * Mathf.Deg2Rad) * cDist );
-		res.z = p0.z - ( Mathf.Sin((cAngTwo - 90f) * Mathf.Deg2Rad) * cDist );
+		res.x = p0.x + ( Mathf.Cos((ang - 90f) * Mathf.Deg2Rad) * t );
+		res.z = p0.z - ( Mathf.Sin((ang - 90f) * Mathf.Deg2Rad) * t );
 	
 		return res;
 	}
