@@ -1557,12 +1557,10 @@ public class AircraftControl : MonoBehaviour
 	//-----------------------------------------
 	private Vector3 DegreesXY(float Degs, float Rad, Vector3 tPos)
 	{
-		Vector3 x;
-		Vector3 tmp1 = new Vector3(tPos.x, tPos.y, tPos.z);
-		tmp1.x = tPos.x + (Mathf.Cos((Degs - 90) * 0.017453292f) * Rad);
-		tmp1.z = tPos.z - (Mathf.Sin((Degs - 90) * 0.017453292f) * Rad);
-		x = tmp1;
-		return x;
+		Vector3 point = new Vector3(tPos.x, tPos.y, tPos.z);
+		point.x = tPos.x + (Mathf.Cos((Degs - 90) * Mathf.Deg2Rad) * Rad);
+		point.z = tPos.z - (Mathf.Sin((Degs - 90) * Mathf.Deg2Rad) * Rad);
+		return point;
 	}
 	//-----------------------------------------
 	void GearBufferWrite(float tValue)
@@ -3202,10 +3200,7 @@ public class AircraftControl : MonoBehaviour
 	//-------------------------------------
 	public bool GetAlert()
 	{
-		bool result = false;
-		result = (((aircraftStatus == 0) && (canLand == false)) || ((canGate) && (currentGate < 0)) || ((aircraftStatus == 6) && (canPushback == false)) || ((aircraftStatus == 8) && (canTaxi == false)) || ((aircraftStatus >= 10) && (aircraftStatus <= 12) && ((canAlign == false) || (canTakeoff == false))) || (isWaiting) || (aircraftStatus == 16));
-
-		return result;
+		return (((aircraftStatus == 0) && (canLand == false)) || ((canGate) && (currentGate < 0)) || ((aircraftStatus == 6) && (canPushback == false)) || ((aircraftStatus == 8) && (canTaxi == false)) || ((aircraftStatus >= 10) && (aircraftStatus <= 12) && ((canAlign == false) || (canTakeoff == false))) || (isWaiting) || (aircraftStatus == 16));
 	}
 	//-------------------------------------
 	public void SetParticleColor(List<ParticleSystem> tParticle, bool setSmoke, float smokeColor)
@@ -3341,7 +3336,7 @@ public class AircraftControl : MonoBehaviour
 		GameObject newObject = null;
 		string searchObj = objName;
 		string partObj = string.Empty;
-		int element = searchObj.IndexOf(";", comparisonType: StringComparison.InvariantCulture);
+		int element = searchObj.IndexOf(";", StringComparison.InvariantCulture);
 
 		while (element >= 0)
 	    {
@@ -3355,7 +3350,7 @@ public class AircraftControl : MonoBehaviour
 			{
 	        	newObject = newObject.transform.Find(partObj).gameObject;
 			}
-		    element = searchObj.IndexOf(";", comparisonType: StringComparison.InvariantCulture);
+		    element = searchObj.IndexOf(";", StringComparison.InvariantCulture);
 	    }
 		if (newObject == null)
 		{

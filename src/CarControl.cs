@@ -63,7 +63,7 @@ public class CarControl : MonoBehaviour
     private List<Transform> gearObject = new List<Transform>();
 
     // settings for moving wheel averaging
-    private float maxtrackBuffer = 15f;
+    private float maxGearBuffer = 15f;
     private float maxTrackBuffer = 3f;
 
     private List<float> trackBuffer = new List<float>();
@@ -806,8 +806,8 @@ public class CarControl : MonoBehaviour
     private Vector3 DegreesXY(float Degs, float Rad, Vector3 tPos)
     {
         Vector3 tPos2 = new Vector3(tPos.x, tPos.y, tPos.z);
-        tPos2.x = tPos.x + (Mathf.Cos((Degs - 90f) * 0.017453292f) * Rad);
-        tPos2.z = tPos.z - (Mathf.Sin((Degs - 90f) * 0.017453292f) * Rad);
+        tPos2.x = tPos.x + (Mathf.Cos((Degs - 90f) * Mathf.Deg2Rad) * Rad);
+        tPos2.z = tPos.z - (Mathf.Sin((Degs - 90f) * Mathf.Deg2Rad) * Rad);
         return tPos2;
     }
 
@@ -850,9 +850,9 @@ public class CarControl : MonoBehaviour
 
     private void GearLeftBufferWrite(float tValue)
     {
-        // Steering legs use the larger window maxtrackBuffer (15), so wheel turns are smoothed
+        // Steering legs use the larger window maxGearBuffer (15), so wheel turns are smoothed
         // more than the body heading.
-        if (gearLeftBuffer.Count >= maxtrackBuffer)
+        if (gearLeftBuffer.Count >= maxGearBuffer)
         {
             gearLeftBuffer.RemoveAt(0);
         }
@@ -886,7 +886,7 @@ public class CarControl : MonoBehaviour
 
     private void GearRightBufferWrite(float tValue)
     {
-        if (gearRightBuffer.Count >= maxtrackBuffer)
+        if (gearRightBuffer.Count >= maxGearBuffer)
         {
             gearRightBuffer.RemoveAt(0);
         }
