@@ -212,7 +212,7 @@ public class AirportControl : MonoBehaviour {
 			QualitySettings.SetQualityLevel(MainVars.graphicsQuality, true);
 			QualitySettings.anisotropicFiltering = AnisotropicFiltering.Enable;
 			Application.targetFrameRate = 30;
-			Screen.sleepTimeout = (int) SleepTimeout.NeverSleep;
+			Screen.sleepTimeout = SleepTimeout.NeverSleep;
 			Resources.UnloadUnusedAssets();
 
 			Camera.main.fieldOfView = cameraFOV;

@@ -49,7 +49,7 @@ public class ResourceData : MonoBehaviour {
         if (objPath != string.Empty) {
             GameObject loadObj = (GameObject)Resources.Load(objPath);
             if (loadObj != null) {
-                objRet = (GameObject)Instantiate(loadObj);
+                objRet = Instantiate(loadObj);
             } else {
                 Debug.Log("RESOURCE EMPTY: " + objPath);
             }
@@ -65,7 +65,7 @@ public class ResourceData : MonoBehaviour {
         if (objPath != string.Empty) {
             GameObject loadObj = (GameObject)Resources.Load(objPath);
             if (loadObj != null)
-                objRet = (GameObject)Instantiate(loadObj, objParent);
+                objRet = Instantiate(loadObj, objParent);
             else
                 Debug.Log("RESOURCE EMPTY: " + objPath);
         }
