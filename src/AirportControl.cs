@@ -2730,10 +2730,10 @@ public class AirportControl : MonoBehaviour {
 	/// </summary>
 	private void ControlCheck() {
 		int i;
-		float ftouchfinger;
+		float dragY;
 		float ptouchX;
 		float ptouchY;
-		float topad;
+		float dragX;
 		bool ptouchclick = false;
 		Ray firstray;
 		RaycastHit acfhit;
@@ -2748,8 +2748,8 @@ public class AirportControl : MonoBehaviour {
 			ptouchX = ctrlPos.x;
 			ptouchY = Screen.height - ctrlPos.y;
 
-			topad = ptouchX - touchX;
-			ftouchfinger = ptouchY - touchY;
+			dragX = ptouchX - touchX;
+			dragY = ptouchY - touchY;
 			if(inputData.GetButtonDown()) {
 				if(!IsPointerOverUIObject(ctrlPos.x, ctrlPos.y)) {
 					if(ptouchX >= tchX && ptouchX < (tchX + tchW) && ptouchY >= tchY && ptouchY < (tchY + tchH)) {
@@ -2793,8 +2793,8 @@ public class AirportControl : MonoBehaviour {
 						if(padSelected < 0 && !ptouchclick) {
 							touchX = ptouchX;
 							touchY = ptouchY;
-							topad = 0f;
-							ftouchfinger = 0f;
+							dragX = 0f;
+							dragY = 0f;
 							touchFinger = 0f;
 						}
 					}
@@ -2825,24 +2825,24 @@ public class AirportControl : MonoBehaviour {
 										// A drag across the full width turns the view 80 degrees,
 										// or 15 in binocular zoom. reverseCommand inverts the
 										// direction for fixed views.
-										tPos.x += ((ftouchfinger * 15) / tchH);
-										tPos.y += ((topad * 15) / tchW);
+										tPos.x += ((dragY * 15) / tchH);
+										tPos.y += ((dragX * 15) / tchW);
 									} else {
-										tPos.x += ((ftouchfinger * 80) / tchH);
-										tPos.y += ((topad * 80) / tchW);
+										tPos.x += ((dragY * 80) / tchH);
+										tPos.y += ((dragX * 80) / tchW);
 									}
 								} else {
 									if(cameraZoom) {
-										tPos.x -= ((ftouchfinger * 15) / tchH);
-										tPos.y -= ((topad * 15) / tchW);
+										tPos.x -= ((dragY * 15) / tchH);
+										tPos.y -= ((dragX * 15) / tchW);
 									} else {
-										tPos.x -= ((ftouchfinger * 80) / tchH);
-										tPos.y -= ((topad * 80) / tchW);
+										tPos.x -= ((dragY * 80) / tchH);
+										tPos.y -= ((dragX * 80) / tchW);
 									}
 								}
 							} else {
-								tPos.x += ((ftouchfinger * 80) / tchH);
-								tPos.y += ((topad * 80) / tchW);
+								tPos.x += ((dragY * 80) / tchH);
+								tPos.y += ((dragX * 80) / tchW);
 							}
 
 							if(tPos.x < 0f) {
