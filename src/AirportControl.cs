@@ -2509,10 +2509,10 @@ public class AirportControl : MonoBehaviour {
 	/// </summary>
 	private bool TrafficDetection(int colIndex) {
 		int i;
-		int j;
-		int l;
-		bool m = false;
-		float k;
+		int otherStatus;
+		int otherGate;
+		bool mustBrake = false;
+		float reach;
 		float n;
 		Vector3 fpos;
 		Vector3 pos;
@@ -2523,8 +2523,8 @@ public class AirportControl : MonoBehaviour {
 		if (status < 15) {
 			if(!acfData[colIndex].isWaiting) {
 				int gate = acfData[colIndex].currentGate;
-				bool onf = acfData[colIndex].onFlight;
-				if ((status == 0 && !onf) || status == 2 || status == 9 || status == 11 || status == 13) {
+				bool onFlight = acfData[colIndex].onFlight;
+				if ((status == 0 && !onFlight) || status == 2 || status == 9 || status == 11 || status == 13) {
 					if (acfData[colIndex].currentSpeed < 4f) {
 						fpos = acfData[colIndex].stopSensors[0].transform.forward;
 						pos = acfData[colIndex].stopSensors[0].transform.position;
@@ -2533,31 +2533,31 @@ public class AirportControl : MonoBehaviour {
 						pos.y = 0f;
 
 						for (i = 0; i < acfData.Count; i++) {
-							j = acfData[i].aircraftStatus;
-							if (j < 15) {
+							otherStatus = acfData[i].aircraftStatus;
+							if (otherStatus < 15) {
 								if (i != colIndex && acfData[i].currentSpeed < 3f) {
-									k = acfData[colIndex].sensorRadius;
-									l = acfData[i].currentGate;
+									reach = acfData[colIndex].sensorRadius;
+									otherGate = acfData[i].currentGate;
 									n = acfData[i].sensorRadius;
-									if (n > k) {
-										k = n;
+									if (n > reach) {
+										reach = n;
 									}
 									// Which aircraft may block which depends on the statuses of
 									// both. Taxiing aircraft without a gate only yield to other
 									// aircraft in statuses 2 to 4.
-									if ((status == 2 && (j == 2 || j == 3 || j == 4)) || ((status == 2 && gate >= 0) || (status != 2 && status != 3 && status != 4)) && ((j == 2 && l >= 0) || (j == 3 || j == 7 || j == 8 || j == 9 || j == 10 || j == 11 || j == 12 || j == 13 || j == 17 || j == 18))) {
+									if ((status == 2 && (otherStatus == 2 || otherStatus == 3 || otherStatus == 4)) || ((status == 2 && gate >= 0) || (status != 2 && status != 3 && status != 4)) && ((otherStatus == 2 && otherGate >= 0) || (otherStatus == 3 || otherStatus == 7 || otherStatus == 8 || otherStatus == 9 || otherStatus == 10 || otherStatus == 11 || otherStatus == 12 || otherStatus == 13 || otherStatus == 17 || otherStatus == 18))) {
 										for (int g = (acfData[i].stopSensors.Length - 1); g >= 0; g--) {
 											Vector3 spos = acfData[i].stopSensors[g].position;
 											spos.y = 0f;
-											if (Vector3.Distance(pos, spos) < k) {
+											if (Vector3.Distance(pos, spos) < reach) {
 												n = Mathf.Abs(Vector3.Angle(fpos, spos - pos));
 												if (n < ang) {
-													m = true;
+													mustBrake = true;
 													if (g == 0) {
 														Vector3 sfpos = acfData[i].stopSensors[0].forward;
 														float nang = Mathf.Abs(Vector3.Angle(sfpos, pos - spos));
 														float tdist = Vector3.Distance(spos, pos);
-														if (tdist < k && nang < acfData[i].sensorAngle) {
+														if (tdist < reach && nang < acfData[i].sensorAngle) {
 															if (acfData[colIndex].collapsed == 0 && acfData[i].collapsed == 0) {
 																acfData[colIndex].SetNoseCrash();
 																acfData[i].SetNoseCrash();
@@ -2566,14 +2566,14 @@ public class AirportControl : MonoBehaviour {
 													}
 												}
 											}
-											if (m) {
+											if (mustBrake) {
 												break;
 											}
 										}
 									}
 								}
 							}
-							if (m) {
+							if (mustBrake) {
 								break;
 							}
 						}
@@ -2581,7 +2581,7 @@ public class AirportControl : MonoBehaviour {
 				}
 			}
 		}
-		return m;
+		return mustBrake;
 	}
 
 	/// <summary>
