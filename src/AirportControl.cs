@@ -1748,9 +1748,9 @@ public class AirportControl : MonoBehaviour {
 	/// locked. An entry that is no longer at status 0 clears nextFlight so another one is searched.
 	/// </summary>
 	private void CalcStart(bool trk0) {
-		int i;
-		int j = 0;
-		float t1;
+		int track;
+		int listItem = 0;
+		float income;
 		if(!airportLocked) {
 			if(nextFlight < 0) {
 				FindNextFlight();
@@ -1759,49 +1759,49 @@ public class AirportControl : MonoBehaviour {
 				if(timeTable[nextFlight].Status == 0) {
 					if(timeTable[nextFlight].StartTime < flightTime) {
 						Resources.UnloadUnusedAssets();
-						i = 0;
-						j = timeTable[nextFlight].ListItem;
-						t1 = Liveries.aircraftData[liveryList[j].aircraft].incomeLand * incomeFactor;
-						AircraftControl t3;
-						GameObject t2 = ResourceData.ObjectLoad(Liveries.aircraftData[liveryList[j].aircraft].meshPath + Liveries.aircraftData[liveryList[j].aircraft].liveries[liveryList[j].livery].objectPrefix);
+						track = 0;
+						listItem = timeTable[nextFlight].ListItem;
+						income = Liveries.aircraftData[liveryList[listItem].aircraft].incomeLand * incomeFactor;
+						AircraftControl newAircraft;
+						GameObject acfObject = ResourceData.ObjectLoad(Liveries.aircraftData[liveryList[listItem].aircraft].meshPath + Liveries.aircraftData[liveryList[listItem].aircraft].liveries[liveryList[listItem].livery].objectPrefix);
 						// When takeoffs must be called and track 0 is closed to arrivals, the
 						// arrival is sent to track 1.
 						if(wndRadarControl.NeedCallTakeoff() && !trk0) {
-							i = 1;
+							track = 1;
 						}
-						t2.SetActive(true);
-						t3 = t2.GetComponent<AircraftControl>();
-						t3.groundAlt = transform.position.y;
-						t3.gates = gates;
+						acfObject.SetActive(true);
+						newAircraft = acfObject.GetComponent<AircraftControl>();
+						newAircraft.groundAlt = transform.position.y;
+						newAircraft.gates = gates;
 						if(towerMonitor1 != null) {
-							t3.mapPosition = towerMonitor1;
+							newAircraft.mapPosition = towerMonitor1;
 						}
-						t3.StartPoint = StartPoint;
+						newAircraft.StartPoint = StartPoint;
 
-						t3.Create(Liveries.aircraftData[liveryList[j].aircraft].liveries[liveryList[j].livery], Liveries.aircraftData[liveryList[j].aircraft].landingType, t1, timeTable[nextFlight].ArriveID, Liveries.aircraftData[liveryList[j].aircraft].camDistance, Liveries.aircraftData[liveryList[j].aircraft].camHeight, Liveries.aircraftData[liveryList[j].aircraft].lightMapPath, Liveries.aircraftData[liveryList[j].aircraft].landingMapPath, Liveries.aircraftData[liveryList[j].aircraft].lightMapPath2, Liveries.aircraftData[liveryList[j].aircraft].landingMapPath2, turbulenceSpeedFactor);
-						t3.pilotVoice = TTSVoice.GetRandomVoice();
+						newAircraft.Create(Liveries.aircraftData[liveryList[listItem].aircraft].liveries[liveryList[listItem].livery], Liveries.aircraftData[liveryList[listItem].aircraft].landingType, income, timeTable[nextFlight].ArriveID, Liveries.aircraftData[liveryList[listItem].aircraft].camDistance, Liveries.aircraftData[liveryList[listItem].aircraft].camHeight, Liveries.aircraftData[liveryList[listItem].aircraft].lightMapPath, Liveries.aircraftData[liveryList[listItem].aircraft].landingMapPath, Liveries.aircraftData[liveryList[listItem].aircraft].lightMapPath2, Liveries.aircraftData[liveryList[listItem].aircraft].landingMapPath2, turbulenceSpeedFactor);
+						newAircraft.pilotVoice = TTSVoice.GetRandomVoice();
 						bool emergSet = false;
 						// The test build can force an emergency. Otherwise, after the cooldown,
 						// the chance is 2% per spawn (980..999 of 0..999), or 15% when
 						// emergencyRate is nonzero.
-						emergSet |= t3.canCollapse && canCollapse && TestVersion.isActive && TestVersion.forceCollapse;
-						if(t3.canCollapse && canCollapse && MainVars.collapseTime <= 0f) {
+						emergSet |= newAircraft.canCollapse && canCollapse && TestVersion.isActive && TestVersion.forceCollapse;
+						if(newAircraft.canCollapse && canCollapse && MainVars.collapseTime <= 0f) {
 							if(MainVars.emergencyRate == 0) {
 								emergSet |= UnityEngine.Random.Range(0, 1000) >= 980;
 							} else {
 								emergSet |= UnityEngine.Random.Range(0, 1000) >= 850;
 							}
 						}
-						t3.FlightStart(i, runway, canCollapse, emergSet, 0);
-						t3.timeTableIndex = nextFlight;
-						t3.gateTime = timeTable[nextFlight].GateTime;
-						acfData.Add(t3);
+						newAircraft.FlightStart(track, runway, canCollapse, emergSet, 0);
+						newAircraft.timeTableIndex = nextFlight;
+						newAircraft.gateTime = timeTable[nextFlight].GateTime;
+						acfData.Add(newAircraft);
 						// Set after FlightStart, which picks currentTrack.
-						t3.runwayDest = rwyList[runway + (t3.currentTrack * 2)];
+						newAircraft.runwayDest = rwyList[runway + (newAircraft.currentTrack * 2)];
 						if(emergSet) {
-							wndVoice.PlayMessage(t3.pilotVoice, airportName, MainVars.AirportData[MainVars.CurrentAirport].agentList[t3.agentIndex].agentName, weather.dayManager.Cycle.Hour, t3.flightCode, (t3.landingType==3), LangData.GetStringSpeech("atc_mayday_speech"), string.Empty, string.Empty, string.Empty, MainVars.AirportData[MainVars.CurrentAirport].agentList[t3.agentIndex].agentName + " " + t3.flightCode, LangData.GetStringText("atc_mayday_text"), false, true, false);
+							wndVoice.PlayMessage(newAircraft.pilotVoice, airportName, MainVars.AirportData[MainVars.CurrentAirport].agentList[newAircraft.agentIndex].agentName, weather.dayManager.Cycle.Hour, newAircraft.flightCode, (newAircraft.landingType==3), LangData.GetStringSpeech("atc_mayday_speech"), string.Empty, string.Empty, string.Empty, MainVars.AirportData[MainVars.CurrentAirport].agentList[newAircraft.agentIndex].agentName + " " + newAircraft.flightCode, LangData.GetStringText("atc_mayday_text"), false, true, false);
 						} else {
-							wndVoice.PlayMessage(t3.pilotVoice, airportName, MainVars.AirportData[MainVars.CurrentAirport].agentList[t3.agentIndex].agentName, weather.dayManager.Cycle.Hour, t3.flightCode, (t3.landingType==3), LangData.GetStringSpeech("atc_req_final_speech"), rwyList[runway + (t3.currentTrack * 2)], string.Empty, string.Empty, MainVars.AirportData[MainVars.CurrentAirport].agentList[t3.agentIndex].agentName + " " + t3.flightCode, LangData.GetStringText("atc_req_final_text") + " RWY " + rwyList[runway + (t3.currentTrack * 2)], false, true, true);
+							wndVoice.PlayMessage(newAircraft.pilotVoice, airportName, MainVars.AirportData[MainVars.CurrentAirport].agentList[newAircraft.agentIndex].agentName, weather.dayManager.Cycle.Hour, newAircraft.flightCode, (newAircraft.landingType==3), LangData.GetStringSpeech("atc_req_final_speech"), rwyList[runway + (newAircraft.currentTrack * 2)], string.Empty, string.Empty, MainVars.AirportData[MainVars.CurrentAirport].agentList[newAircraft.agentIndex].agentName + " " + newAircraft.flightCode, LangData.GetStringText("atc_req_final_text") + " RWY " + rwyList[runway + (newAircraft.currentTrack * 2)], false, true, true);
 						}
 
 						refreshList = true;
@@ -1809,8 +1809,8 @@ public class AirportControl : MonoBehaviour {
 
 						timeTable[nextFlight].Status = 1;
 
-						Vector3 pos = t3.gameObject.transform.position;
-						Vector3 rot = t3.gameObject.transform.eulerAngles;
+						Vector3 pos = newAircraft.gameObject.transform.position;
+						Vector3 rot = newAircraft.gameObject.transform.eulerAngles;
 						if(wndRadarControl) {
 							wndRadarControl.AddAircraft(pos.x, pos.z, rot.y);
 						}
@@ -2277,39 +2277,39 @@ public class AirportControl : MonoBehaviour {
 		for(i = (timeTable.Count - 1); i >= 0; i--) {
 			if(timeTable[i].Status == 3 || timeTable[i].Status == 98) {
 				tfirstary = timeTable[i].ListItem;
-				float temp3 = Liveries.aircraftData[liveryList[tfirstary].aircraft].incomeLand * incomeFactor;
-				GameObject temp4 = ResourceData.ObjectLoad(Liveries.aircraftData[liveryList[tfirstary].aircraft].meshPath + Liveries.aircraftData[liveryList[tfirstary].aircraft].liveries[liveryList[tfirstary].livery].objectPrefix);
-				if(temp4 == null) {
+				float income = Liveries.aircraftData[liveryList[tfirstary].aircraft].incomeLand * incomeFactor;
+				GameObject acfObject = ResourceData.ObjectLoad(Liveries.aircraftData[liveryList[tfirstary].aircraft].meshPath + Liveries.aircraftData[liveryList[tfirstary].aircraft].liveries[liveryList[tfirstary].livery].objectPrefix);
+				if(acfObject == null) {
 					Debug.Log(Liveries.aircraftData[liveryList[tfirstary].aircraft].meshPath + Liveries.aircraftData[liveryList[tfirstary].aircraft].liveries[liveryList[tfirstary].livery].objectPrefix);
 				}
-				temp4.SetActive(true);
-				AircraftControl t1 = temp4.GetComponent<AircraftControl>();
-				t1.groundAlt = transform.position.y;
-				t1.gates = gates;
+				acfObject.SetActive(true);
+				AircraftControl newAircraft = acfObject.GetComponent<AircraftControl>();
+				newAircraft.groundAlt = transform.position.y;
+				newAircraft.gates = gates;
 				if(towerMonitor1 != null) {
-					t1.mapPosition = towerMonitor1;
+					newAircraft.mapPosition = towerMonitor1;
 				}
-				t1.StartPoint = StartPoint;
+				newAircraft.StartPoint = StartPoint;
 
-				t1.Create(Liveries.aircraftData[liveryList[tfirstary].aircraft].liveries[liveryList[tfirstary].livery], Liveries.aircraftData[liveryList[tfirstary].aircraft].landingType, temp3, timeTable[i].DepartureID, Liveries.aircraftData[liveryList[tfirstary].aircraft].camDistance, Liveries.aircraftData[liveryList[tfirstary].aircraft].camHeight, Liveries.aircraftData[liveryList[tfirstary].aircraft].lightMapPath, Liveries.aircraftData[liveryList[tfirstary].aircraft].landingMapPath, Liveries.aircraftData[liveryList[tfirstary].aircraft].lightMapPath2, Liveries.aircraftData[liveryList[tfirstary].aircraft].landingMapPath2, turbulenceSpeedFactor);
-				t1.pilotVoice = TTSVoice.GetRandomVoice();
-				t1.timeTableIndex = i;
-				t1.gateTime = timeTable[i].GateTime;
+				newAircraft.Create(Liveries.aircraftData[liveryList[tfirstary].aircraft].liveries[liveryList[tfirstary].livery], Liveries.aircraftData[liveryList[tfirstary].aircraft].landingType, income, timeTable[i].DepartureID, Liveries.aircraftData[liveryList[tfirstary].aircraft].camDistance, Liveries.aircraftData[liveryList[tfirstary].aircraft].camHeight, Liveries.aircraftData[liveryList[tfirstary].aircraft].lightMapPath, Liveries.aircraftData[liveryList[tfirstary].aircraft].landingMapPath, Liveries.aircraftData[liveryList[tfirstary].aircraft].lightMapPath2, Liveries.aircraftData[liveryList[tfirstary].aircraft].landingMapPath2, turbulenceSpeedFactor);
+				newAircraft.pilotVoice = TTSVoice.GetRandomVoice();
+				newAircraft.timeTableIndex = i;
+				newAircraft.gateTime = timeTable[i].GateTime;
 
 				if(timeTable[i].Status == 3) {
 					// An aircraft at a closed gate starts with zero service time and is passed
 					// false for the service flag, so it waits until the gate is bought.
-					t1.DarkStart(runway, timeTable[i].GateNum, timeTable[i].GateTime, true, canCollapse, gates.gateList[timeTable[i].GateNum].agentIndex);
+					newAircraft.DarkStart(runway, timeTable[i].GateNum, timeTable[i].GateTime, true, canCollapse, gates.gateList[timeTable[i].GateNum].agentIndex);
 				} else {
-					t1.DarkStart(runway, timeTable[i].GateNum, 0f, false, canCollapse, gates.gateList[timeTable[i].GateNum].agentIndex);
+					newAircraft.DarkStart(runway, timeTable[i].GateNum, 0f, false, canCollapse, gates.gateList[timeTable[i].GateNum].agentIndex);
 				}
 				if(timeTable[i].Status == 3) {
 					acfIndex = acfData.Count;
 				}
-				acfData.Add(t1);
+				acfData.Add(newAircraft);
 
-				Vector3 pos = t1.gameObject.transform.position;
-				Vector3 rot = t1.gameObject.transform.eulerAngles;
+				Vector3 pos = newAircraft.gameObject.transform.position;
+				Vector3 rot = newAircraft.gameObject.transform.eulerAngles;
 				if(wndRadarControl) {
 					wndRadarControl.AddAircraft(pos.x, pos.z, rot.y);
 				}
@@ -2702,10 +2702,10 @@ public class AirportControl : MonoBehaviour {
 		float distcalc = Vector3.Distance(acfPos, camObjects.camData[cameraIndex].camPosition);
 		for(int i = 0; i < camObjects.camData.Count; i++) {
 			if(camObjects.camData[i].isAutoSelectable) {
-				float temp3 = Vector3.Distance(acfPos, camObjects.camData[i].camPosition);
-				if(temp3 < distcalc) {
+				float distance = Vector3.Distance(acfPos, camObjects.camData[i].camPosition);
+				if(distance < distcalc) {
 					ncam = i;
-					distcalc = temp3;
+					distcalc = distance;
 				}
 			}
 		}
