@@ -1008,7 +1008,7 @@ public class AirportControl : MonoBehaviour {
 		bool check = false;
 
 		List<TimetableField> acfArr = new List<TimetableField>();
-		List<TimetableField> acfSor = new List<TimetableField>();
+		List<TimetableField> acfDep = new List<TimetableField>();
 
 		i = 0;
 		while(i < timeTable.Count) {
@@ -1035,19 +1035,19 @@ public class AirportControl : MonoBehaviour {
 			if(timeTable[i].Status < 90) {
 				check = false;
 				j = 0;
-				while(j < acfSor.Count) {
-					if(timeTable[i].DepartureTime < acfSor[j].DepartureTime) {
-						acfSor.Insert(j, timeTable[i]);
-						if(acfSor.Count > showCount) {
-							acfSor.RemoveAt(showCount);
+				while(j < acfDep.Count) {
+					if(timeTable[i].DepartureTime < acfDep[j].DepartureTime) {
+						acfDep.Insert(j, timeTable[i]);
+						if(acfDep.Count > showCount) {
+							acfDep.RemoveAt(showCount);
 						}
 						check = true;
 						break;
 					}
 					j += 1;
 				}
-				if(!check && acfSor.Count < showCount) {
-					acfSor.Add(timeTable[i]);
+				if(!check && acfDep.Count < showCount) {
+					acfDep.Add(timeTable[i]);
 				}
 			}
 			i += 1;
@@ -1064,11 +1064,11 @@ public class AirportControl : MonoBehaviour {
 				l = acfArr[i].ListItem;
 				wndTime.SetArrival(i, Liveries.aircraftData[liveryList[l].aircraft].liveries[liveryList[l].livery].IconPath(), Liveries.aircraftData[liveryList[l].aircraft].singleModel, acfArr[i].ArriveID, TimetableHour(acfArr[i].StartTime), acfArr[i].OriginID, acfArr[i].GateName, acfArr[i].Status, acfArr[i].IsDelayed);
 			}
-			if (acfSor.Count < (i + 1)) {
+			if (acfDep.Count < (i + 1)) {
 				wndTime.SetDeparture(i, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, -1, false);
 			} else {
-				l = acfSor[i].ListItem;
-				wndTime.SetDeparture(i, Liveries.aircraftData[liveryList[l].aircraft].liveries[liveryList[l].livery].IconPath(), Liveries.aircraftData[liveryList[l].aircraft].singleModel, acfSor[i].DepartureID, TimetableHour(acfSor[i].DepartureTime), acfSor[i].DestinationID, acfSor[i].GateName, acfSor[i].Status, acfSor[i].IsDelayed);
+				l = acfDep[i].ListItem;
+				wndTime.SetDeparture(i, Liveries.aircraftData[liveryList[l].aircraft].liveries[liveryList[l].livery].IconPath(), Liveries.aircraftData[liveryList[l].aircraft].singleModel, acfDep[i].DepartureID, TimetableHour(acfDep[i].DepartureTime), acfDep[i].DestinationID, acfDep[i].GateName, acfDep[i].Status, acfDep[i].IsDelayed);
 			}
 			i += 1;
 		}
@@ -2367,19 +2367,18 @@ public class AirportControl : MonoBehaviour {
 	/// Converts clock units to "HH:MM". 900 units are one hour, so the fraction times 60 gives
 	/// minutes. Example: 13950 gives 15.5 hours, shown as "15:30".
 	/// </summary>
-	private string TimetableHour(float tSecs) {
-		float tMain = tSecs;
-		while(tMain > 86400f) {
-			tMain -= 86400f;
+	private string TimetableHour(float tClock) {
+		while(tClock > 86400f) {
+			tClock -= 86400f;
 		}
 
-		float tMinutes = tMain / 900f;
-		float tHours = Mathf.Floor(tMinutes);
-		float tSecons = Mathf.Floor((tMinutes - tHours) * 60f);
+		float tClockHours = tClock / 900f;
+		float tHours = Mathf.Floor(tClockHours);
+		float tMinutes = Mathf.Floor((tClockHours - tHours) * 60f);
 		while(tHours >= 24f) {
 			tHours -= 24f;
 		}
-		return tHours.ToString("00") + ":" + tSecons.ToString("00");
+		return tHours.ToString("00") + ":" + tMinutes.ToString("00");
 	}
 
 	/// <summary>
