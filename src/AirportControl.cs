@@ -2332,35 +2332,35 @@ public class AirportControl : MonoBehaviour {
 	/// </summary>
 	private string GetFlight(AircraftLiveries livery, int digit1, int digit2, int digit3) {
 		List<string> prefs = MainVars.GetParams(livery.ICAO, ";");
-		int j = 0;
-		int k = UnityEngine.Random.Range(0, 1000);
+		int prefixIndex = 0;
+		int roll = UnityEngine.Random.Range(0, 1000);
 		switch(prefs.Count) {
 			case 2:
-				if(k >= 500) {
-					j = 1;
+				if(roll >= 500) {
+					prefixIndex = 1;
 				}
 				break;
 			case 3:
-				if(k < 660) {
-					j = 1;
+				if(roll < 660) {
+					prefixIndex = 1;
 				}
-				if(k < 330) {
-					j = 2;
+				if(roll < 330) {
+					prefixIndex = 2;
 				}
 				break;
 			case 4:
-				if(k < 750) {
-					j = 1;
+				if(roll < 750) {
+					prefixIndex = 1;
 				}
-				if(k < 500) {
-					j = 2;
+				if(roll < 500) {
+					prefixIndex = 2;
 				}
-				if(k < 250) {
-					j = 3;
+				if(roll < 250) {
+					prefixIndex = 3;
 				}
 				break;
 		}
-		return prefs[j] + digit1.ToString("0") + digit2.ToString("0") + digit3.ToString("0");
+		return prefs[prefixIndex] + digit1.ToString("0") + digit2.ToString("0") + digit3.ToString("0");
 	}
 
 	/// <summary>
