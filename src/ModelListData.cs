@@ -26,12 +26,12 @@ public class ModelListData : MonoBehaviour {
         AircraftLiveries newAcf=null;
         liveries.Clear();
         // RETRIEVE THE AIRCRAFT MODEL
-        Component[] carAffectors = GetComponentsInChildren<Transform>();
-        for (int i = 0; i < carAffectors.Length; i++) {
+        Component[] childTransforms = GetComponentsInChildren<Transform>();
+        for (int i = 0; i < childTransforms.Length; i++) {
             // Skips this object's own transform, which GetComponentsInChildren includes.
-            if (carAffectors[i] != transform.transform) {
+            if (childTransforms[i] != transform) {
 
-                newAcf = carAffectors[i].gameObject.GetComponent<AircraftLiveries>();
+                newAcf = childTransforms[i].gameObject.GetComponent<AircraftLiveries>();
 
                 if (TestVersion.isActive && newAcf != null) {
                     if (newAcf.productID.Length > 2) {

@@ -17,13 +17,13 @@ public class SceneData : MonoBehaviour {
             acfCount = 0;
             ModelListData newModel=null;
             aircraftData.Clear();
-            Component[] affectorsTransforms = GetComponentsInChildren<Transform>();
+            Component[] childTransforms = GetComponentsInChildren<Transform>();
             // Clears the id counters before the models are scanned, so numbering starts again on
             // each StartUp.
             checkAcfList.Clear();
-            for (int i = 0; i < affectorsTransforms.Length; i++) {
-                if (affectorsTransforms[i] != transform.transform) {
-                    newModel = affectorsTransforms[i].gameObject.GetComponent<ModelListData>();
+            for (int i = 0; i < childTransforms.Length; i++) {
+                if (childTransforms[i] != transform) {
+                    newModel = childTransforms[i].gameObject.GetComponent<ModelListData>();
                     if (newModel != null) {
                         // All models share one checkAcfList, so the numbering for a prefix
                         // continues across models.
