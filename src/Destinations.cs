@@ -21,7 +21,7 @@ static public class Destinations
         List<string> list = new List<string>();
         // Placeholder returned when no candidate is collected, for example an unknown airline with
         // showAirports off.
-        string text = "---";
+        string destination = "---";
          
         list.Clear();
         // There is no default branch, so an unmatched code, including null, leaves the list empty
@@ -1665,8 +1665,8 @@ static public class Destinations
             // index runs from 0 to Count - 1. For example, 7 entries give indices 0 to 6. The draw
             // is uniform over entries, so a name that appears twice in the list is twice as likely
             // to be picked.
-            text = list[UnityEngine.Random.Range(0, list.Count)];
+            destination = list[UnityEngine.Random.Range(0, list.Count)];
         }
-        return text;
+        return destination;
     }
 }
