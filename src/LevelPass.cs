@@ -31,11 +31,9 @@ public class LevelPass : MonoBehaviour
 	/// </summary>
 	private void SetShield(int tIndex)
 	{
-		float sVal;
 		float sShield;
 
-		sVal = tIndex;
-		sShield = sVal / 10f;
+		sShield = tIndex / 10f;
 
 		if (sShield > 9f)
 			sShield = 9f;
