@@ -233,9 +233,9 @@ public class LevelData
 	}
 
 	// SAVE RECORDS AND UPDATE CLOUD DATA
-	void SaveVars( bool tType )
+	void SaveVars( bool saveCloud )
 	{
-		MainVars.SaveVars( tType );
+		MainVars.SaveVars( saveCloud );
 	}
 	
 	// ADD NEW LEVEL
