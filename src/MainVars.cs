@@ -534,7 +534,7 @@ public static class MainVars {
 		String ascii = "AAAAAAAEEEEEEIIIIIOOOOOOUUUUU";
 		string retVal = string.Empty;
 		string iString = string.Empty;
-		bool sWe = true;
+		bool lastWasSpace = true;
 		int i = 0;
 		int e = 0;
 		for (i=0; i < tString.Length; i++) {
@@ -570,16 +570,16 @@ public static class MainVars {
 		retVal = retVal + iString;
 		}
 		string iResult = retVal;
-		sWe = true; retVal = string.Empty;
+		lastWasSpace = true; retVal = string.Empty;
 		for (i=0; i < iResult.Length; i++) {
 			iString = iResult.Substring (i,1);
 			if (iString == " ") {
-				if (sWe) {
+				if (lastWasSpace) {
 					iString = string.Empty;
 				} 
-				sWe = true;
+				lastWasSpace = true;
 			} else {
-				sWe = false;
+				lastWasSpace = false;
 			}
 			retVal = retVal + iString;
 		}
