@@ -2030,7 +2030,7 @@ public class AirportControl : MonoBehaviour {
 		float incfactor = 2f;
 		float gatetimeadd = 0f;
 
-		int tfirstary = -1;
+		int listItem = -1;
 
 		int limitCount = maxAircraftCount;
 
@@ -2068,48 +2068,48 @@ public class AirportControl : MonoBehaviour {
 		// One parked aircraft per gate, up to maxAircraftCount. Each unlocked gate pushes the next
 		// departure later by 80..100% of the stay time. Locked gates get a closed entry instead.
 		for(i = 0; i < gateList.Count; i++) {
-			tfirstary = -1;
+			listItem = -1;
 			if(gates.gateList[gateList[i]] != null) {
 				switch(gates.gateList[gateList[i]].gateType) {
 					case 0:
 						if(GAir.Count > 0) {
-							tfirstary = GAir[UnityEngine.Random.Range(0, GAir.Count)];
+							listItem = GAir[UnityEngine.Random.Range(0, GAir.Count)];
 						}
 						break;
 					case 1:
 						if(GSeaplane.Count > 0) {
-							tfirstary = GSeaplane[UnityEngine.Random.Range(0, GSeaplane.Count)];
+							listItem = GSeaplane[UnityEngine.Random.Range(0, GSeaplane.Count)];
 						}
 						break;
 					case 2:
 						if(GHel.Count > 0) {
-							tfirstary = GHel[UnityEngine.Random.Range(0, GHel.Count)];
+							listItem = GHel[UnityEngine.Random.Range(0, GHel.Count)];
 						}
 						break;
 					case 3:
 						if(GAmphibian.Count > 0) {
-							tfirstary = GAmphibian[UnityEngine.Random.Range(0, GAmphibian.Count)];
+							listItem = GAmphibian[UnityEngine.Random.Range(0, GAmphibian.Count)];
 						}
 						break;
 					case 4:
 						if(GRoller.Count > 0) {
-							tfirstary = GRoller[UnityEngine.Random.Range(0, GRoller.Count)];
+							listItem = GRoller[UnityEngine.Random.Range(0, GRoller.Count)];
 						}
 						break;
 					case 5:
 						if(GAll.Count > 0) {
-							tfirstary = GAll[UnityEngine.Random.Range(0, GAll.Count)];
+							listItem = GAll[UnityEngine.Random.Range(0, GAll.Count)];
 						}
 						break;
 				}
 			}
 
-			if(tfirstary >= 0 && liveryList.Count > 0 && limitCount > 0) {
+			if(listItem >= 0 && liveryList.Count > 0 && limitCount > 0) {
 				// Clamp against liveryList so a stale pool index cannot run past the end.
-				if(tfirstary >= liveryList.Count) {
-					tfirstary = liveryList.Count - 1;
+				if(listItem >= liveryList.Count) {
+					listItem = liveryList.Count - 1;
 				}
-				tFlightStr = GetFlight(Liveries.aircraftData[liveryList[tfirstary].aircraft].liveries[liveryList[tfirstary].livery], tSide1[tCoord1], tSide2[tCoord2], tSide3[tCoord3]);
+				tFlightStr = GetFlight(Liveries.aircraftData[liveryList[listItem].aircraft].liveries[liveryList[listItem].livery], tSide1[tCoord1], tSide2[tCoord2], tSide3[tCoord3]);
 				tFlightNum = tFlight[tCoord4];
 				// Gate type 3 keeps the same number for arrival and departure; every other type
 				// uses the next number for the arrival.
@@ -2136,7 +2136,7 @@ public class AirportControl : MonoBehaviour {
 					tCoord4 -= tFlight.Length;
 				}
 
-				timeTable.Add(new TimetableField(tfirstary, flightTime, totaltime, tFlightStr + tFlightNum.ToString("0"), Destinations.GetAirport(Liveries.aircraftData[liveryList[tfirstary].aircraft].landingType, Liveries.aircraftData[liveryList[tfirstary].aircraft].liveries[liveryList[tfirstary].livery].ICAO), tFlightStr + tLandNum.ToString("0"), Destinations.GetAirport(Liveries.aircraftData[liveryList[tfirstary].aircraft].landingType, Liveries.aircraftData[liveryList[tfirstary].aircraft].liveries[liveryList[tfirstary].livery].ICAO), true, arrivalTime));
+				timeTable.Add(new TimetableField(listItem, flightTime, totaltime, tFlightStr + tFlightNum.ToString("0"), Destinations.GetAirport(Liveries.aircraftData[liveryList[listItem].aircraft].landingType, Liveries.aircraftData[liveryList[listItem].aircraft].liveries[liveryList[listItem].livery].ICAO), tFlightStr + tLandNum.ToString("0"), Destinations.GetAirport(Liveries.aircraftData[liveryList[listItem].aircraft].landingType, Liveries.aircraftData[liveryList[listItem].aircraft].liveries[liveryList[listItem].livery].ICAO), true, arrivalTime));
 				gatetimeadd = timeTable[timeTable.Count - 1].GateTime;
 
 				if(!gates.gateList[gateList[i]].GateLocked()) {
@@ -2188,41 +2188,41 @@ public class AirportControl : MonoBehaviour {
 			}
 
 			if(tgateindex >= 0) {
-				tfirstary = -1;
+				listItem = -1;
 				switch(gates.gateList[tgateindex].gateType) {
 					case 0:
 						if(GAir.Count > 0) {
-							tfirstary = GAir[UnityEngine.Random.Range(0, GAir.Count)];
+							listItem = GAir[UnityEngine.Random.Range(0, GAir.Count)];
 						}
 						break;
 					case 1:
 						if(GSeaplane.Count > 0) {
-							tfirstary = GSeaplane[UnityEngine.Random.Range(0, GSeaplane.Count)];
+							listItem = GSeaplane[UnityEngine.Random.Range(0, GSeaplane.Count)];
 						}
 						break;
 					case 2:
 						if(GHel.Count > 0) {
-							tfirstary = GHel[UnityEngine.Random.Range(0, GHel.Count)];
+							listItem = GHel[UnityEngine.Random.Range(0, GHel.Count)];
 						}
 						break;
 					case 3:
 						if(GAmphibian.Count > 0) {
-							tfirstary = GAmphibian[UnityEngine.Random.Range(0, GAmphibian.Count)];
+							listItem = GAmphibian[UnityEngine.Random.Range(0, GAmphibian.Count)];
 						}
 						break;
 					case 4:
 						if(GRoller.Count > 0) {
-							tfirstary = GRoller[UnityEngine.Random.Range(0, GRoller.Count)];
+							listItem = GRoller[UnityEngine.Random.Range(0, GRoller.Count)];
 						}
 						break;
 					case 5:
 						if(GAll.Count > 0) {
-							tfirstary = GAll[UnityEngine.Random.Range(0, GAll.Count)];
+							listItem = GAll[UnityEngine.Random.Range(0, GAll.Count)];
 						}
 						break;
 				}
-				if(tfirstary >= 0) {
-					tFlightStr = GetFlight(Liveries.aircraftData[liveryList[tfirstary].aircraft].liveries[liveryList[tfirstary].livery], tSide1[tCoord1], tSide2[tCoord2], tSide3[tCoord3]);
+				if(listItem >= 0) {
+					tFlightStr = GetFlight(Liveries.aircraftData[liveryList[listItem].aircraft].liveries[liveryList[listItem].livery], tSide1[tCoord1], tSide2[tCoord2], tSide3[tCoord3]);
 					tFlightNum = tFlight[tCoord4];
 					if(gates.gateList[tgateindex].gateType == 3) {
 						tLandNum = tFlightNum;
@@ -2249,7 +2249,7 @@ public class AirportControl : MonoBehaviour {
 
 					// Here the origin airport is looked up from the first three characters of the
 					// flight prefix, not from the livery as for parked aircraft.
-					timeTable.Add(new TimetableField(tfirstary, flightTime, lasttotaltime, tFlightStr + tFlightNum.ToString("0"), Destinations.GetAirport(Liveries.aircraftData[liveryList[tfirstary].aircraft].landingType, tFlightStr.Substring(0, 3)), tFlightStr + tLandNum.ToString("0"), Destinations.GetAirport(Liveries.aircraftData[liveryList[tfirstary].aircraft].landingType, tFlightStr.Substring(0, 3)), false, arrivalTime));
+					timeTable.Add(new TimetableField(listItem, flightTime, lasttotaltime, tFlightStr + tFlightNum.ToString("0"), Destinations.GetAirport(Liveries.aircraftData[liveryList[listItem].aircraft].landingType, tFlightStr.Substring(0, 3)), tFlightStr + tLandNum.ToString("0"), Destinations.GetAirport(Liveries.aircraftData[liveryList[listItem].aircraft].landingType, tFlightStr.Substring(0, 3)), false, arrivalTime));
 					gateLock[tgateindex] = timeTable[timeTable.Count - 1].DepartureTime - timeTable[timeTable.Count - 1].GateTime + (timeTable[timeTable.Count - 1].GateTime * incfactor);
 				}
 			}
@@ -2276,11 +2276,11 @@ public class AirportControl : MonoBehaviour {
 		// which becomes the initial camera target.
 		for(i = (timeTable.Count - 1); i >= 0; i--) {
 			if(timeTable[i].Status == 3 || timeTable[i].Status == 98) {
-				tfirstary = timeTable[i].ListItem;
-				float income = Liveries.aircraftData[liveryList[tfirstary].aircraft].incomeLand * incomeFactor;
-				GameObject acfObject = ResourceData.ObjectLoad(Liveries.aircraftData[liveryList[tfirstary].aircraft].meshPath + Liveries.aircraftData[liveryList[tfirstary].aircraft].liveries[liveryList[tfirstary].livery].objectPrefix);
+				listItem = timeTable[i].ListItem;
+				float income = Liveries.aircraftData[liveryList[listItem].aircraft].incomeLand * incomeFactor;
+				GameObject acfObject = ResourceData.ObjectLoad(Liveries.aircraftData[liveryList[listItem].aircraft].meshPath + Liveries.aircraftData[liveryList[listItem].aircraft].liveries[liveryList[listItem].livery].objectPrefix);
 				if(acfObject == null) {
-					Debug.Log(Liveries.aircraftData[liveryList[tfirstary].aircraft].meshPath + Liveries.aircraftData[liveryList[tfirstary].aircraft].liveries[liveryList[tfirstary].livery].objectPrefix);
+					Debug.Log(Liveries.aircraftData[liveryList[listItem].aircraft].meshPath + Liveries.aircraftData[liveryList[listItem].aircraft].liveries[liveryList[listItem].livery].objectPrefix);
 				}
 				acfObject.SetActive(true);
 				AircraftControl newAircraft = acfObject.GetComponent<AircraftControl>();
@@ -2291,7 +2291,7 @@ public class AirportControl : MonoBehaviour {
 				}
 				newAircraft.StartPoint = StartPoint;
 
-				newAircraft.Create(Liveries.aircraftData[liveryList[tfirstary].aircraft].liveries[liveryList[tfirstary].livery], Liveries.aircraftData[liveryList[tfirstary].aircraft].landingType, income, timeTable[i].DepartureID, Liveries.aircraftData[liveryList[tfirstary].aircraft].camDistance, Liveries.aircraftData[liveryList[tfirstary].aircraft].camHeight, Liveries.aircraftData[liveryList[tfirstary].aircraft].lightMapPath, Liveries.aircraftData[liveryList[tfirstary].aircraft].landingMapPath, Liveries.aircraftData[liveryList[tfirstary].aircraft].lightMapPath2, Liveries.aircraftData[liveryList[tfirstary].aircraft].landingMapPath2, turbulenceSpeedFactor);
+				newAircraft.Create(Liveries.aircraftData[liveryList[listItem].aircraft].liveries[liveryList[listItem].livery], Liveries.aircraftData[liveryList[listItem].aircraft].landingType, income, timeTable[i].DepartureID, Liveries.aircraftData[liveryList[listItem].aircraft].camDistance, Liveries.aircraftData[liveryList[listItem].aircraft].camHeight, Liveries.aircraftData[liveryList[listItem].aircraft].lightMapPath, Liveries.aircraftData[liveryList[listItem].aircraft].landingMapPath, Liveries.aircraftData[liveryList[listItem].aircraft].lightMapPath2, Liveries.aircraftData[liveryList[listItem].aircraft].landingMapPath2, turbulenceSpeedFactor);
 				newAircraft.pilotVoice = TTSVoice.GetRandomVoice();
 				newAircraft.timeTableIndex = i;
 				newAircraft.gateTime = timeTable[i].GateTime;
