@@ -2812,7 +2812,7 @@ public class AirportControl : MonoBehaviour {
 						touchY = ptouchY;
 
 						if(cameraType != 3 && cameraType != 4) {
-							Vector3 tPos = Camera.main.transform.localEulerAngles;
+							Vector3 viewAngles = Camera.main.transform.localEulerAngles;
 							if(cameraType == 1) {
 								SetCamNull(false);
 								aircraftSelectEnabled = true;
@@ -2824,46 +2824,46 @@ public class AirportControl : MonoBehaviour {
 										// A drag across the full width turns the view 80 degrees,
 										// or 15 in binocular zoom. reverseCommand inverts the
 										// direction for fixed views.
-										tPos.x += ((dragY * 15) / tchH);
-										tPos.y += ((dragX * 15) / tchW);
+										viewAngles.x += ((dragY * 15) / tchH);
+										viewAngles.y += ((dragX * 15) / tchW);
 									} else {
-										tPos.x += ((dragY * 80) / tchH);
-										tPos.y += ((dragX * 80) / tchW);
+										viewAngles.x += ((dragY * 80) / tchH);
+										viewAngles.y += ((dragX * 80) / tchW);
 									}
 								} else {
 									if(cameraZoom) {
-										tPos.x -= ((dragY * 15) / tchH);
-										tPos.y -= ((dragX * 15) / tchW);
+										viewAngles.x -= ((dragY * 15) / tchH);
+										viewAngles.y -= ((dragX * 15) / tchW);
 									} else {
-										tPos.x -= ((dragY * 80) / tchH);
-										tPos.y -= ((dragX * 80) / tchW);
+										viewAngles.x -= ((dragY * 80) / tchH);
+										viewAngles.y -= ((dragX * 80) / tchW);
 									}
 								}
 							} else {
-								tPos.x += ((dragY * 80) / tchH);
-								tPos.y += ((dragX * 80) / tchW);
+								viewAngles.x += ((dragY * 80) / tchH);
+								viewAngles.y += ((dragX * 80) / tchW);
 							}
 
-							if(tPos.x < 0f) {
-								tPos.x += 360f;
+							if(viewAngles.x < 0f) {
+								viewAngles.x += 360f;
 							}
-							if(tPos.y < 0f) {
-								tPos.y += 360f;
+							if(viewAngles.y < 0f) {
+								viewAngles.y += 360f;
 							}
-							if(tPos.x >= 360f) {
-								tPos.x -= 360f;
+							if(viewAngles.x >= 360f) {
+								viewAngles.x -= 360f;
 							}
-							if(tPos.y >= 360f) {
-								tPos.y -= 360f;
+							if(viewAngles.y >= 360f) {
+								viewAngles.y -= 360f;
 							}
 							// Pitch is clamped to 70 degrees down and 15 degrees up (345).
-							if(tPos.x <= 180f && tPos.x > 70f) {
-								tPos.x = 70f;
+							if(viewAngles.x <= 180f && viewAngles.x > 70f) {
+								viewAngles.x = 70f;
 							}
-							if(tPos.x > 180f && tPos.x < 345f) {
-								tPos.x = 345f;
+							if(viewAngles.x > 180f && viewAngles.x < 345f) {
+								viewAngles.x = 345f;
 							}
-							Camera.main.transform.localEulerAngles = (tPos);
+							Camera.main.transform.localEulerAngles = (viewAngles);
 						}
 					}
 				}
