@@ -3104,56 +3104,56 @@ public class AirportControl : MonoBehaviour {
 					if(gateSet) {
 						GateAssign(setGateNum, setGateVia);
 					} else {
-						List<int> a = new List<int>();
+						List<int> gateFlags = new List<int>();
 						// Gate flags for the picker: 1 allowed, 0 wrong type or full, 2 locked
 						// (for sale). The type rules match SpeechCheck.
 						for(int i = 0; i < gates.gateList.Length; i++) {
-							a.Add(1);
+							gateFlags.Add(1);
 							if(gates.gateList[i] != null) {
 								switch(gates.gateList[i].gateType) {
 									case 0:
 										if((acfData[flightIndex].landingType != 0 && acfData[flightIndex].landingType != 1)) {
-											a[i] = 0;
+											gateFlags[i] = 0;
 										}
 										break;
 									case 1:
 										if((acfData[flightIndex].landingType != 1 && acfData[flightIndex].landingType != 2)) {
-											a[i] = 0;
+											gateFlags[i] = 0;
 										}
 										break;
 									case 2:
 										if(acfData[flightIndex].landingType != 3) {
-											a[i] = 0;
+											gateFlags[i] = 0;
 										}
 										break;
 									case 3:
 										if(acfData[flightIndex].landingType != 4) {
-											a[i] = 0;
+											gateFlags[i] = 0;
 										}
 										break;
 									case 4:
 										if(acfData[flightIndex].landingType != 1) {
-											a[i] = 0;
+											gateFlags[i] = 0;
 										}
 										break;
 									case 5:
 										if(acfData[flightIndex].landingType != 1 && acfData[flightIndex].landingType != 2 && acfData[flightIndex].landingType != 5) {
-											a[i] = 0;
+											gateFlags[i] = 0;
 										}
 										break;
 								}
 								if(gates.gateList[i].GateFull()) {
-									a[i] = 0;
+									gateFlags[i] = 0;
 								}
 								if(gates.gateList[i].GateLocked()) {
-									a[i] = 2;
+									gateFlags[i] = 2;
 								}
 							} else {
-								a[i] = 0;
+								gateFlags[i] = 0;
 							}
 						}
 						FullWindowOff(false, false);
-						wndRadarControl.SetGateTag(a, acfData[flightIndex].flightCode);
+						wndRadarControl.SetGateTag(gateFlags, acfData[flightIndex].flightCode);
 						wndRadarControl.WindowOpen(!wndRadarControl.IsActive());
 					}
 					break;
