@@ -3095,9 +3095,9 @@ public class AirportControl : MonoBehaviour {
 				case 0:
 					wndVoice.PlayMessage(acfData[flightIndex].pilotVoice, string.Empty, string.Empty, weather.dayManager.Cycle.Hour, acfData[flightIndex].flightCode, acfData[flightIndex].landingType==3, LangData.GetStringSpeech("atc_cld_final_speech"), rwyList[runway + (acfData[flightIndex].currentTrack * 2)], string.Empty, string.Empty, LangData.GetStringText("atc_cld_final_text") + " RWY " + rwyList[runway + (acfData[flightIndex].currentTrack * 2)], LangData.GetStringText("atc_for") + " " + acfData[flightIndex].flightCode, true, true, false);
 					acfData[flightIndex].canLand = true;
-					int p = GetIndex(flightIndex);
-					if(p >= 0) {
-						listVars.SetFlightFlag(p, acfData[flightIndex].aircraftStatus, acfData[flightIndex].canLand || acfData[flightIndex].collapsed > 0, acfData[flightIndex].gateName, acfData[flightIndex].runwayDest, acfData[flightIndex].runwayCross);
+					int listIndex = GetIndex(flightIndex);
+					if(listIndex >= 0) {
+						listVars.SetFlightFlag(listIndex, acfData[flightIndex].aircraftStatus, acfData[flightIndex].canLand || acfData[flightIndex].collapsed > 0, acfData[flightIndex].gateName, acfData[flightIndex].runwayDest, acfData[flightIndex].runwayCross);
 					}
 					break;
 				case 1:
@@ -3233,7 +3233,7 @@ public class AirportControl : MonoBehaviour {
 
 	public void TrackAssign(int track, int via, string viaName) {
 		if(flightIndex >= 0) {
-			int p = GetIndex(flightIndex);
+			int listIndex = GetIndex(flightIndex);
 
 			FullWindowOff(true, true);
 			acfData[flightIndex].currentTrack = track;
@@ -3242,8 +3242,8 @@ public class AirportControl : MonoBehaviour {
 				acfData[flightIndex].currentVia = via;
 			}
 
-			if(p >= 0) {
-				listVars.SetFlightFlag(p, acfData[flightIndex].aircraftStatus, acfData[flightIndex].canLand || acfData[flightIndex].collapsed > 0, acfData[flightIndex].gateName, acfData[flightIndex].runwayDest, acfData[flightIndex].runwayCross);
+			if(listIndex >= 0) {
+				listVars.SetFlightFlag(listIndex, acfData[flightIndex].aircraftStatus, acfData[flightIndex].canLand || acfData[flightIndex].collapsed > 0, acfData[flightIndex].gateName, acfData[flightIndex].runwayDest, acfData[flightIndex].runwayCross);
 			}
 
 			wndVoice.PlayMessage(acfData[flightIndex].pilotVoice, string.Empty, string.Empty, weather.dayManager.Cycle.Hour, acfData[flightIndex].flightCode, acfData[flightIndex].landingType==3, LangData.GetStringSpeech("atc_cld_taxi_speech"), rwyList[runway + (acfData[flightIndex].currentTrack * 2)], string.Empty, viaName, string.Empty, LangData.GetStringText("atc_cld_taxi_text") + " " + rwyList[runway + (acfData[flightIndex].currentTrack * 2)] + " " + acfData[flightIndex].flightCode, true, false, false);
@@ -3261,7 +3261,7 @@ public class AirportControl : MonoBehaviour {
 
 	public void GateAssign(int gateNum, int via) {
 		if(flightIndex >= 0) {
-			int p = GetIndex(flightIndex);
+			int listIndex = GetIndex(flightIndex);
 
 			FullWindowOff(true, true);
 			acfData[flightIndex].SetGate(gateNum, true);
@@ -3269,8 +3269,8 @@ public class AirportControl : MonoBehaviour {
 				acfData[flightIndex].currentVia = via;
 			}
 
-			if(p >= 0) {
-				listVars.SetFlightFlag(p, acfData[flightIndex].aircraftStatus, acfData[flightIndex].canLand || acfData[flightIndex].collapsed > 0, acfData[flightIndex].gateName, acfData[flightIndex].runwayDest, acfData[flightIndex].runwayCross);
+			if(listIndex >= 0) {
+				listVars.SetFlightFlag(listIndex, acfData[flightIndex].aircraftStatus, acfData[flightIndex].canLand || acfData[flightIndex].collapsed > 0, acfData[flightIndex].gateName, acfData[flightIndex].runwayDest, acfData[flightIndex].runwayCross);
 			}
 
 			if(acfData[flightIndex].currentGate >= 0) {
@@ -3335,9 +3335,9 @@ public class AirportControl : MonoBehaviour {
 	}
 
 	public void RadarClick(int acfIndex) {
-		int p = GetIndex(acfIndex);
-		if(p >= 0) {
-			AircraftClick(p, false);
+		int listIndex = GetIndex(acfIndex);
+		if(listIndex >= 0) {
+			AircraftClick(listIndex, false);
 		}
 	}
 
