@@ -212,7 +212,7 @@ public class AirportControl : MonoBehaviour {
 			QualitySettings.SetQualityLevel(MainVars.graphicsQuality, true);
 			QualitySettings.anisotropicFiltering = AnisotropicFiltering.Enable;
 			Application.targetFrameRate = 30;
-			Screen.sleepTimeout = (int) SleepTimeout.NeverSleep;
+			Screen.sleepTimeout = SleepTimeout.NeverSleep;
 			Resources.UnloadUnusedAssets();
 
 			Camera.main.fieldOfView = cameraFOV;
@@ -1008,7 +1008,7 @@ public class AirportControl : MonoBehaviour {
 		bool check = false;
 
 		List<TimetableField> acfArr = new List<TimetableField>();
-		List<TimetableField> acfSor = new List<TimetableField>();
+		List<TimetableField> acfDep = new List<TimetableField>();
 
 		i = 0;
 		while(i < timeTable.Count) {
@@ -1035,19 +1035,19 @@ public class AirportControl : MonoBehaviour {
 			if(timeTable[i].Status < 90) {
 				check = false;
 				j = 0;
-				while(j < acfSor.Count) {
-					if(timeTable[i].DepartureTime < acfSor[j].DepartureTime) {
-						acfSor.Insert(j, timeTable[i]);
-						if(acfSor.Count > showCount) {
-							acfSor.RemoveAt(showCount);
+				while(j < acfDep.Count) {
+					if(timeTable[i].DepartureTime < acfDep[j].DepartureTime) {
+						acfDep.Insert(j, timeTable[i]);
+						if(acfDep.Count > showCount) {
+							acfDep.RemoveAt(showCount);
 						}
 						check = true;
 						break;
 					}
 					j += 1;
 				}
-				if(!check && acfSor.Count < showCount) {
-					acfSor.Add(timeTable[i]);
+				if(!check && acfDep.Count < showCount) {
+					acfDep.Add(timeTable[i]);
 				}
 			}
 			i += 1;
@@ -1064,11 +1064,11 @@ public class AirportControl : MonoBehaviour {
 				l = acfArr[i].ListItem;
 				wndTime.SetArrival(i, Liveries.aircraftData[liveryList[l].aircraft].liveries[liveryList[l].livery].IconPath(), Liveries.aircraftData[liveryList[l].aircraft].singleModel, acfArr[i].ArriveID, TimetableHour(acfArr[i].StartTime), acfArr[i].OriginID, acfArr[i].GateName, acfArr[i].Status, acfArr[i].IsDelayed);
 			}
-			if (acfSor.Count < (i + 1)) {
+			if (acfDep.Count < (i + 1)) {
 				wndTime.SetDeparture(i, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, -1, false);
 			} else {
-				l = acfSor[i].ListItem;
-				wndTime.SetDeparture(i, Liveries.aircraftData[liveryList[l].aircraft].liveries[liveryList[l].livery].IconPath(), Liveries.aircraftData[liveryList[l].aircraft].singleModel, acfSor[i].DepartureID, TimetableHour(acfSor[i].DepartureTime), acfSor[i].DestinationID, acfSor[i].GateName, acfSor[i].Status, acfSor[i].IsDelayed);
+				l = acfDep[i].ListItem;
+				wndTime.SetDeparture(i, Liveries.aircraftData[liveryList[l].aircraft].liveries[liveryList[l].livery].IconPath(), Liveries.aircraftData[liveryList[l].aircraft].singleModel, acfDep[i].DepartureID, TimetableHour(acfDep[i].DepartureTime), acfDep[i].DestinationID, acfDep[i].GateName, acfDep[i].Status, acfDep[i].IsDelayed);
 			}
 			i += 1;
 		}
@@ -1748,9 +1748,9 @@ public class AirportControl : MonoBehaviour {
 	/// locked. An entry that is no longer at status 0 clears nextFlight so another one is searched.
 	/// </summary>
 	private void CalcStart(bool trk0) {
-		int i;
-		int j = 0;
-		float t1;
+		int track;
+		int listItem = 0;
+		float income;
 		if(!airportLocked) {
 			if(nextFlight < 0) {
 				FindNextFlight();
@@ -1759,49 +1759,49 @@ public class AirportControl : MonoBehaviour {
 				if(timeTable[nextFlight].Status == 0) {
 					if(timeTable[nextFlight].StartTime < flightTime) {
 						Resources.UnloadUnusedAssets();
-						i = 0;
-						j = timeTable[nextFlight].ListItem;
-						t1 = Liveries.aircraftData[liveryList[j].aircraft].incomeLand * incomeFactor;
-						AircraftControl t3;
-						GameObject t2 = ResourceData.ObjectLoad(Liveries.aircraftData[liveryList[j].aircraft].meshPath + Liveries.aircraftData[liveryList[j].aircraft].liveries[liveryList[j].livery].objectPrefix);
+						track = 0;
+						listItem = timeTable[nextFlight].ListItem;
+						income = Liveries.aircraftData[liveryList[listItem].aircraft].incomeLand * incomeFactor;
+						AircraftControl newAircraft;
+						GameObject acfObject = ResourceData.ObjectLoad(Liveries.aircraftData[liveryList[listItem].aircraft].meshPath + Liveries.aircraftData[liveryList[listItem].aircraft].liveries[liveryList[listItem].livery].objectPrefix);
 						// When takeoffs must be called and track 0 is closed to arrivals, the
 						// arrival is sent to track 1.
 						if(wndRadarControl.NeedCallTakeoff() && !trk0) {
-							i = 1;
+							track = 1;
 						}
-						t2.SetActive(true);
-						t3 = t2.GetComponent<AircraftControl>();
-						t3.groundAlt = transform.position.y;
-						t3.gates = gates;
+						acfObject.SetActive(true);
+						newAircraft = acfObject.GetComponent<AircraftControl>();
+						newAircraft.groundAlt = transform.position.y;
+						newAircraft.gates = gates;
 						if(towerMonitor1 != null) {
-							t3.mapPosition = towerMonitor1;
+							newAircraft.mapPosition = towerMonitor1;
 						}
-						t3.StartPoint = StartPoint;
+						newAircraft.StartPoint = StartPoint;
 
-						t3.Create(Liveries.aircraftData[liveryList[j].aircraft].liveries[liveryList[j].livery], Liveries.aircraftData[liveryList[j].aircraft].landingType, t1, timeTable[nextFlight].ArriveID, Liveries.aircraftData[liveryList[j].aircraft].camDistance, Liveries.aircraftData[liveryList[j].aircraft].camHeight, Liveries.aircraftData[liveryList[j].aircraft].lightMapPath, Liveries.aircraftData[liveryList[j].aircraft].landingMapPath, Liveries.aircraftData[liveryList[j].aircraft].lightMapPath2, Liveries.aircraftData[liveryList[j].aircraft].landingMapPath2, turbulenceSpeedFactor);
-						t3.pilotVoice = TTSVoice.GetRandomVoice();
+						newAircraft.Create(Liveries.aircraftData[liveryList[listItem].aircraft].liveries[liveryList[listItem].livery], Liveries.aircraftData[liveryList[listItem].aircraft].landingType, income, timeTable[nextFlight].ArriveID, Liveries.aircraftData[liveryList[listItem].aircraft].camDistance, Liveries.aircraftData[liveryList[listItem].aircraft].camHeight, Liveries.aircraftData[liveryList[listItem].aircraft].lightMapPath, Liveries.aircraftData[liveryList[listItem].aircraft].landingMapPath, Liveries.aircraftData[liveryList[listItem].aircraft].lightMapPath2, Liveries.aircraftData[liveryList[listItem].aircraft].landingMapPath2, turbulenceSpeedFactor);
+						newAircraft.pilotVoice = TTSVoice.GetRandomVoice();
 						bool emergSet = false;
 						// The test build can force an emergency. Otherwise, after the cooldown,
 						// the chance is 2% per spawn (980..999 of 0..999), or 15% when
 						// emergencyRate is nonzero.
-						emergSet |= t3.canCollapse && canCollapse && TestVersion.isActive && TestVersion.forceCollapse;
-						if(t3.canCollapse && canCollapse && MainVars.collapseTime <= 0f) {
+						emergSet |= newAircraft.canCollapse && canCollapse && TestVersion.isActive && TestVersion.forceCollapse;
+						if(newAircraft.canCollapse && canCollapse && MainVars.collapseTime <= 0f) {
 							if(MainVars.emergencyRate == 0) {
 								emergSet |= UnityEngine.Random.Range(0, 1000) >= 980;
 							} else {
 								emergSet |= UnityEngine.Random.Range(0, 1000) >= 850;
 							}
 						}
-						t3.FlightStart(i, runway, canCollapse, emergSet, 0);
-						t3.timeTableIndex = nextFlight;
-						t3.gateTime = timeTable[nextFlight].GateTime;
-						acfData.Add(t3);
+						newAircraft.FlightStart(track, runway, canCollapse, emergSet, 0);
+						newAircraft.timeTableIndex = nextFlight;
+						newAircraft.gateTime = timeTable[nextFlight].GateTime;
+						acfData.Add(newAircraft);
 						// Set after FlightStart, which picks currentTrack.
-						t3.runwayDest = rwyList[runway + (t3.currentTrack * 2)];
+						newAircraft.runwayDest = rwyList[runway + (newAircraft.currentTrack * 2)];
 						if(emergSet) {
-							wndVoice.PlayMessage(t3.pilotVoice, airportName, MainVars.AirportData[MainVars.CurrentAirport].agentList[t3.agentIndex].agentName, weather.dayManager.Cycle.Hour, t3.flightCode, (t3.landingType==3), LangData.GetStringSpeech("atc_mayday_speech"), string.Empty, string.Empty, string.Empty, MainVars.AirportData[MainVars.CurrentAirport].agentList[t3.agentIndex].agentName + " " + t3.flightCode, LangData.GetStringText("atc_mayday_text"), false, true, false);
+							wndVoice.PlayMessage(newAircraft.pilotVoice, airportName, MainVars.AirportData[MainVars.CurrentAirport].agentList[newAircraft.agentIndex].agentName, weather.dayManager.Cycle.Hour, newAircraft.flightCode, (newAircraft.landingType==3), LangData.GetStringSpeech("atc_mayday_speech"), string.Empty, string.Empty, string.Empty, MainVars.AirportData[MainVars.CurrentAirport].agentList[newAircraft.agentIndex].agentName + " " + newAircraft.flightCode, LangData.GetStringText("atc_mayday_text"), false, true, false);
 						} else {
-							wndVoice.PlayMessage(t3.pilotVoice, airportName, MainVars.AirportData[MainVars.CurrentAirport].agentList[t3.agentIndex].agentName, weather.dayManager.Cycle.Hour, t3.flightCode, (t3.landingType==3), LangData.GetStringSpeech("atc_req_final_speech"), rwyList[runway + (t3.currentTrack * 2)], string.Empty, string.Empty, MainVars.AirportData[MainVars.CurrentAirport].agentList[t3.agentIndex].agentName + " " + t3.flightCode, LangData.GetStringText("atc_req_final_text") + " RWY " + rwyList[runway + (t3.currentTrack * 2)], false, true, true);
+							wndVoice.PlayMessage(newAircraft.pilotVoice, airportName, MainVars.AirportData[MainVars.CurrentAirport].agentList[newAircraft.agentIndex].agentName, weather.dayManager.Cycle.Hour, newAircraft.flightCode, (newAircraft.landingType==3), LangData.GetStringSpeech("atc_req_final_speech"), rwyList[runway + (newAircraft.currentTrack * 2)], string.Empty, string.Empty, MainVars.AirportData[MainVars.CurrentAirport].agentList[newAircraft.agentIndex].agentName + " " + newAircraft.flightCode, LangData.GetStringText("atc_req_final_text") + " RWY " + rwyList[runway + (newAircraft.currentTrack * 2)], false, true, true);
 						}
 
 						refreshList = true;
@@ -1809,8 +1809,8 @@ public class AirportControl : MonoBehaviour {
 
 						timeTable[nextFlight].Status = 1;
 
-						Vector3 pos = t3.gameObject.transform.position;
-						Vector3 rot = t3.gameObject.transform.eulerAngles;
+						Vector3 pos = newAircraft.gameObject.transform.position;
+						Vector3 rot = newAircraft.gameObject.transform.eulerAngles;
 						if(wndRadarControl) {
 							wndRadarControl.AddAircraft(pos.x, pos.z, rot.y);
 						}
@@ -2030,7 +2030,7 @@ public class AirportControl : MonoBehaviour {
 		float incfactor = 2f;
 		float gatetimeadd = 0f;
 
-		int tfirstary = -1;
+		int listItem = -1;
 
 		int limitCount = maxAircraftCount;
 
@@ -2068,48 +2068,48 @@ public class AirportControl : MonoBehaviour {
 		// One parked aircraft per gate, up to maxAircraftCount. Each unlocked gate pushes the next
 		// departure later by 80..100% of the stay time. Locked gates get a closed entry instead.
 		for(i = 0; i < gateList.Count; i++) {
-			tfirstary = -1;
+			listItem = -1;
 			if(gates.gateList[gateList[i]] != null) {
 				switch(gates.gateList[gateList[i]].gateType) {
 					case 0:
 						if(GAir.Count > 0) {
-							tfirstary = GAir[UnityEngine.Random.Range(0, GAir.Count)];
+							listItem = GAir[UnityEngine.Random.Range(0, GAir.Count)];
 						}
 						break;
 					case 1:
 						if(GSeaplane.Count > 0) {
-							tfirstary = GSeaplane[UnityEngine.Random.Range(0, GSeaplane.Count)];
+							listItem = GSeaplane[UnityEngine.Random.Range(0, GSeaplane.Count)];
 						}
 						break;
 					case 2:
 						if(GHel.Count > 0) {
-							tfirstary = GHel[UnityEngine.Random.Range(0, GHel.Count)];
+							listItem = GHel[UnityEngine.Random.Range(0, GHel.Count)];
 						}
 						break;
 					case 3:
 						if(GAmphibian.Count > 0) {
-							tfirstary = GAmphibian[UnityEngine.Random.Range(0, GAmphibian.Count)];
+							listItem = GAmphibian[UnityEngine.Random.Range(0, GAmphibian.Count)];
 						}
 						break;
 					case 4:
 						if(GRoller.Count > 0) {
-							tfirstary = GRoller[UnityEngine.Random.Range(0, GRoller.Count)];
+							listItem = GRoller[UnityEngine.Random.Range(0, GRoller.Count)];
 						}
 						break;
 					case 5:
 						if(GAll.Count > 0) {
-							tfirstary = GAll[UnityEngine.Random.Range(0, GAll.Count)];
+							listItem = GAll[UnityEngine.Random.Range(0, GAll.Count)];
 						}
 						break;
 				}
 			}
 
-			if(tfirstary >= 0 && liveryList.Count > 0 && limitCount > 0) {
+			if(listItem >= 0 && liveryList.Count > 0 && limitCount > 0) {
 				// Clamp against liveryList so a stale pool index cannot run past the end.
-				if(tfirstary >= liveryList.Count) {
-					tfirstary = liveryList.Count - 1;
+				if(listItem >= liveryList.Count) {
+					listItem = liveryList.Count - 1;
 				}
-				tFlightStr = GetFlight(Liveries.aircraftData[liveryList[tfirstary].aircraft].liveries[liveryList[tfirstary].livery], tSide1[tCoord1], tSide2[tCoord2], tSide3[tCoord3]);
+				tFlightStr = GetFlight(Liveries.aircraftData[liveryList[listItem].aircraft].liveries[liveryList[listItem].livery], tSide1[tCoord1], tSide2[tCoord2], tSide3[tCoord3]);
 				tFlightNum = tFlight[tCoord4];
 				// Gate type 3 keeps the same number for arrival and departure; every other type
 				// uses the next number for the arrival.
@@ -2136,7 +2136,7 @@ public class AirportControl : MonoBehaviour {
 					tCoord4 -= tFlight.Length;
 				}
 
-				timeTable.Add(new TimetableField(tfirstary, flightTime, totaltime, tFlightStr + tFlightNum.ToString("0"), Destinations.GetAirport(Liveries.aircraftData[liveryList[tfirstary].aircraft].landingType, Liveries.aircraftData[liveryList[tfirstary].aircraft].liveries[liveryList[tfirstary].livery].ICAO), tFlightStr + tLandNum.ToString("0"), Destinations.GetAirport(Liveries.aircraftData[liveryList[tfirstary].aircraft].landingType, Liveries.aircraftData[liveryList[tfirstary].aircraft].liveries[liveryList[tfirstary].livery].ICAO), true, arrivalTime));
+				timeTable.Add(new TimetableField(listItem, flightTime, totaltime, tFlightStr + tFlightNum.ToString("0"), Destinations.GetAirport(Liveries.aircraftData[liveryList[listItem].aircraft].landingType, Liveries.aircraftData[liveryList[listItem].aircraft].liveries[liveryList[listItem].livery].ICAO), tFlightStr + tLandNum.ToString("0"), Destinations.GetAirport(Liveries.aircraftData[liveryList[listItem].aircraft].landingType, Liveries.aircraftData[liveryList[listItem].aircraft].liveries[liveryList[listItem].livery].ICAO), true, arrivalTime));
 				gatetimeadd = timeTable[timeTable.Count - 1].GateTime;
 
 				if(!gates.gateList[gateList[i]].GateLocked()) {
@@ -2188,41 +2188,41 @@ public class AirportControl : MonoBehaviour {
 			}
 
 			if(tgateindex >= 0) {
-				tfirstary = -1;
+				listItem = -1;
 				switch(gates.gateList[tgateindex].gateType) {
 					case 0:
 						if(GAir.Count > 0) {
-							tfirstary = GAir[UnityEngine.Random.Range(0, GAir.Count)];
+							listItem = GAir[UnityEngine.Random.Range(0, GAir.Count)];
 						}
 						break;
 					case 1:
 						if(GSeaplane.Count > 0) {
-							tfirstary = GSeaplane[UnityEngine.Random.Range(0, GSeaplane.Count)];
+							listItem = GSeaplane[UnityEngine.Random.Range(0, GSeaplane.Count)];
 						}
 						break;
 					case 2:
 						if(GHel.Count > 0) {
-							tfirstary = GHel[UnityEngine.Random.Range(0, GHel.Count)];
+							listItem = GHel[UnityEngine.Random.Range(0, GHel.Count)];
 						}
 						break;
 					case 3:
 						if(GAmphibian.Count > 0) {
-							tfirstary = GAmphibian[UnityEngine.Random.Range(0, GAmphibian.Count)];
+							listItem = GAmphibian[UnityEngine.Random.Range(0, GAmphibian.Count)];
 						}
 						break;
 					case 4:
 						if(GRoller.Count > 0) {
-							tfirstary = GRoller[UnityEngine.Random.Range(0, GRoller.Count)];
+							listItem = GRoller[UnityEngine.Random.Range(0, GRoller.Count)];
 						}
 						break;
 					case 5:
 						if(GAll.Count > 0) {
-							tfirstary = GAll[UnityEngine.Random.Range(0, GAll.Count)];
+							listItem = GAll[UnityEngine.Random.Range(0, GAll.Count)];
 						}
 						break;
 				}
-				if(tfirstary >= 0) {
-					tFlightStr = GetFlight(Liveries.aircraftData[liveryList[tfirstary].aircraft].liveries[liveryList[tfirstary].livery], tSide1[tCoord1], tSide2[tCoord2], tSide3[tCoord3]);
+				if(listItem >= 0) {
+					tFlightStr = GetFlight(Liveries.aircraftData[liveryList[listItem].aircraft].liveries[liveryList[listItem].livery], tSide1[tCoord1], tSide2[tCoord2], tSide3[tCoord3]);
 					tFlightNum = tFlight[tCoord4];
 					if(gates.gateList[tgateindex].gateType == 3) {
 						tLandNum = tFlightNum;
@@ -2249,7 +2249,7 @@ public class AirportControl : MonoBehaviour {
 
 					// Here the origin airport is looked up from the first three characters of the
 					// flight prefix, not from the livery as for parked aircraft.
-					timeTable.Add(new TimetableField(tfirstary, flightTime, lasttotaltime, tFlightStr + tFlightNum.ToString("0"), Destinations.GetAirport(Liveries.aircraftData[liveryList[tfirstary].aircraft].landingType, tFlightStr.Substring(0, 3)), tFlightStr + tLandNum.ToString("0"), Destinations.GetAirport(Liveries.aircraftData[liveryList[tfirstary].aircraft].landingType, tFlightStr.Substring(0, 3)), false, arrivalTime));
+					timeTable.Add(new TimetableField(listItem, flightTime, lasttotaltime, tFlightStr + tFlightNum.ToString("0"), Destinations.GetAirport(Liveries.aircraftData[liveryList[listItem].aircraft].landingType, tFlightStr.Substring(0, 3)), tFlightStr + tLandNum.ToString("0"), Destinations.GetAirport(Liveries.aircraftData[liveryList[listItem].aircraft].landingType, tFlightStr.Substring(0, 3)), false, arrivalTime));
 					gateLock[tgateindex] = timeTable[timeTable.Count - 1].DepartureTime - timeTable[timeTable.Count - 1].GateTime + (timeTable[timeTable.Count - 1].GateTime * incfactor);
 				}
 			}
@@ -2276,40 +2276,40 @@ public class AirportControl : MonoBehaviour {
 		// which becomes the initial camera target.
 		for(i = (timeTable.Count - 1); i >= 0; i--) {
 			if(timeTable[i].Status == 3 || timeTable[i].Status == 98) {
-				tfirstary = timeTable[i].ListItem;
-				float temp3 = Liveries.aircraftData[liveryList[tfirstary].aircraft].incomeLand * incomeFactor;
-				GameObject temp4 = ResourceData.ObjectLoad(Liveries.aircraftData[liveryList[tfirstary].aircraft].meshPath + Liveries.aircraftData[liveryList[tfirstary].aircraft].liveries[liveryList[tfirstary].livery].objectPrefix);
-				if(temp4 == null) {
-					Debug.Log(Liveries.aircraftData[liveryList[tfirstary].aircraft].meshPath + Liveries.aircraftData[liveryList[tfirstary].aircraft].liveries[liveryList[tfirstary].livery].objectPrefix);
+				listItem = timeTable[i].ListItem;
+				float income = Liveries.aircraftData[liveryList[listItem].aircraft].incomeLand * incomeFactor;
+				GameObject acfObject = ResourceData.ObjectLoad(Liveries.aircraftData[liveryList[listItem].aircraft].meshPath + Liveries.aircraftData[liveryList[listItem].aircraft].liveries[liveryList[listItem].livery].objectPrefix);
+				if(acfObject == null) {
+					Debug.Log(Liveries.aircraftData[liveryList[listItem].aircraft].meshPath + Liveries.aircraftData[liveryList[listItem].aircraft].liveries[liveryList[listItem].livery].objectPrefix);
 				}
-				temp4.SetActive(true);
-				AircraftControl t1 = temp4.GetComponent<AircraftControl>();
-				t1.groundAlt = transform.position.y;
-				t1.gates = gates;
+				acfObject.SetActive(true);
+				AircraftControl newAircraft = acfObject.GetComponent<AircraftControl>();
+				newAircraft.groundAlt = transform.position.y;
+				newAircraft.gates = gates;
 				if(towerMonitor1 != null) {
-					t1.mapPosition = towerMonitor1;
+					newAircraft.mapPosition = towerMonitor1;
 				}
-				t1.StartPoint = StartPoint;
+				newAircraft.StartPoint = StartPoint;
 
-				t1.Create(Liveries.aircraftData[liveryList[tfirstary].aircraft].liveries[liveryList[tfirstary].livery], Liveries.aircraftData[liveryList[tfirstary].aircraft].landingType, temp3, timeTable[i].DepartureID, Liveries.aircraftData[liveryList[tfirstary].aircraft].camDistance, Liveries.aircraftData[liveryList[tfirstary].aircraft].camHeight, Liveries.aircraftData[liveryList[tfirstary].aircraft].lightMapPath, Liveries.aircraftData[liveryList[tfirstary].aircraft].landingMapPath, Liveries.aircraftData[liveryList[tfirstary].aircraft].lightMapPath2, Liveries.aircraftData[liveryList[tfirstary].aircraft].landingMapPath2, turbulenceSpeedFactor);
-				t1.pilotVoice = TTSVoice.GetRandomVoice();
-				t1.timeTableIndex = i;
-				t1.gateTime = timeTable[i].GateTime;
+				newAircraft.Create(Liveries.aircraftData[liveryList[listItem].aircraft].liveries[liveryList[listItem].livery], Liveries.aircraftData[liveryList[listItem].aircraft].landingType, income, timeTable[i].DepartureID, Liveries.aircraftData[liveryList[listItem].aircraft].camDistance, Liveries.aircraftData[liveryList[listItem].aircraft].camHeight, Liveries.aircraftData[liveryList[listItem].aircraft].lightMapPath, Liveries.aircraftData[liveryList[listItem].aircraft].landingMapPath, Liveries.aircraftData[liveryList[listItem].aircraft].lightMapPath2, Liveries.aircraftData[liveryList[listItem].aircraft].landingMapPath2, turbulenceSpeedFactor);
+				newAircraft.pilotVoice = TTSVoice.GetRandomVoice();
+				newAircraft.timeTableIndex = i;
+				newAircraft.gateTime = timeTable[i].GateTime;
 
 				if(timeTable[i].Status == 3) {
 					// An aircraft at a closed gate starts with zero service time and is passed
 					// false for the service flag, so it waits until the gate is bought.
-					t1.DarkStart(runway, timeTable[i].GateNum, timeTable[i].GateTime, true, canCollapse, gates.gateList[timeTable[i].GateNum].agentIndex);
+					newAircraft.DarkStart(runway, timeTable[i].GateNum, timeTable[i].GateTime, true, canCollapse, gates.gateList[timeTable[i].GateNum].agentIndex);
 				} else {
-					t1.DarkStart(runway, timeTable[i].GateNum, 0f, false, canCollapse, gates.gateList[timeTable[i].GateNum].agentIndex);
+					newAircraft.DarkStart(runway, timeTable[i].GateNum, 0f, false, canCollapse, gates.gateList[timeTable[i].GateNum].agentIndex);
 				}
 				if(timeTable[i].Status == 3) {
 					acfIndex = acfData.Count;
 				}
-				acfData.Add(t1);
+				acfData.Add(newAircraft);
 
-				Vector3 pos = t1.gameObject.transform.position;
-				Vector3 rot = t1.gameObject.transform.eulerAngles;
+				Vector3 pos = newAircraft.gameObject.transform.position;
+				Vector3 rot = newAircraft.gameObject.transform.eulerAngles;
 				if(wndRadarControl) {
 					wndRadarControl.AddAircraft(pos.x, pos.z, rot.y);
 				}
@@ -2332,54 +2332,53 @@ public class AirportControl : MonoBehaviour {
 	/// </summary>
 	private string GetFlight(AircraftLiveries livery, int digit1, int digit2, int digit3) {
 		List<string> prefs = MainVars.GetParams(livery.ICAO, ";");
-		int j = 0;
-		int k = UnityEngine.Random.Range(0, 1000);
+		int prefixIndex = 0;
+		int roll = UnityEngine.Random.Range(0, 1000);
 		switch(prefs.Count) {
 			case 2:
-				if(k >= 500) {
-					j = 1;
+				if(roll >= 500) {
+					prefixIndex = 1;
 				}
 				break;
 			case 3:
-				if(k < 660) {
-					j = 1;
+				if(roll < 660) {
+					prefixIndex = 1;
 				}
-				if(k < 330) {
-					j = 2;
+				if(roll < 330) {
+					prefixIndex = 2;
 				}
 				break;
 			case 4:
-				if(k < 750) {
-					j = 1;
+				if(roll < 750) {
+					prefixIndex = 1;
 				}
-				if(k < 500) {
-					j = 2;
+				if(roll < 500) {
+					prefixIndex = 2;
 				}
-				if(k < 250) {
-					j = 3;
+				if(roll < 250) {
+					prefixIndex = 3;
 				}
 				break;
 		}
-		return prefs[j] + digit1.ToString("0") + digit2.ToString("0") + digit3.ToString("0");
+		return prefs[prefixIndex] + digit1.ToString("0") + digit2.ToString("0") + digit3.ToString("0");
 	}
 
 	/// <summary>
 	/// Converts clock units to "HH:MM". 900 units are one hour, so the fraction times 60 gives
 	/// minutes. Example: 13950 gives 15.5 hours, shown as "15:30".
 	/// </summary>
-	private string TimetableHour(float tSecs) {
-		float tMain = tSecs;
-		while(tMain > 86400f) {
-			tMain -= 86400f;
+	private string TimetableHour(float tClock) {
+		while(tClock > 86400f) {
+			tClock -= 86400f;
 		}
 
-		float tMinutes = tMain / 900f;
-		float tHours = Mathf.Floor(tMinutes);
-		float tSecons = Mathf.Floor((tMinutes - tHours) * 60f);
+		float tClockHours = tClock / 900f;
+		float tHours = Mathf.Floor(tClockHours);
+		float tMinutes = Mathf.Floor((tClockHours - tHours) * 60f);
 		while(tHours >= 24f) {
 			tHours -= 24f;
 		}
-		return tHours.ToString("00") + ":" + tSecons.ToString("00");
+		return tHours.ToString("00") + ":" + tMinutes.ToString("00");
 	}
 
 	/// <summary>
@@ -2509,10 +2508,10 @@ public class AirportControl : MonoBehaviour {
 	/// </summary>
 	private bool TrafficDetection(int colIndex) {
 		int i;
-		int j;
-		int l;
-		bool m = false;
-		float k;
+		int otherStatus;
+		int otherGate;
+		bool mustBrake = false;
+		float reach;
 		float n;
 		Vector3 fpos;
 		Vector3 pos;
@@ -2523,8 +2522,8 @@ public class AirportControl : MonoBehaviour {
 		if (status < 15) {
 			if(!acfData[colIndex].isWaiting) {
 				int gate = acfData[colIndex].currentGate;
-				bool onf = acfData[colIndex].onFlight;
-				if ((status == 0 && !onf) || status == 2 || status == 9 || status == 11 || status == 13) {
+				bool onFlight = acfData[colIndex].onFlight;
+				if ((status == 0 && !onFlight) || status == 2 || status == 9 || status == 11 || status == 13) {
 					if (acfData[colIndex].currentSpeed < 4f) {
 						fpos = acfData[colIndex].stopSensors[0].transform.forward;
 						pos = acfData[colIndex].stopSensors[0].transform.position;
@@ -2533,31 +2532,31 @@ public class AirportControl : MonoBehaviour {
 						pos.y = 0f;
 
 						for (i = 0; i < acfData.Count; i++) {
-							j = acfData[i].aircraftStatus;
-							if (j < 15) {
+							otherStatus = acfData[i].aircraftStatus;
+							if (otherStatus < 15) {
 								if (i != colIndex && acfData[i].currentSpeed < 3f) {
-									k = acfData[colIndex].sensorRadius;
-									l = acfData[i].currentGate;
+									reach = acfData[colIndex].sensorRadius;
+									otherGate = acfData[i].currentGate;
 									n = acfData[i].sensorRadius;
-									if (n > k) {
-										k = n;
+									if (n > reach) {
+										reach = n;
 									}
 									// Which aircraft may block which depends on the statuses of
 									// both. Taxiing aircraft without a gate only yield to other
 									// aircraft in statuses 2 to 4.
-									if ((status == 2 && (j == 2 || j == 3 || j == 4)) || ((status == 2 && gate >= 0) || (status != 2 && status != 3 && status != 4)) && ((j == 2 && l >= 0) || (j == 3 || j == 7 || j == 8 || j == 9 || j == 10 || j == 11 || j == 12 || j == 13 || j == 17 || j == 18))) {
+									if ((status == 2 && (otherStatus == 2 || otherStatus == 3 || otherStatus == 4)) || ((status == 2 && gate >= 0) || (status != 2 && status != 3 && status != 4)) && ((otherStatus == 2 && otherGate >= 0) || (otherStatus == 3 || otherStatus == 7 || otherStatus == 8 || otherStatus == 9 || otherStatus == 10 || otherStatus == 11 || otherStatus == 12 || otherStatus == 13 || otherStatus == 17 || otherStatus == 18))) {
 										for (int g = (acfData[i].stopSensors.Length - 1); g >= 0; g--) {
 											Vector3 spos = acfData[i].stopSensors[g].position;
 											spos.y = 0f;
-											if (Vector3.Distance(pos, spos) < k) {
+											if (Vector3.Distance(pos, spos) < reach) {
 												n = Mathf.Abs(Vector3.Angle(fpos, spos - pos));
 												if (n < ang) {
-													m = true;
+													mustBrake = true;
 													if (g == 0) {
 														Vector3 sfpos = acfData[i].stopSensors[0].forward;
 														float nang = Mathf.Abs(Vector3.Angle(sfpos, pos - spos));
 														float tdist = Vector3.Distance(spos, pos);
-														if (tdist < k && nang < acfData[i].sensorAngle) {
+														if (tdist < reach && nang < acfData[i].sensorAngle) {
 															if (acfData[colIndex].collapsed == 0 && acfData[i].collapsed == 0) {
 																acfData[colIndex].SetNoseCrash();
 																acfData[i].SetNoseCrash();
@@ -2566,14 +2565,14 @@ public class AirportControl : MonoBehaviour {
 													}
 												}
 											}
-											if (m) {
+											if (mustBrake) {
 												break;
 											}
 										}
 									}
 								}
 							}
-							if (m) {
+							if (mustBrake) {
 								break;
 							}
 						}
@@ -2581,7 +2580,7 @@ public class AirportControl : MonoBehaviour {
 				}
 			}
 		}
-		return m;
+		return mustBrake;
 	}
 
 	/// <summary>
@@ -2702,10 +2701,10 @@ public class AirportControl : MonoBehaviour {
 		float distcalc = Vector3.Distance(acfPos, camObjects.camData[cameraIndex].camPosition);
 		for(int i = 0; i < camObjects.camData.Count; i++) {
 			if(camObjects.camData[i].isAutoSelectable) {
-				float temp3 = Vector3.Distance(acfPos, camObjects.camData[i].camPosition);
-				if(temp3 < distcalc) {
+				float distance = Vector3.Distance(acfPos, camObjects.camData[i].camPosition);
+				if(distance < distcalc) {
 					ncam = i;
-					distcalc = temp3;
+					distcalc = distance;
 				}
 			}
 		}
@@ -2730,10 +2729,10 @@ public class AirportControl : MonoBehaviour {
 	/// </summary>
 	private void ControlCheck() {
 		int i;
-		float ftouchfinger;
+		float dragY;
 		float ptouchX;
 		float ptouchY;
-		float topad;
+		float dragX;
 		bool ptouchclick = false;
 		Ray firstray;
 		RaycastHit acfhit;
@@ -2748,8 +2747,8 @@ public class AirportControl : MonoBehaviour {
 			ptouchX = ctrlPos.x;
 			ptouchY = Screen.height - ctrlPos.y;
 
-			topad = ptouchX - touchX;
-			ftouchfinger = ptouchY - touchY;
+			dragX = ptouchX - touchX;
+			dragY = ptouchY - touchY;
 			if(inputData.GetButtonDown()) {
 				if(!IsPointerOverUIObject(ctrlPos.x, ctrlPos.y)) {
 					if(ptouchX >= tchX && ptouchX < (tchX + tchW) && ptouchY >= tchY && ptouchY < (tchY + tchH)) {
@@ -2793,8 +2792,8 @@ public class AirportControl : MonoBehaviour {
 						if(padSelected < 0 && !ptouchclick) {
 							touchX = ptouchX;
 							touchY = ptouchY;
-							topad = 0f;
-							ftouchfinger = 0f;
+							dragX = 0f;
+							dragY = 0f;
 							touchFinger = 0f;
 						}
 					}
@@ -2813,7 +2812,7 @@ public class AirportControl : MonoBehaviour {
 						touchY = ptouchY;
 
 						if(cameraType != 3 && cameraType != 4) {
-							Vector3 tPos = Camera.main.transform.localEulerAngles;
+							Vector3 viewAngles = Camera.main.transform.localEulerAngles;
 							if(cameraType == 1) {
 								SetCamNull(false);
 								aircraftSelectEnabled = true;
@@ -2825,46 +2824,46 @@ public class AirportControl : MonoBehaviour {
 										// A drag across the full width turns the view 80 degrees,
 										// or 15 in binocular zoom. reverseCommand inverts the
 										// direction for fixed views.
-										tPos.x += ((ftouchfinger * 15) / tchH);
-										tPos.y += ((topad * 15) / tchW);
+										viewAngles.x += ((dragY * 15) / tchH);
+										viewAngles.y += ((dragX * 15) / tchW);
 									} else {
-										tPos.x += ((ftouchfinger * 80) / tchH);
-										tPos.y += ((topad * 80) / tchW);
+										viewAngles.x += ((dragY * 80) / tchH);
+										viewAngles.y += ((dragX * 80) / tchW);
 									}
 								} else {
 									if(cameraZoom) {
-										tPos.x -= ((ftouchfinger * 15) / tchH);
-										tPos.y -= ((topad * 15) / tchW);
+										viewAngles.x -= ((dragY * 15) / tchH);
+										viewAngles.y -= ((dragX * 15) / tchW);
 									} else {
-										tPos.x -= ((ftouchfinger * 80) / tchH);
-										tPos.y -= ((topad * 80) / tchW);
+										viewAngles.x -= ((dragY * 80) / tchH);
+										viewAngles.y -= ((dragX * 80) / tchW);
 									}
 								}
 							} else {
-								tPos.x += ((ftouchfinger * 80) / tchH);
-								tPos.y += ((topad * 80) / tchW);
+								viewAngles.x += ((dragY * 80) / tchH);
+								viewAngles.y += ((dragX * 80) / tchW);
 							}
 
-							if(tPos.x < 0f) {
-								tPos.x += 360f;
+							if(viewAngles.x < 0f) {
+								viewAngles.x += 360f;
 							}
-							if(tPos.y < 0f) {
-								tPos.y += 360f;
+							if(viewAngles.y < 0f) {
+								viewAngles.y += 360f;
 							}
-							if(tPos.x >= 360f) {
-								tPos.x -= 360f;
+							if(viewAngles.x >= 360f) {
+								viewAngles.x -= 360f;
 							}
-							if(tPos.y >= 360f) {
-								tPos.y -= 360f;
+							if(viewAngles.y >= 360f) {
+								viewAngles.y -= 360f;
 							}
 							// Pitch is clamped to 70 degrees down and 15 degrees up (345).
-							if(tPos.x <= 180f && tPos.x > 70f) {
-								tPos.x = 70f;
+							if(viewAngles.x <= 180f && viewAngles.x > 70f) {
+								viewAngles.x = 70f;
 							}
-							if(tPos.x > 180f && tPos.x < 345f) {
-								tPos.x = 345f;
+							if(viewAngles.x > 180f && viewAngles.x < 345f) {
+								viewAngles.x = 345f;
 							}
-							Camera.main.transform.localEulerAngles = (tPos);
+							Camera.main.transform.localEulerAngles = (viewAngles);
 						}
 					}
 				}
@@ -3096,65 +3095,65 @@ public class AirportControl : MonoBehaviour {
 				case 0:
 					wndVoice.PlayMessage(acfData[flightIndex].pilotVoice, string.Empty, string.Empty, weather.dayManager.Cycle.Hour, acfData[flightIndex].flightCode, acfData[flightIndex].landingType==3, LangData.GetStringSpeech("atc_cld_final_speech"), rwyList[runway + (acfData[flightIndex].currentTrack * 2)], string.Empty, string.Empty, LangData.GetStringText("atc_cld_final_text") + " RWY " + rwyList[runway + (acfData[flightIndex].currentTrack * 2)], LangData.GetStringText("atc_for") + " " + acfData[flightIndex].flightCode, true, true, false);
 					acfData[flightIndex].canLand = true;
-					int p = GetIndex(flightIndex);
-					if(p >= 0) {
-						listVars.SetFlightFlag(p, acfData[flightIndex].aircraftStatus, acfData[flightIndex].canLand || acfData[flightIndex].collapsed > 0, acfData[flightIndex].gateName, acfData[flightIndex].runwayDest, acfData[flightIndex].runwayCross);
+					int listIndex = GetIndex(flightIndex);
+					if(listIndex >= 0) {
+						listVars.SetFlightFlag(listIndex, acfData[flightIndex].aircraftStatus, acfData[flightIndex].canLand || acfData[flightIndex].collapsed > 0, acfData[flightIndex].gateName, acfData[flightIndex].runwayDest, acfData[flightIndex].runwayCross);
 					}
 					break;
 				case 1:
 					if(gateSet) {
 						GateAssign(setGateNum, setGateVia);
 					} else {
-						List<int> a = new List<int>();
+						List<int> gateFlags = new List<int>();
 						// Gate flags for the picker: 1 allowed, 0 wrong type or full, 2 locked
 						// (for sale). The type rules match SpeechCheck.
 						for(int i = 0; i < gates.gateList.Length; i++) {
-							a.Add(1);
+							gateFlags.Add(1);
 							if(gates.gateList[i] != null) {
 								switch(gates.gateList[i].gateType) {
 									case 0:
 										if((acfData[flightIndex].landingType != 0 && acfData[flightIndex].landingType != 1)) {
-											a[i] = 0;
+											gateFlags[i] = 0;
 										}
 										break;
 									case 1:
 										if((acfData[flightIndex].landingType != 1 && acfData[flightIndex].landingType != 2)) {
-											a[i] = 0;
+											gateFlags[i] = 0;
 										}
 										break;
 									case 2:
 										if(acfData[flightIndex].landingType != 3) {
-											a[i] = 0;
+											gateFlags[i] = 0;
 										}
 										break;
 									case 3:
 										if(acfData[flightIndex].landingType != 4) {
-											a[i] = 0;
+											gateFlags[i] = 0;
 										}
 										break;
 									case 4:
 										if(acfData[flightIndex].landingType != 1) {
-											a[i] = 0;
+											gateFlags[i] = 0;
 										}
 										break;
 									case 5:
 										if(acfData[flightIndex].landingType != 1 && acfData[flightIndex].landingType != 2 && acfData[flightIndex].landingType != 5) {
-											a[i] = 0;
+											gateFlags[i] = 0;
 										}
 										break;
 								}
 								if(gates.gateList[i].GateFull()) {
-									a[i] = 0;
+									gateFlags[i] = 0;
 								}
 								if(gates.gateList[i].GateLocked()) {
-									a[i] = 2;
+									gateFlags[i] = 2;
 								}
 							} else {
-								a[i] = 0;
+								gateFlags[i] = 0;
 							}
 						}
 						FullWindowOff(false, false);
-						wndRadarControl.SetGateTag(a, acfData[flightIndex].flightCode);
+						wndRadarControl.SetGateTag(gateFlags, acfData[flightIndex].flightCode);
 						wndRadarControl.WindowOpen(!wndRadarControl.IsActive());
 					}
 					break;
@@ -3234,7 +3233,7 @@ public class AirportControl : MonoBehaviour {
 
 	public void TrackAssign(int track, int via, string viaName) {
 		if(flightIndex >= 0) {
-			int p = GetIndex(flightIndex);
+			int listIndex = GetIndex(flightIndex);
 
 			FullWindowOff(true, true);
 			acfData[flightIndex].currentTrack = track;
@@ -3243,8 +3242,8 @@ public class AirportControl : MonoBehaviour {
 				acfData[flightIndex].currentVia = via;
 			}
 
-			if(p >= 0) {
-				listVars.SetFlightFlag(p, acfData[flightIndex].aircraftStatus, acfData[flightIndex].canLand || acfData[flightIndex].collapsed > 0, acfData[flightIndex].gateName, acfData[flightIndex].runwayDest, acfData[flightIndex].runwayCross);
+			if(listIndex >= 0) {
+				listVars.SetFlightFlag(listIndex, acfData[flightIndex].aircraftStatus, acfData[flightIndex].canLand || acfData[flightIndex].collapsed > 0, acfData[flightIndex].gateName, acfData[flightIndex].runwayDest, acfData[flightIndex].runwayCross);
 			}
 
 			wndVoice.PlayMessage(acfData[flightIndex].pilotVoice, string.Empty, string.Empty, weather.dayManager.Cycle.Hour, acfData[flightIndex].flightCode, acfData[flightIndex].landingType==3, LangData.GetStringSpeech("atc_cld_taxi_speech"), rwyList[runway + (acfData[flightIndex].currentTrack * 2)], string.Empty, viaName, string.Empty, LangData.GetStringText("atc_cld_taxi_text") + " " + rwyList[runway + (acfData[flightIndex].currentTrack * 2)] + " " + acfData[flightIndex].flightCode, true, false, false);
@@ -3262,7 +3261,7 @@ public class AirportControl : MonoBehaviour {
 
 	public void GateAssign(int gateNum, int via) {
 		if(flightIndex >= 0) {
-			int p = GetIndex(flightIndex);
+			int listIndex = GetIndex(flightIndex);
 
 			FullWindowOff(true, true);
 			acfData[flightIndex].SetGate(gateNum, true);
@@ -3270,8 +3269,8 @@ public class AirportControl : MonoBehaviour {
 				acfData[flightIndex].currentVia = via;
 			}
 
-			if(p >= 0) {
-				listVars.SetFlightFlag(p, acfData[flightIndex].aircraftStatus, acfData[flightIndex].canLand || acfData[flightIndex].collapsed > 0, acfData[flightIndex].gateName, acfData[flightIndex].runwayDest, acfData[flightIndex].runwayCross);
+			if(listIndex >= 0) {
+				listVars.SetFlightFlag(listIndex, acfData[flightIndex].aircraftStatus, acfData[flightIndex].canLand || acfData[flightIndex].collapsed > 0, acfData[flightIndex].gateName, acfData[flightIndex].runwayDest, acfData[flightIndex].runwayCross);
 			}
 
 			if(acfData[flightIndex].currentGate >= 0) {
@@ -3336,9 +3335,9 @@ public class AirportControl : MonoBehaviour {
 	}
 
 	public void RadarClick(int acfIndex) {
-		int p = GetIndex(acfIndex);
-		if(p >= 0) {
-			AircraftClick(p, false);
+		int listIndex = GetIndex(acfIndex);
+		if(listIndex >= 0) {
+			AircraftClick(listIndex, false);
 		}
 	}
 
