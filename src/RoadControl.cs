@@ -109,10 +109,6 @@ public class RoadControl : MonoBehaviour
             int i = carList.Count;
             int c = UnityEngine.Random.Range(0, carObjects.Length);
             int p = UnityEngine.Random.Range(0, trackPoints.Length);
-            if (c >= carObjects.Length)
-                c = carObjects.Length - 1;
-            if (p >= trackPoints.Length)
-                p = trackPoints.Length - 1;
             carList.Add(ResourceData.ObjectLoad(carObjects[c]));
             carControl.Add(carList[i].GetComponent<CarControl>());
             carList[i].SetActive(true);
