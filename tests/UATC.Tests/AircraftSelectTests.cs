@@ -7,8 +7,6 @@ public class AircraftSelectTests : GameTest
 	public AircraftSelectTests()
 	{
 		Start();
-		// Airport 0, as a fresh install starts (ReadVars keeps the static when nothing is saved).
-		MainVars.CurrentAirport = 0;
 	}
 
 	static AircraftSelectControl Open()

@@ -109,6 +109,14 @@ public class AirportScene
 		Assert.True(RunUntil(() => acf.aircraftStatus == status, seconds, 0.5f), acf.flightCode + " stays at status " + acf.aircraftStatus + ", not " + status);
 	}
 
+	/// <summary>Runs frames of 0.5 s until an arrival calls on the approach; the test fails if none does within 900 s.</summary>
+	public AircraftControl NextArrival()
+	{
+		AircraftControl arrival = null;
+		Assert.True(RunUntil(() => (arrival = Aircraft().FirstOrDefault(a => a.listShow && a.aircraftStatus == 0)) != null, 900f, 0.5f));
+		return arrival;
+	}
+
 	/// <summary>
 	/// From the pushback request on, as far as status until: pushback (8, waiting for taxi
 	/// clearance), taxi by the runway's one track to the holding point (10), line-up (12) and
@@ -552,7 +560,7 @@ public class AirportScene
 	// ------------------------------------------------------------------------------------------
 	// The controller's windows, buttons, flight board and radar
 
-	static MenuLabel Label(string name, Transform parent)
+	public static MenuLabel Label(string name, Transform parent)
 	{
 		MenuLabel label = Host.Add<MenuLabel>(name, parent);
 		label.textObject = new[] { label.gameObject.AddComponent<Text>() };
@@ -594,17 +602,10 @@ public class AirportScene
 		Menu.btnStorm = new GameObject[7];
 		apt.menuVars = Menu;
 
-		TalkButton talk = Host.Add<TalkButton>("Talk", ui);
-		GameObject talkButton = Host.Obj("Button", talk.transform);
-		talkButton.AddComponent<Button>();
-		talkButton.AddComponent<Image>();
-		apt.speechControl = talk;
-
-		Voice = Host.Add<VoiceControl>("Voice", ui);
-		Voice.labelBoxes = new[] { Label("Line1", Voice.transform), Label("Line2", Voice.transform) };
-		Voice.mainSource = Voice.gameObject.AddComponent<AudioSource>();
-		Voice.hashSource = Host.Add<AudioSource>("Hash", Voice.transform);
-		Voice.buttonTalk = talk;
+		Voice = VoiceScene.Radio();
+		Voice.transform.SetParent(ui, false);
+		Voice.buttonTalk.transform.SetParent(ui, false);
+		apt.speechControl = Voice.buttonTalk;
 		apt.wndVoice = Voice;
 
 		Title = Host.Add<TitleBar>("TitleBar", ui);

@@ -10,8 +10,6 @@ public class AirportSelectTests : GameTest
 	public AirportSelectTests()
 	{
 		Start();
-		// Airport 0, as a fresh install starts (ReadVars keeps the static when nothing is saved).
-		MainVars.CurrentAirport = 0;
 	}
 
 	static AirportSelectControl Open()

@@ -157,8 +157,7 @@ public class AirportSessionTests : GameTest
 		AirportScene.RunTo(parked, 15, 120f);
 
 		// An arrival appears at its runway's approach start and calls for landing.
-		AircraftControl arrival = null;
-		Assert.True(AirportScene.RunUntil(() => (arrival = scene.Aircraft().FirstOrDefault(a => a.listShow && a.aircraftStatus == 0)) != null, 900f, 0.5f));
+		AircraftControl arrival = scene.NextArrival();
 		int rwy = arrival.currentRWY;
 		string runway = "RWY " + AirportScene.RunwayNames[rwy];
 		Assert.Equal(scene.Approach[rwy].transform.position.x, arrival.transform.position.x);

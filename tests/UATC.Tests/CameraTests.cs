@@ -87,8 +87,7 @@ public class CameraTests : GameTest
 		// Once the selected aircraft is gone (an arrival sent round, which leaves), nothing is
 		// selected and the drone camera is skipped.
 		MainVars.densityStatic = true;
-		AircraftControl arrival = null;
-		Assert.True(AirportScene.RunUntil(() => (arrival = scene.Aircraft().FirstOrDefault(a => a.listShow && a.aircraftStatus == 0)) != null, 900f, 0.5f));
+		AircraftControl arrival = scene.NextArrival();
 		scene.Select(arrival);
 		Assert.Same(arrival.transform, LookTarget);
 		AirportScene.RunTo(arrival, 15, 300f);

@@ -24,8 +24,7 @@ public class EmergencyTests : GameTest
 		s.Airport.canCollapse = true;
 		s.AircraftPrefab.GetComponent<AircraftControl>().canCollapse = true;
 		Host.Run(3.2f);
-		AircraftControl arrival = null;
-		Assert.True(AirportScene.RunUntil(() => (arrival = s.Aircraft().FirstOrDefault(a => a.listShow && a.aircraftStatus == 0)) != null, 900f, 0.5f));
+		AircraftControl arrival = s.NextArrival();
 		Host.Frame();
 		Assert.True(arrival.collapsed > 0, "the seed no longer gives the first arrival an emergency");
 		scene = s;

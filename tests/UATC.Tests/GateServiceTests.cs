@@ -4,11 +4,6 @@ using Xunit;
 
 public class GateServiceTests : GameTest
 {
-	static int Live(string name)
-	{
-		return Engine.RootObjects.Count(o => o.name == name);
-	}
-
 	[Fact]
 	public void AnArrivalIsServedOnlyByTheVehiclesTheDensitySettingsLetIn()
 	{
@@ -26,8 +21,7 @@ public class GateServiceTests : GameTest
 		AirportScene.RunTo(parked, 15, 180f);
 
 		// An arrival lands and taxis to it.
-		AircraftControl arrival = null;
-		Assert.True(AirportScene.RunUntil(() => (arrival = scene.Aircraft().FirstOrDefault(a => a.listShow && a.aircraftStatus == 0)) != null, 900f, 0.5f));
+		AircraftControl arrival = scene.NextArrival();
 		scene.Command(arrival, 0);
 		AirportScene.RunTo(arrival, 2, 120f);
 		scene.Command(arrival, 1);
@@ -37,12 +31,12 @@ public class GateServiceTests : GameTest
 		Host.Frame();
 
 		// Baggage, supervisor and vans come; catering and cargo are off.
-		Assert.Equal(0, Live("CateringTruck"));
-		Assert.Equal(0, Live("CargoTruck"));
-		Assert.Equal(1, Live("Baggage1"));
-		Assert.Equal(1, Live("Baggage2"));
-		Assert.Equal(1, Live("Supervisor"));
-		Assert.Equal(1, Live("Van1"));
-		Assert.Equal(1, Live("Van2"));
+		Assert.Empty(WorldScene.Live("CateringTruck"));
+		Assert.Empty(WorldScene.Live("CargoTruck"));
+		Assert.Single(WorldScene.Live("Baggage1"));
+		Assert.Single(WorldScene.Live("Baggage2"));
+		Assert.Single(WorldScene.Live("Supervisor"));
+		Assert.Single(WorldScene.Live("Van1"));
+		Assert.Single(WorldScene.Live("Van2"));
 	}
 }

@@ -94,7 +94,7 @@ public class GroundLifeTests : WorldTest
 		Assert.Empty(WorldScene.Live("Train"));
 		Host.Run(34f);
 		Assert.Empty(WorldScene.Live("Train"));
-		Assert.True(RunUntil(() => WorldScene.Live("Train").Count == 2, 31f));
+		Assert.True(AirportScene.RunUntil(() => WorldScene.Live("Train").Count == 2, 31f));
 
 		Host.NewScene();
 		MainVars.densityRoad = false;
@@ -116,7 +116,7 @@ public class GroundLifeTests : WorldTest
 		GameObject bus = Assert.Single(WorldScene.Live("Bus"));
 		Assert.False(bus.transform.Find("MasterObject").gameObject.activeSelf);
 		Animator doors = bus.transform.Find("MasterObject/Doors").GetComponent<Animator>();
-		Assert.True(RunUntil(() => doors.triggers.Contains("Open"), 5f));
+		Assert.True(AirportScene.RunUntil(() => doors.triggers.Contains("Open"), 5f));
 		Assert.True(bus.transform.Find("MasterObject").gameObject.activeSelf);
 		Assert.InRange(bus.transform.position.x, -0.2f, 0.2f);
 
@@ -131,14 +131,14 @@ public class GroundLifeTests : WorldTest
 		Host.Run(11f);
 		Assert.Equal(0, pax.childCount);
 
-		Assert.True(RunUntil(() => doors.triggers.Contains("Close"), 20f));
+		Assert.True(AirportScene.RunUntil(() => doors.triggers.Contains("Close"), 20f));
 		Assert.True(staff.IsAlive());
-		Assert.True(RunUntil(() => WorldScene.Live("Bus").Count == 0, 10f));
+		Assert.True(AirportScene.RunUntil(() => WorldScene.Live("Bus").Count == 0, 10f));
 		Assert.False(staff.IsAlive());
 
 		// An aircraft that goes away takes its bus and passengers at once.
 		staff.CarStart(0, null, null, 0f, 40f, 0);
-		Assert.True(RunUntil(() => pax.childCount > 0, 15f));
+		Assert.True(AirportScene.RunUntil(() => pax.childCount > 0, 15f));
 		staff.ForceKill();
 		Assert.Empty(WorldScene.Live("Bus"));
 		Assert.Equal(0, pax.childCount);
@@ -165,7 +165,7 @@ public class GroundLifeTests : WorldTest
 		}
 		Assert.True(staff.IsAlive());
 
-		Assert.True(RunUntil(() => WorldScene.Live("Baggage Tractor").Count == 0, 10f));
+		Assert.True(AirportScene.RunUntil(() => WorldScene.Live("Baggage Tractor").Count == 0, 10f));
 		Assert.Empty(WorldScene.Live("Baggage Wagon"));
 		Assert.False(staff.IsAlive());
 	}
@@ -187,31 +187,31 @@ public class GroundLifeTests : WorldTest
 		Assert.False(crate.activeSelf);
 		Assert.Empty(WorldScene.Live("Tractor"));
 
-		Assert.True(RunUntil(() => WorldScene.Live("Tractor").Count == 1, 10f));
+		Assert.True(AirportScene.RunUntil(() => WorldScene.Live("Tractor").Count == 1, 10f));
 		GameObject tractor = WorldScene.Live("Tractor")[0];
 		GameObject cart = Assert.Single(WorldScene.Live("Cargo Cart"));
 		Host.Frame();
 		Assert.True(crate.activeSelf);
 		Assert.Equal(cart.transform.Find("CratePos").position, crate.transform.position);
 
-		Assert.True(RunUntil(() => lift.elevatorPos == 2, 20f));
+		Assert.True(AirportScene.RunUntil(() => lift.elevatorPos == 2, 20f));
 		Assert.Equal(liftPoint.position.y, crate.transform.position.y, 2);
 		Assert.True(liftPoint.position.y > 2.5f);
 		Vector3 door = cargo.loadingWaypoint.transform.position;
-		Assert.True(RunUntil(() => crate.transform.position == door, 5f));
+		Assert.True(AirportScene.RunUntil(() => crate.transform.position == door, 5f));
 		Host.Frame();
 		Assert.Equal(1, lift.elevatorPos);
 		Assert.False(tractor.GetComponent<CarControl>().isWaiting);
 
 		// The tractor leaves; another brings the next crate while time is left.
-		Assert.True(RunUntil(() => WorldScene.Live("Tractor").Count == 1 && WorldScene.Live("Tractor")[0] != tractor, 10f));
+		Assert.True(AirportScene.RunUntil(() => WorldScene.Live("Tractor").Count == 1 && WorldScene.Live("Tractor")[0] != tractor, 10f));
 		Host.Frame();
 		Assert.Equal(WorldScene.Live("Cargo Cart")[0].transform.Find("CratePos").position, crate.transform.position);
 
-		Assert.True(RunUntil(() => WorldScene.Live("Cargo Crate").Count == 0, 25f));
+		Assert.True(AirportScene.RunUntil(() => WorldScene.Live("Cargo Crate").Count == 0, 25f));
 		Assert.Empty(WorldScene.Live("Tractor"));
 		Assert.Empty(WorldScene.Live("Cargo Cart"));
-		Assert.True(RunUntil(() => WorldScene.Live("Cargo Loader").Count == 0, 40f));
+		Assert.True(AirportScene.RunUntil(() => WorldScene.Live("Cargo Loader").Count == 0, 40f));
 		Assert.False(staff.IsAlive());
 	}
 
@@ -349,7 +349,7 @@ public class GroundLifeTests : WorldTest
 		WorldScene.RoadTraffic(new[] { "Road/Car" }, track);
 		Host.Frame();
 		GameObject car = WorldScene.Live("Car")[0];
-		Assert.True(RunUntil(() => car.transform.position.z > 0.05f, 1f));
+		Assert.True(AirportScene.RunUntil(() => car.transform.position.z > 0.05f, 1f));
 		Assert.InRange(car.transform.position.x, 10.55f, 10.65f);
 	}
 }

@@ -5,14 +5,6 @@ using Xunit;
 
 public class IncidentTests : GameTest
 {
-	/// <summary>Runs the session until an arrival calls on the approach.</summary>
-	static AircraftControl NextArrival(AirportScene scene)
-	{
-		AircraftControl arrival = null;
-		Assert.True(AirportScene.RunUntil(() => (arrival = scene.Aircraft().FirstOrDefault(a => a.listShow && a.aircraftStatus == 0)) != null, 900f, 0.5f));
-		return arrival;
-	}
-
 	/// <summary>Whether the try-again window shows.</summary>
 	static bool Shown(TryAgainWindow wnd)
 	{
@@ -42,7 +34,7 @@ public class IncidentTests : GameTest
 
 		// Not cleared to land, the arrival goes around at the missed approach point and flies off;
 		// the miss is counted and the no-miss streak ends.
-		AircraftControl arrival = NextArrival(scene);
+		AircraftControl arrival = scene.NextArrival();
 		string flight = arrival.flightCode;
 		AirportScene.RunTo(arrival, 1, 120f);
 		float wentAround = scene.Sky.Cycle.Hour * 900f;
@@ -59,7 +51,7 @@ public class IncidentTests : GameTest
 		// The departure lines up. The same flight comes back on approach half an arrival time
 		// (90 s) later; cleared to land, it goes around again, the runway being occupied.
 		scene.Command(departure, 4);
-		AircraftControl again = NextArrival(scene);
+		AircraftControl again = scene.NextArrival();
 		Assert.Equal(flight, again.flightCode);
 		Assert.InRange(scene.Sky.Cycle.Hour * 900f - wentAround, 90f, 120f);
 		scene.Command(again, 0);
@@ -86,7 +78,7 @@ public class IncidentTests : GameTest
 		// for a gate. The two collide.
 		AircraftControl departure = scene.Aircraft().Single(a => a.listShow);
 		scene.Depart(departure, 8);
-		AircraftControl arrival = NextArrival(scene);
+		AircraftControl arrival = scene.NextArrival();
 		scene.Command(arrival, 0);
 		AirportScene.RunTo(arrival, 4, 300f);
 		Assert.True(scene.Gates[0].GateFull());
@@ -131,7 +123,7 @@ public class IncidentTests : GameTest
 
 		// The next arrival, not cleared, goes around: one miss too many fails the level. The
 		// try-again window now asks twice the price.
-		AircraftControl next = NextArrival(scene);
+		AircraftControl next = scene.NextArrival();
 		AirportScene.RunTo(next, 1, 120f);
 		Host.Frame();
 		Assert.True(level.LevelFail);

@@ -163,8 +163,7 @@ public class SpeechTests : GameTest
 		AirportScene.RunTo(departure, 14, 60f);
 		AirportScene.RunTo(departure, 15, 120f);
 
-		AircraftControl arrival = null;
-		Assert.True(AirportScene.RunUntil(() => (arrival = scene.Aircraft().FirstOrDefault(a => a.listShow && a.aircraftStatus == 0)) != null, 900f, 0.5f));
+		AircraftControl arrival = scene.NextArrival();
 		call = CallSign(arrival);
 		Assert.Equal("Cleared to land RWY " + arrival.runwayDest + " for " + arrival.flightCode, Say(call + " CLEARED TO LAND"));
 		Assert.True(arrival.canLand);

@@ -17,7 +17,7 @@ public static class VoiceScene
 		radio.mainSource = radio.gameObject.AddComponent<AudioSource>();
 		radio.hashSource = Host.Add<AudioSource>("Hash", radio.transform);
 		radio.hashSource.clip = new AudioClip { name = "radio hash" };
-		radio.labelBoxes = new[] { Subtitle("Line1", radio.transform), Subtitle("Line2", radio.transform) };
+		radio.labelBoxes = new[] { AirportScene.Label("Line1", radio.transform), AirportScene.Label("Line2", radio.transform) };
 		radio.buttonTalk = TalkButton();
 		return radio;
 	}
@@ -43,12 +43,5 @@ public static class VoiceScene
 		talk.aptModule = airport;
 		speech.voiceButton = talk.gameObject;
 		return speech;
-	}
-
-	static MenuLabel Subtitle(string name, Transform parent)
-	{
-		MenuLabel label = Host.Add<MenuLabel>(name, parent);
-		label.textObject = new[] { label.gameObject.AddComponent<Text>() };
-		return label;
 	}
 }

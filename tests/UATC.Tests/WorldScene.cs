@@ -342,30 +342,11 @@ public static class WorldScene
 	}
 }
 
-/// <summary>Resets the world's shared flags that a test may leave set.</summary>
+/// <summary>The world's tests start with the saved settings read, as the intro reads them.</summary>
 public abstract class WorldTest : GameTest
 {
 	protected WorldTest()
 	{
-		MainVars.CurrentAirport = 0;
-		MainVars.GamePaused = false;
-		MainVars.PauseAll = false;
-		MainVars.isRaining = false;
-		MainVars.rainWater = false;
-		MainVars.isLoud = false;
-		MainVars.aircraftSpray = false;
-		MainVars.trafficStop = false;
 		Start();
-	}
-
-	/// <summary>Runs frames until cond holds; false if it does not within the time.</summary>
-	protected static bool RunUntil(System.Func<bool> cond, float seconds)
-	{
-		for (float t = 0; t < seconds; t += Host.FrameTime)
-		{
-			if (cond()) return true;
-			Host.Frame();
-		}
-		return cond();
 	}
 }
