@@ -7,7 +7,6 @@ public class PurchaseWindowTests : GameTest
 	public void OnlyTheCoinPacksSuccessGrantsCoinsAndItClosesHalfASecondLater()
 	{
 		Start();
-		MainVars.CurrentAirport = 0;
 		AirportSelectControl ctl = AirportSelectScene.Build();
 		Host.Run(1.5f);
 		PurchaseWindow wnd = ctl.wndPurchase;
